@@ -1,0 +1,6 @@
+/// <summary
+/// アクティブスキルスーパークラス
+/// </summary>
+public abstract class ActiveSkill : AbstractBallSkill
+{
+}

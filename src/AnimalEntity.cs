@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Animal lookup row.
+/// </summary>
+public class AnimalEntity : CommonIconEntity
+{
+    public static string TableName = "animal";
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using welsanex.System;
+    public class BaseMultiCellModel : BaseReusableCellModel 
+    {
+    }

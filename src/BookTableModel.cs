@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//ボールを選択したときのモデル
+public class BookTableModel : CommonTableModel
+{
+
+}

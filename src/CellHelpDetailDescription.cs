@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// This holds only object references for a help description entry.
+/// </summary>
+public class CellHelpDetailDescription : MonoBehaviour
+{
+	public GameObject CellHelpDetailDescriptionSize;
+	public GameObject CellAccordionDetail;
+}

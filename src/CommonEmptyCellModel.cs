@@ -1,0 +1,5 @@
+/// <summary>
+/// 空のセルのModel
+/// </summary>
+public class CommonEmptyCellModel : BaseReusableCellModel {
+}

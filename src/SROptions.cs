@@ -1,0 +1,4 @@
+/// <summary>
+/// OPTIOPNS 参照してください
+/// </summary>
+public delegate void SROptionsPropertyChanged(object sender, string propertyName);

@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+using UnityEngine.UI;
+using UniRx;
+using UniRx.Triggers;
+
+[RequireComponent(typeof(Toggle))]
+public class SoundReactorToggle : MonoBehaviour
+{
+     private void Start()
+     {
+          Toggle toggle = GetComponent<Toggle>();
+          // Polls isOn each frame and plays the tap sound whenever it becomes true.
+          toggle.ObserveEveryValueChanged((view) => view.isOn)
+               .Where((x) => x == true)
+               .Subscribe((_) => DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap));
+     }
+}
