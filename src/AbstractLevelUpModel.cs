@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using UniRx;
-using welsanex.System;
 /// <summary>
 /// Fills the experience gauge one level at a time: each step caps experience at the next level's
 /// total, raises the level after a delay and carries the remainder forward. Subclasses decide where

@@ -68,7 +68,7 @@ public class ActiveSkillUsable : AbstractTurnUpdatable
 			BallView.OnChangeActiveSkillEffect (false);
 			GRUtil.SafeCall (CutinAfterEvent);
 
-			if (ActiveSkillInfo.AttackType == EnemyAttackType.Special) {
+			if (ActiveSkillInfo.AttackType == EnemyAttackType.Skill) {
 				for ( int i = 0 ; i < ActiveSkillInfo.SkillEffectList.Count ; i++ ) {
 					var ActiveSkill = BallSkillFactory.CreateDeploySkill (ActiveSkillInfo.SkillEffectList [i], gameObject);
 					// SkillAfterEvent goes on the last effect only, so it fires once; with an

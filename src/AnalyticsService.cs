@@ -200,7 +200,7 @@ public class AnalyticsService
         switch (ConsumeType)
         {
             case GachaService.ConsumeType.Purchase:
-                if (GachaButtonType == GachaService.GachaButtonType.L)
+                if (GachaButtonType == GachaService.GachaButtonType.Left)
                 {
                     itemEntity.CountPurchaseL++;
                     LogEvent(EventGacha + GachaInfo.GachaId + "_P_L", itemEntity.CountPurchaseL.ToString());
@@ -218,7 +218,7 @@ public class AnalyticsService
                 }
                 break;
             case GachaService.ConsumeType.Gold:
-                if (GachaButtonType == GachaService.GachaButtonType.L)
+                if (GachaButtonType == GachaService.GachaButtonType.Left)
                 {
                     itemEntity.CountGoldL++;
                     LogEvent(EventGacha + GachaInfo.GachaId + "_G_L", itemEntity.CountGoldL.ToString());
@@ -236,7 +236,7 @@ public class AnalyticsService
                 }
                 break;
             case GachaService.ConsumeType.Silver:
-                if (GachaButtonType == GachaService.GachaButtonType.L)
+                if (GachaButtonType == GachaService.GachaButtonType.Left)
                 {
                     itemEntity.CountSilverL++;
                     LogEvent(EventGacha + GachaInfo.GachaId + "_S_L", itemEntity.CountSilverL.ToString());
@@ -255,7 +255,7 @@ public class AnalyticsService
                 break;
             // Ticket pulls send only the per-gacha count. No running total is sent for them.
             case GachaService.ConsumeType.Ticket:
-                if (GachaButtonType == GachaService.GachaButtonType.L)
+                if (GachaButtonType == GachaService.GachaButtonType.Left)
                 {
                     itemEntity.CountTicketL++;
                     LogEvent(EventGacha + GachaInfo.GachaId + "_T_L", itemEntity.CountTicketL.ToString());

@@ -11,8 +11,8 @@ public class AreaTabButton : BaseTabButton
 
   protected override void OnButtonDown()
   {
-    if( StateName == State.SelectAreaNormal ) SVC.Stage.StageTypeValue = Stage.StageType.Normal;
-    else                                      SVC.Stage.StageTypeValue = Stage.StageType.Event;
+    if( StateName == State.SelectAreaNormal ) SVC.Stage.StageTypeValue = StageType.Normal;
+    else                                      SVC.Stage.StageTypeValue = StageType.Event;
 
     base.OnButtonDown();
   }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using welsanex.System;
 public class BallDTO : BaseDTO {
     public BallDTO(PlayerBallEntity Entity) {
         // The player record carries the ball's level and stats, while its name and thumbnail come

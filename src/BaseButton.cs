@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UniRx;
 using System;
-using CommonAnalyticsParam;
 
 ///=============================================================
 /// 　・ボタンにコンポーネントを連結する

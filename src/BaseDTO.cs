@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using welsanex.System;
 /// <summary>
 /// Empty base type shared by the display records so they can be handled under one type.
 /// </summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Ball.Utility;
 
 //========================================
 // 強化用ポップアップ

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Ball.Utility;
 using TMPro;
-using ObjectModel;
 
 /// <summary>
 /// ガチャ詳細ポップアップの継承元
@@ -236,7 +234,7 @@ public class BasePopupGacha : BasePopup
 			CurrencyTitle = TicketEntity.Name;
 			CurrencyUnit = TicketEntity.Unit;
 		}
-		else if (ConsumeType == GachaService.ConsumeType.Crystal)
+		else if (ConsumeType == GachaService.ConsumeType.Purchase)
 		{
 			// For crystals the title carries the store price string, and Price is 0 so no separate
 			// amount is shown.
@@ -260,7 +258,7 @@ public class BasePopupGacha : BasePopup
 				}
 
 				// クリスタル消費の場合ストア
-				if (ConsumeType == GachaService.ConsumeType.Crystal)
+				if (ConsumeType == GachaService.ConsumeType.Purchase)
 				{
 					// Cleared before the store purchase. StartGacha then runs only from the
 					// purchase callback.

@@ -4,9 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
-using UnityEngine.Audio;
-using StageUtil;
-using TableUtil;
 
 public class BlockManager
 {

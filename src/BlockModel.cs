@@ -133,7 +133,7 @@ public class BlockModel : MonoBehaviour
         {
             // A pulling enemy shows the aim arrow, which blocks player pulls in PullBegan while
             // active.
-            if (EnemyAi.AIType == EnemyAIType.Pull)
+            if (EnemyAi.AIType == EnemyAIType.Arrow)
             {
                 IsArrow.Value = true;
             }

@@ -1,8 +1,4 @@
 using DG.Tweening;
-using Game;
-using Game.Amc;
-using GRTools.MonoBehaviour;
-using GRTools.Utility;
 using System;
 using UniRx;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using GRTools.Sound;
-using GRTools.Utility;
 using System;
 using System.Linq;
 using UniRx;

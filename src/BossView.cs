@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GRTools.Sound;
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;

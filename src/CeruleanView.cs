@@ -1,4 +1,3 @@
-using GRTools.Utility;
 using System;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using GRSceneManager;
+using static GRSceneManager;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 
 using UniRx;
 
-using MasterDataTable;
 
 public class CommonStatusPresenter : MonoBehaviour
 {

@@ -1,8 +1,4 @@
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Core.Easing;
-using DG.Tweening.Plugins;
-using DG.Tweening.Plugins.Options;
 
 public static class DOTweenExt
 {

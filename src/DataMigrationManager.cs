@@ -5,7 +5,6 @@ using System.Linq;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using LitJson;
 
 /// <summary>
 /// データ移行管理クラス
@@ -232,7 +231,7 @@ public class DataMigrationManager : DalvaTix<DataMigrationManager>
             {
                 // A missing object or one that is too small clears the local ID and prefix, so the
                 // screen offers a new backup.
-                if (AWSReult != AwsAPIClient.AWSResult.Success)
+                if (AWSReult != AwsAPIClient.AWSResult.SUCCESS)
                 {
                     ResetPlayerMigrationData();
                 }
@@ -283,7 +282,7 @@ public class DataMigrationManager : DalvaTix<DataMigrationManager>
                     {
                         // Uses the same size threshold as ValidateS3Data. Only a passing object
                         // sets MigrateFilePrefix, and the result below depends only on that field.
-                        if (AWSReult == AwsAPIClient.AWSResult.Success
+                        if (AWSReult == AwsAPIClient.AWSResult.SUCCESS
                             && ContentLength >= (long)GM.I.GetParam("data_migration_s3_data_size_threshold"))
                         {
                             MigrateFilePrefix = FilePathPrefix;
@@ -516,7 +515,7 @@ public class DataMigrationManager : DalvaTix<DataMigrationManager>
                         // The temporary copy is deleted whether the upload succeeded or failed.
                         File.Delete(tempFileFullPath);
 
-                        if (result != AwsAPIClient.AWSResult.Success)
+                        if (result != AwsAPIClient.AWSResult.SUCCESS)
                         {
                             // wait Uploadトレを抜ける
                             CB.SafeCall(MigrationResult.ErrorAPI);

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityStore;
 
 public class DebugMenuRoot : MonoBehaviour
 {

@@ -1,6 +1,4 @@
 using DG.Tweening;
-using Game.App;
-using GRTools.Core;
 using System;
 using System.Linq;
 using UniRx;

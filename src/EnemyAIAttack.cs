@@ -1,4 +1,3 @@
-using GRTools.Core;
 
 /// <summary>
 /// エネミー攻撃を行う処理
@@ -31,7 +30,7 @@ public class EnemyAIAttack : AbstractEnemyAI
 			var AttackEntity = this.AttackListDic[mode][index];
 
 			//攻撃タイプによって処理を分ける
-			if(AttackEntity.AttackType == EnemyAttackType.DevoteSkill)
+			if(AttackEntity.AttackType == EnemyAttackType.Skill)
 			{
 				for(int i = 0; i < AttackEntity.SkillEffectList.Count; i++)
 				{

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityStandardAssets.ImageEffects;
 
 public static class EnumExtensions
 {

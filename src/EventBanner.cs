@@ -23,7 +23,7 @@ public class EventBanner :MonoBehaviour
         // The banner hides itself when no event is running or no event info exists, so the click
         // handler below is never wired in those cases.
         EventState state = SVC.Event.GetEventState();
-        if (state == EventState.None) {
+        if (state == EventState.Close) {
             gameObject.SetActive(false);
             return;
         }

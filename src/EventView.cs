@@ -66,7 +66,7 @@ public class EventView : MonoBehaviour
     public void Init()
     {
         EventState state = SVC.Event.GetEventState();
-        if (state == EventState.None) {
+        if (state == EventState.Close) {
             EventButton.SetEnabled(false);
             EventBadge.enabled = false;
             return;
@@ -171,7 +171,7 @@ public class EventView : MonoBehaviour
             return;
         }
         EventState state = SVC.Event.GetEventState();
-        if (state == EventState.None || state == EventState.Maintenance)
+        if (state == EventState.Close || state == EventState.Maintenance)
         {
             GRSceneManager.Instance.ChangeScene(GRSceneManager.MainScene.Home);
             return;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using ObvaTro;
-using CLI;
+using static CLI;
 using UnityEngine;
 using UniRx;
 

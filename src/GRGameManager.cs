@@ -541,7 +541,7 @@ public class GRGameManager : DalvaTix<GRGameManager>
             entity.Type             = SVC.Stage.StageTypeValue;
             // A ReleaseConditionId of -1 means the area has no unlock condition, so it starts as
             // New. Any other value starts it as None until the condition is met.
-            entity.State            = (area.ReleaseConditionId != -1) ? StageState.None : StageState.New;
+            entity.State            = (area.ReleaseConditionId != -1) ? StageState.Lock : StageState.New;
             GD.M.PlayerAreaList.Add(entity);
         }
         //New付けの確認
@@ -603,7 +603,7 @@ public class GRGameManager : DalvaTix<GRGameManager>
             entity.Type              = SVC.Stage.StageTypeValue;
             // Same rule as for areas: a ReleaseConditionId of -1 starts the stage as New, any
             // other value starts it as None.
-            entity.State             = (stage.ReleaseConditionId != -1) ? StageState.None : StageState.New;
+            entity.State             = (stage.ReleaseConditionId != -1) ? StageState.Lock : StageState.New;
             entity.ClearCount        = 0;
             GD.M.PlayerStageList.Add(entity);
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GR.Extension;
 using System;
 using UnityEngine.EventSystems;
 

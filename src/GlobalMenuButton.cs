@@ -1,4 +1,3 @@
-using GRSceneManager;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

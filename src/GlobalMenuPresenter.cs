@@ -1,4 +1,3 @@
-using GR.CommonData;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
-using GRSceneManager;
-using Cute;
 
 public class GlobalMenuSceneChangeButton : ChangeSceneButton
 {

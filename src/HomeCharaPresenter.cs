@@ -3,6 +3,7 @@ using System.Linq;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
+using Outpost.CommonView.Animation;
 
 /// <summary>
 /// ホーム画面のキャラを管理するクラス

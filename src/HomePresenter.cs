@@ -5,6 +5,7 @@ using System.Linq;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
+using Outpost.CommonView.Animation;
 using System;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GR.TableView;
 
 public class ItemTablePresenter : BaseTablePresenter
 {

@@ -1,5 +1,3 @@
-using GR.CommonData;
-using GR.Entity;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using GRSceneManager;
+using static GRSceneManager;
 using System;
 
 public static class MainTutorialPhaseExt
@@ -33,6 +33,6 @@ public static class MainTutorialPhaseExt
 
     // Shifts by |NotStart| so a negative NotStart maps to index 0; for example, with NotStart =
     // -1, Prologue (0) gets index 1.
-    return Scenes[ (int)value + Math.Abs( (int)MainTutorialPhase.NotStart ) ];
+    return Scenes[ (int)value + Math.Abs( (int)MainTutorialPhase.None ) ];
   }
 }

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using MiniJSON;
 using System.Linq;
 using DG.Tweening;
-using Ballance;
 
 public static class ImageTypeExt
 {

@@ -1,10 +1,7 @@
 using System.Collections;
-using GameWebAPI;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
-using GRSocketAPI;
-using GRVolumeStore;
 using System.Security.Cryptography;
 
 public class OutGameManager : DalvaTix<OutGameManager>

@@ -1,4 +1,3 @@
-using GRSceneManager;
 using UnityEngine;
 
 public static class OutGameTutorialPhaseExt

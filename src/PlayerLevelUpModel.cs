@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using welsanex.System;
 public class PlayerLevelUpModel : AbstractLevelUpModel {
 
     protected override void SetLevel(int Level) {

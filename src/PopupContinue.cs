@@ -1,5 +1,4 @@
 using System;
-using GRMiddleware;
 using UnityEngine;
 using UnityEngine.UI;
 

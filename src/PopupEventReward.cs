@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GRMiddleware;
 using UnityEngine;
 using UnityEngine.UI;
 

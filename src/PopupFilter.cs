@@ -1,4 +1,3 @@
-using GRMiddleware;
 using UnityEngine;
 using UnityEngine.UI;
 

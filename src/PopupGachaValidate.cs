@@ -1,5 +1,4 @@
 using System;
-using GRMiddleware;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using GRMiddleware;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,4 @@
-using GR.CommonData;
 using UnityEngine;
-using GR.TableView;
 using System;
 
 public class PowerBasePresenter : BaseTablePresenter

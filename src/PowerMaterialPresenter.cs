@@ -1,6 +1,4 @@
-using GR.CommonData;
 using UnityEngine;
-using GR.TableView;
 using System;
 using UnityEngine.UI;
 using UnityEngine.Events;

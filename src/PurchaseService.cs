@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
+using static TaldatixData;
 using UnityEngine.Purchasing;
-using TaldatixData;
 
 public class PurchaseService
 {
@@ -149,28 +149,28 @@ public class PurchaseService
 
 	public void PurchaseGacha (string ProductType, int GachaId, System.Action SuccessCB, System.Action FailedCB = null)
 	{
-		Purchase (ProductType, (int)SpendType.Gacha, GachaId,
+		Purchase (ProductType, (int)SpendLogType.Gacha, GachaId,
 			SuccessCB, FailedCB);
 	}
 
 	public void PurchaseContinue(System.Action SuccessCB, System.Action FailedCB = null)
 	{
 		var type = VirtualCoinProductType.Continue.ObtainType ();
-		Purchase (type, (int)SpendType.Continue, 0,
+		Purchase (type, (int)SpendLogType.Continue, 0,
 			SuccessCB, FailedCB);
 	}
 
 	public void PurchaseStamina(System.Action SuccessCB, System.Action FailedCB = null)
 	{
 		var type = VirtualCoinProductType.Stamina.ObtainType ();
-		Purchase (type, (int)SpendType.Stamina, 0,
+		Purchase (type, (int)SpendLogType.Stamina, 0,
 			SuccessCB, FailedCB);
 	}
 
 	public void PurchaseKemoPReset(int PlayerBallId, System.Action SuccessCB, System.Action FailedCB = null)
 	{
 		var type = VirtualCoinProductType.KemoPReset.ObtainType ();
-		Purchase (type, (int)SpendType.KemoPReset, PlayerBallId,
+		Purchase (type, (int)SpendLogType.KemoPReset, PlayerBallId,
 			SuccessCB, FailedCB);
 	}
 

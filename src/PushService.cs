@@ -1,6 +1,5 @@
 using System;
 using Firebase.Messaging;
-using TaldatixData;
 
 public class PushService
 {

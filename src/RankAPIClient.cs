@@ -5,7 +5,7 @@
 using System;
 using System.Collections.Generic;
 using ObvaTro;
-using TaldatixData;
+using static TaldatixData;
 using UnityEngine;
 using UniRx;
 

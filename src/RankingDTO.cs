@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using welsanex.System;
 /// <summary>
 /// A struct, so each copy is separate; setting IsSelf on a copy leaves the original row unchanged.
 /// </summary>

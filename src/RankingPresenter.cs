@@ -41,7 +41,7 @@ public class RankingPresenter : MonoBehaviour
         // goes back Home at once.
         if (
             evState == EventState.Collect ||
-            evState == EventState.Closed ||
+            evState == EventState.Close ||
             evState == EventState.Maintenance)
         {
             GRSceneManager.Instance.ChangeScene(GRSceneManager.MainScene.Home);
@@ -85,7 +85,7 @@ public class RankingPresenter : MonoBehaviour
 
         BackButton.Event = () =>
         {
-            if (SVC.Event.GetEventState() != EventState.Closed)
+            if (SVC.Event.GetEventState() != EventState.Close)
             {
                 GRSceneManager.Instance.ChangeScene(GRSceneManager.MainScene.SelectArea);
             }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.U2D;
 using UnityEngine.UI;
 
 public class RewardItem : BaseAnimator{

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using TaldatixData;
 
 public class RewardService 
 {
@@ -239,10 +238,10 @@ public class RewardService
 				int type;
 				int param;
 				if (reward.Type == ItemKey.Ball) {
-					type = (int)ItemType.Item_Ball;
+					type = (int)TaldatixItemId.BallBase;
 					param = reward.Param;
 				} else {
-					type = (int)ItemType.Item_Base;
+					type = (int)TaldatixItemId.ItemBase;
 					ItemEntity item = SVC.Entity.GetItemEntity (reward.Type);
 					param = item.ItemId;
 				}

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using TaldatixData;
+using static TaldatixData;
 
 public class ServerService
 {
@@ -25,7 +25,7 @@ public class ServerService
 	{
 		int p1 = Stp;
 		int p2 = ConsumeCount;
-		int p3 = (int)SpendType.Continue;
+		int p3 = (int)SpendLogType.Continue;
 		int p4 = 1;	// RACに渡すのでSpendCountは固定値
 		SpendVO vo = new SpendVO (p1, p2, p3, p4);
 		CLI.Taldatix.RequestSpendLog (vo, null, null);
@@ -35,7 +35,7 @@ public class ServerService
 	{
 		int p1 = Stp;
 		int p2 = ConsumeCount;
-		int p3 = (int)SpendType.Stamina;
+		int p3 = (int)SpendLogType.Stamina;
 		int p4 = SVC.Item.GetStaminaAmount (Item);
 		SpendVO vo = new SpendVO (p1, p2, p3, p4);
 		CLI.Taldatix.RequestSpendLog (vo, null, null);
@@ -45,7 +45,7 @@ public class ServerService
 	{
 		int p1 = 1000;
 		int p2 = SVC.Purchase.GetKemoPResetPrice ();
-		int p3 = (int)SpendType.KemoPReset;
+		int p3 = (int)SpendLogType.KemoPReset;
 		int p4 = 1;
 		SpendVO vo = new SpendVO (p1, p2, p3, p4);
 		CLI.Taldatix.RequestSpendLog (vo, null, null);

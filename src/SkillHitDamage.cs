@@ -2,12 +2,6 @@ using UnityEngine;
 
 using UniRx;
 
-public interface ISkill
-{
-    // スキルの実装
-    void Execute(GameObject Target = null);
-}
-
 public class SkillHitDamage : HitAttakcer, ISkill
 {
     public void Init(int Damage)

@@ -37,7 +37,7 @@ public class SkillService
 		var Balls = GameObject.Find("Block").GetComponent<BlockModel>().Balls;
 		var Enemies = GameObject.Find("Block").GetComponent<BlockModel>().Enemies;
 
-		if (Entity.Target == SkillTarget.None)
+		if (Entity.Target == SkillTarget.All)
 		{
 			//全体対象
 			foreach (Transform t in Balls.transform)

@@ -5,10 +5,7 @@ using UniRx;
 using ES2;
 using MiniJSON;
 using ObvaTro;
-using BestHTTP;
 using UnityEngine;
-using BestHTTP.Forms;
-using CodeStage.AntiCheat.ObscuredTypes;
 using System.Linq;
 
 public class TaldatixAPIClient : DalvaTix<TaldatixAPIClient>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GRVolumeStore;
 
 public static class LogTypeExt
 {
@@ -76,5 +75,8 @@ public class TaldatixData
     public enum SpendLogType
     {
         Gacha,      // ガチャ
+        Continue,
+        Stamina,
+        KemoPReset,
     }
 }

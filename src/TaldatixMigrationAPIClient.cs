@@ -4,10 +4,7 @@ using UniRx;
 using ES2;
 using MiniJSON;
 using ObvaTro;
-using BestHTTP;
 using UnityEngine;
-using BestHTTP.Forms;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class TaldatixMigrationAPIClient : DalvaTix<TaldatixMigrationAPIClient>
 {

@@ -1,4 +1,3 @@
-using MasterData;
 using TMPro;
 using UniRx;
 using UnityEngine;

@@ -3,11 +3,6 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Stage;
-using Story;
-using Web;
-using DragOrder;
-using Ballance;
 
 /// <summary>
 /// Singleton that reads and advances the player's main tutorial phase and builds the tutorial
@@ -81,7 +76,7 @@ public class TutorialService : DalvaTix<TutorialService>
     if ( Entity == null ) Entity = SVC.Entity.GetTutorialEntity( (int)MainPhase );
 
     // タイトルによって確認ポップアップと通常を分ける
-    Popup PType = ( Entity.Title != GlobalWord.MasterNull ) ? Popup.Tutorial : Popup.Tutorial_NullTitle;
+    Popup PType = ( Entity.Title != GlobalWord.MasterNull ) ? Popup.Tutorial : Popup.TutorialMini;
     GameObject ResourceObject = GRResourceCommon.LoadPrefab( PopupExt.ObtainPath( PType ) );
     PopupTutorial TutorialPopup = Instantiate( ResourceObject ).GetComponent<PopupTutorial>();
     TutorialPopup.Init( Entity );
@@ -224,7 +219,7 @@ public class TutorialService : DalvaTix<TutorialService>
   // チュートリアルのステージ情報を現在のブロックに読み込む
   public void UpdateStageInfoForTutorial()
   {
-    StageEntity Entity = SVC.Entity.GetStageEntity( (int)GM.I.GetParam( "tutorial_battle_stage_id" ), Stage.StageType.Normal );
+    StageEntity Entity = SVC.Entity.GetStageEntity( (int)GM.I.GetParam( "tutorial_battle_stage_id" ), StageType.Normal );
 
     // ステージ破壊後の寄りを設定するので、ボードアレイは読み込まない（0になるから）
     SVC.Block.StageId = Entity.StageId;
@@ -235,7 +230,7 @@ public class TutorialService : DalvaTix<TutorialService>
   // チュートリアルストーリーを開始する
   public void StartTutorialStory()
   {
-    StageEntity Entity = SVC.Entity.GetStageEntity( (int)GM.I.GetParam( "tutorial_scenario_stage_id" ), Stage.StageType.Normal );
+    StageEntity Entity = SVC.Entity.GetStageEntity( (int)GM.I.GetParam( "tutorial_scenario_stage_id" ), StageType.Normal );
     StoryEntity StoryEntity = SVC.Entity.GetStoryEntity( Entity.ScenarioKey );
 
     // The next stage is unlocked before the story starts, so it is already open when the story
@@ -251,23 +246,23 @@ public class TutorialService : DalvaTix<TutorialService>
     // their main phase, but the sub-tutorial phases below are still reset.
     if( MainPhase <= MainTutorialPhase.Prologue )
     {
-      GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.NotStart;
+      GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.None;
     }
-    else if( MainPhase <= MainTutorialPhase.MeetBit )
+    else if( MainPhase <= MainTutorialPhase.Story )
     {
-      GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.MeetBit;
+      GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.Story;
     }
-    else if( MainPhase <= MainTutorialPhase.RecommendLineBoard )
+    else if( MainPhase <= MainTutorialPhase.Result )
     {
-      GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.ExplainAreaInfo;
+      GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.Attack;
     }
-    else if( MainPhase <= MainTutorialPhase.HowToPlayBoosterBall )
+    else if( MainPhase <= MainTutorialPhase.GachaTop2 )
     {
-      GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.GachaIntroduction;
+      GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.GachaTop1;
     }
-    else if( MainPhase <= MainTutorialPhase.ExplainBoosterBall )
+    else if( MainPhase <= MainTutorialPhase.GachaResult )
     {
-      GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.RecommendBoosterBall;
+      GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.HomeFriends;
     }
     GD.M.PlayerEntity.Value.PowerTutorialPhase       = 0;
     GD.M.PlayerEntity.Value.ToppaTutorialPhase       = 0;

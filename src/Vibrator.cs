@@ -2,28 +2,6 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// バイブ制御用クラス
-/// </summary>
-public interface IVibrate
-{
-    /// <summary>
-    /// 初期化処理
-    /// </summary>
-    void Initialize();
-
-    /// <summary>
-    /// 制御メソッド
-    /// </summary>
-    /// <param name="Type"> 微・中・強から選ぶ対象のバイブタイプ </param>
-    void Vibrate(VibrateType Type);
-
-    /// <summary>
-    /// 解放処理
-    /// </summary>
-    void Release();
-}
-
-/// <summary>
 /// 振動を発生しない
 /// </summary>
 public class EmptyVibrator : IVibrate

@@ -25,7 +25,7 @@ namespace Outpost.CommonView.ScrollView
 					continue;
 				}
 				StageState currentState = SVC.Stage.GetPlayerAreaFromArea(s).State;
-				if (currentState == StageState.Close)
+				if (currentState == StageState.Lock)
 				{
 					continue;
 				}
