@@ -55,7 +55,7 @@ public class ActiveSkillUsable : AbstractTurnUpdatable
 		GetComponent<BallView> ().AvailableActiveSkill (IsReadyActiveSkill);
 	}
 
-	public void ExecuteActiveSkill (Action CutinAfterEvent, Action SkillAfterEvent)
+	public void ExecuteActiveSkill (Action CutinAfterEvent, Action SkillAfterEvent = null)
 	{
 		DalvaTix<GRAudioManager>.Instance.PlaySE (ResourcesData.SeCutinSkill, false);
 		var Cutin = Instantiate (CutinObject).GetComponent<CutinSkill> ();

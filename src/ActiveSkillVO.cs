@@ -57,10 +57,10 @@ public class ActiveSkillVO
         // EnemyAttackType, and a type other than SkillEffect or Attack leaves SkillEffectList
         // empty and AttackVO null.
         AttackType = (EnemyAttackType)(int.Parse(TypeId));
-        if(AttackType == EnemyAttackType.SkillEffect)
+        if(AttackType == EnemyAttackType.Skill)
         {
             // 変にキャッシュすると死ぬ可能性あるのでキャッシュしない
-            var effectIdList = DorlaTra.CommaToArrayStr(EffectId);
+            var effectIdList = GRUtil.CommaToArrayStr(EffectId);
             for(var i=0; i<effectIdList.Length; ++i)
             {
                 SkillEffectEntity skillEffectEntity = SVC.Entity.GetSkillEffectEntity(effectIdList[i]);

@@ -129,7 +129,7 @@ public class AwsAPIClient : DalvaTix<AwsAPIClient>
 
         // On failure CB gets default(DateTime) and 0, so callers must check the result before
         // trusting the date or length.
-        Client.GetObjectMetadataAsync(S3BucketName, DorlaTra.GetUrlEncodedText(FileName), (responseObj) =>
+        Client.GetObjectMetadataAsync(S3BucketName, GRUtil.GetUrlEncodedText(FileName), (responseObj) =>
         {
             if (responseObj.Exception == null)
             {

@@ -475,7 +475,7 @@ public class BlockModel : MonoBehaviour
     public void CreateArrow(Transform Target)
     {
         Arrow = Instantiate(GRResourceCommon.LoadPrefab("Prefabs/Scene/Ingame/Object/BallArrow")).GetComponent<ArrowModel>();
-        Arrow.Init();
+        Arrow.Init(true);
         Arrow.transform.position = Target.position + Vector3.forward * 2;
     }
 

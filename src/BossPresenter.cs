@@ -46,7 +46,7 @@ public class BossPresenter : EnemyPresenter
 				var modeEvent = new Action(() => {
 					// The mode change redraws without a tween so the gauge jumps to the new mode's
 					// range.
-					this.ModeGauge.OnHpChanged(this.EnemyMode.DamageCount, this.EnemyMode.GetMaxCount(), mode, tween: false);
+					this.ModeGauge.OnHpChanged(this.EnemyMode.DamageCount, this.EnemyMode.GetMaxCount(), mode, IsAnim: false);
 					this.UpdateModeInfo();
 					this.AIDirector.AI.UpdateSkillUsable(mode, false);
 					this.UpdateModeDamageCutSkill(mode);

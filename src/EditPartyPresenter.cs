@@ -76,7 +76,7 @@ public class EditPartyPresenter : BaseTablePresenter, ITable
 
 		// The index is looked up from the outgoing ball, so it must run before that slot changes.
 		int partyIndex = SVC.Party.GetPartyIndexFromPlayerBallEntity(Current1);
-		SVC.Party.ChangeParty(partyIndex, Current2.Id, isIgnoreFind:true);
+		SVC.Party.ChangeParty(partyIndex, Current2.Id, ShouldCountForAnalytics:true);
 
 		// ボールリストを作り直し
 		TableModel.ReloadData(false);

@@ -63,7 +63,7 @@ public class EnemyAIArrow : AbstractEnemyAI
 		ArrowModel arrow = obj.GetComponent<ArrowModel>();
 
 		// The arrow sits 2 units along Z from the enemy so it draws apart from it.
-		arrow.Init();
+		arrow.Init(false);
 		// エネミーの位置に設置
 		arrow.transform.position = this.transform.position + Vector3.forward * 2.0f;
 

@@ -28,9 +28,9 @@ public class EnemyAttackVO
 		this.Attack = Attack;
 		this.Percent = Percent;
         
-        if (this.AttackType == EnemyAttackType.SkillEffect)
+        if (this.AttackType == EnemyAttackType.Skill)
         {
-            var effectIdList = DorlaTra.CommaToArrayStr(AttackId);
+            var effectIdList = GRUtil.CommaToArrayStr(AttackId);
             for (var i = 0; i < effectIdList.Length; ++i)
             {
                 SkillEffectEntity skillEffectEntity = SVC.Entity.GetSkillEffectEntity(effectIdList[i]);

@@ -277,145 +277,145 @@ public class GRDataManagerModel: MonoBehaviour
 	//マスターデータ-----------------------------------------------
 
 	//エリアマスター（追加クエスト）
-	public List<AreaJsonEntity> AreaJsonList{ get; set; }
+	public List<AreaJsonEntity> AreaJsonList;
 
 	//エリアマスター（イベントクエスト）
-	public List<EventAreaJsonEntity> EventAreaJsonList { get; set; }
+	public List<EventAreaJsonEntity> EventAreaJsonList;
 
 	//エリアマスター
-	public List<AreaEntity> AreaList{ get; set; }
+	public List<AreaEntity> AreaList;
 
 	//ステージマスター
-	public List<StageEntity> StageList{ get; set; }
+	public List<StageEntity> StageList;
 
 	//ストーリーマスター
-	public List<StoryEntity> StoryList{ get; set; }
+	public List<StoryEntity> StoryList;
     
 	//報酬マスター
-	public List<StageRewardEntity> RewardList { get; set; }
+	public List<StageRewardEntity> RewardList;
 		
 	//おたよりガチャマスター
-	public List<PickupRewardEntity> PickupRewardList { get; set; }
+	public List<PickupRewardEntity> PickupRewardList;
 
 	//敵キャラマスター
-	public List<EnemyEntity> EnemyList{ get; set; }
+	public List<EnemyEntity> EnemyList;
 
 	//ギミックマスター
-	public List<GimmickEntity> GimmickList{ get; set; }
+	public List<GimmickEntity> GimmickList;
     
 	//ギミック効果マスター
-	public List<GimmickEffectEntity> GimmickEffectList{ get; set; }
+	public List<GimmickEffectEntity> GimmickEffectList;
     
 	//ギミックEnumマスター
-	public List<GimmickEnumEntity> GimmickEnumList{ get; set; }
+	public List<GimmickEnumEntity> GimmickEnumList;
 
 	//おかしらマスター
-	public List<CharaEntity> CharaList{ get; set; }
+	public List<CharaEntity> CharaList;
 
 	//手ごまマスター
-	public List<BallEntity> BallList{ get; set; }
+	public List<BallEntity> BallList;
 
 	//経験値マスター
-	public List<BallLevelEntity> BallLevelList{ get; set; }
+	public List<BallLevelEntity> BallLevelList;
 
 	//ごまぱわー期間マスター
-	public List<PowerTermEntity> PowerTermList{ get; set; }
+	public List<PowerTermEntity> PowerTermList;
 
 	//リミットマスター
-	public List<BallLimitEntity> BallLimitList{ get; set; }
+	public List<BallLimitEntity> BallLimitList;
 
 	//ステータスポイントマスター
-	public List<BallAllocationEntity> BallAllocationList{ get; set; }
+	public List<BallAllocationEntity> BallAllocationList;
 
 	//手ごまスキルマスター
-	public List<SkillActiveEntity> SkillActiveList{ get; set; }
+	public List<SkillActiveEntity> SkillActiveList;
 
 	//手ごまスキル効果マスター
-	public List<SkillEffectEntity> SkillEffectList{ get; set; }
+	public List<SkillEffectEntity> SkillEffectList;
 
 	//敵モードマスター
-	public List<EnemyModeEntity> EnemyModeList{ get; set; }
+	public List<EnemyModeEntity> EnemyModeList;
 
 	//敵攻撃マスター
-	public List<EnemyAttackEntity> EnemyAttackList{ get; set; }
+	public List<EnemyAttackEntity> EnemyAttackList;
 
 	//プレイヤーレベルマスター
-	public List<PlayerLevelEntity> PlayerLevelList{ get; set; }
+	public List<PlayerLevelEntity> PlayerLevelList;
 
 	//ホーム背景
-	public List<HomeEntity> HomeList{ get; set; }
+	public List<HomeEntity> HomeList;
 
 	//アイテムマスター
-	public List<ItemEntity> ItemList{ get; set; }
+	public List<ItemEntity> ItemList;
 
 	//時間帯
-	public List<TimeZoneEntity> TimeZoneList{ get; set; }
+	public List<TimeZoneEntity> TimeZoneList;
 
 	//地形
-	public List<TerrainEntity> TerrainList{ get; set; }
+	public List<TerrainEntity> TerrainList;
 
 	//行動
-	public List<ActivityEntity> ActivityList{ get; set; }
+	public List<ActivityEntity> ActivityList;
 
 	//哺乳類
-	public List<AnimalEntity> AnimalList{ get; set; }
+	public List<AnimalEntity> AnimalList;
 
 	//累積ログインボーナス
-	public List<LoginBonusEntity> LoginBonusList{ get; set; }
+	public List<LoginBonusEntity> LoginBonusList;
 
 	//イベントマスター
-	public List<EventEntity> EventList{ get; set; }
+	public List<EventEntity> EventList;
 
 	//イベントステージマスター
-	public List<EventStageEntity> EventStageList{ get; set; }
+	public List<EventStageEntity> EventStageList;
 
 	//イベント報酬マスター
-	public List<EventRewardEntity> EventRewardList{ get; set; }
+	public List<EventRewardEntity> EventRewardList;
 
 	//開催告知マスター
-	public List<EventPrepareEntity> EventPrepareList{ get; set; }
+	public List<EventPrepareEntity> EventPrepareList;
 
 	//ガチャマスター
-	public List<GachaEntity> GachaList{ get; set; }
+	public List<GachaEntity> GachaList;
 
 	//ガチャ詳細
-	public List<GachaDetailEntity> GachaDetailList{ get; set; }
+	public List<GachaDetailEntity> GachaDetailList;
 
 	//イベント禁止キーワード
-	public List<NgNameEntity> NgNameList{ get; set; }
+	public List<NgNameEntity> NgNameList;
 
 	//課金アイテム報酬
-	public List<ItemBoxEntity> ItemBoxList { get; set; }
+	public List<ItemBoxEntity> ItemBoxList;
 
 	//プレイ時間報酬
-	public List<PlayTimeEntity> PlayTimeList { get; set; }
+	public List<PlayTimeEntity> PlayTimeList;
 
 	//リワード広告のイベント告知ワードマスター
-	public List<WordEntity> WordList { get; set; }
+	public List<WordEntity> WordList;
 
 	//定数マスター
-	public List<ParameterEntity> ParameterList { get; set; }
+	public List<ParameterEntity> ParameterList;
 
 	//プッシュ通知設定マスター
-	public List<PushEntity> PushList { get; set; }
+	public List<PushEntity> PushList;
 
 	//ヘルプコンテンツマスター
-	public List<HelpEntity> HelpList { get; set; }
+	public List<HelpEntity> HelpList;
 
 	//お知らせマスター
-	public List<AnnounceEntity> AnnounceList { get; set; }
+	public List<AnnounceEntity> AnnounceList;
 
 	//チュートリアルマスター
-	public List<TutorialEntity> TutorialList { get; set; }
+	public List<TutorialEntity> TutorialList;
 
     //仮想通貨マスター
-    public List<VirtualCoinEntity> VirtualCoinList { get; set; }
+    public List<VirtualCoinEntity> VirtualCoinList;
 
     //合計コンプ報酬マスター
-    public List<TotalCompEntity> TotalCompList { get; set; }
+    public List<TotalCompEntity> TotalCompList;
 
     //リソースダウンロードバージョンマスター
-    public List<ReleasedResourceEntity> ReleasedResourceList { get; set; }
+    public List<ReleasedResourceEntity> ReleasedResourceList;
 
 	//--------------------------------------------------------
 

@@ -89,7 +89,7 @@ public class NativeAdButton : MonoBehaviour
 	    .Subscribe(receivedData => this.OnCompleteRequest(receivedData),
       err =>
       {
-        DebugService.Log( "ADERROR:" + err );
+        GRAdvancedDebugLog.Log( "ADERROR:" + err );
       }).AddTo( this );
   }
 
@@ -161,7 +161,7 @@ public class NativeAdButton : MonoBehaviour
       SendTracking( Trackings );
     }, err =>
     {
-      DebugService.Log( "ADERROR:" + err );
+      GRAdvancedDebugLog.Log( "ADERROR:" + err );
     } ).AddTo( this );
   }
 
@@ -178,7 +178,7 @@ public class NativeAdButton : MonoBehaviour
       .Subscribe( receivedData =>
                   {} ,
                   err =>
-                    { DebugService.Log( "ADERROR:" + err ); } ).AddTo( this );
+                    { GRAdvancedDebugLog.Log( "ADERROR:" + err ); } ).AddTo( this );
     };
   }
 }

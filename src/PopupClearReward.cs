@@ -22,4 +22,11 @@ public partial class PopupClearReward : BasePopup
 		ChainAction = StartAction();
 		AfterEvent = () => { ChainAction.MoveNext(); };
 	}
+
+	// 登場アニメーションの後に報酬を表示する
+	private IEnumerator StartAction()
+	{
+		Wrapper.SetActive(true);
+		yield break;
+	}
 }

@@ -60,7 +60,7 @@ public class PopupItem : BasePopup
             }
         }
 
-        thumb.AppearLine();
+        thumb.SetVisibleAroundWhiteLine(true);
 
         ThirdText.gameObject.SetActive(false);
 

@@ -14,7 +14,7 @@ public class PopupPowerUp : BasePopupEnhance
     {
         base.Init(BeforeEntity, AfterEntity, NumberModel);
 
-        BallSkillLevelUpLottery.SetSkillUpRate(BallSkillUpRate, ItemSkillUpRate);
+        BallProfile.SetSkillUpRate(BallSkillUpRate, ItemSkillUpRate);
 
         var needCoin = SVC.Ball.GetPowerNeedCoin(NumberModel);
         var coinCount = SVC.Item.GetItemCount(ItemKey.Coin);
@@ -72,7 +72,7 @@ public class PopupPowerUp : BasePopupEnhance
 
                 PowerUpAnimator.Play("FriendsPowerUp",
 
-                    afterEvent: () =>
+                    AfterCB: () =>
                     {
                         OkButton.GetComponent<CommonButton>().SetEnabled(false);
                         NoButton.GetComponent<CommonButton>().SetEnabled(false);

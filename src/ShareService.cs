@@ -123,8 +123,8 @@ public class ShareService : DalvaTix<ShareService>
 		long Now = GRTimeUtil.GetNow();
 		// Both times are absolute, the current time plus an interval param, so the effect end and
 		// the next allowed share are fixed at the moment of sharing.
-		GD.M.PlayerEntity.Value.EndHomeShareEffectAt = Now + GM.I.GetParam("home_share_effect_interval");
-		GD.M.PlayerEntity.Value.NextHomeShareEffectAt = Now + GM.I.GetParam("next_home_share_effect_interval");
+		GD.M.PlayerEntity.Value.EndHomeShareEffectAt = Now + (long)GM.I.GetParam("home_share_effect_interval");
+		GD.M.PlayerEntity.Value.NextHomeShareEffectAt = Now + (long)GM.I.GetParam("next_home_share_effect_interval");
 		GD.M.PlayerNotiEntity.Value.HasHomeNoti = true;
 	}
 

@@ -55,7 +55,7 @@ public class StoryService
 		// None means go back to the scene that was loaded before.
 		if(Info.NextScene == GRSceneManager.MainScene.None)
 		{
-			GRSceneManager.Instance.LoadOldScene();
+			GRSceneManager.Instance.LoadOldScene(false);
 		}
 		else
 		{

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UniRx;
-using ES2;
 using MiniJSON;
 using ObvaTro;
 using UnityEngine;
@@ -215,7 +214,7 @@ public class TaldatixAPIClient : DalvaTix<TaldatixAPIClient>
            ).AddTo (this);
     }
 
-    public void RequestActionLog (TaldatixData.ActionLogType Type, string LogText, Action SucceededCB, Action FailedCB = null)
+    public void RequestActionLog (TaldatixData.ActionLogType Type, string LogText, Action SucceededCB = null, Action FailedCB = null)
     {
         RequestActionLogParam Param = new RequestActionLogParam ();
         Param.Type = Type;

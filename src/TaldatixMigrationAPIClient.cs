@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using UniRx;
-using ES2;
 using MiniJSON;
 using ObvaTro;
 using UnityEngine;
