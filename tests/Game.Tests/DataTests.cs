@@ -7,24 +7,9 @@ using UnityEngine;
 using Xunit;
 
 // The player's data in SQLite (SQLiteWrap stand-in), the Easy Save hash and the zipped master data (lzip, JsonNode).
-public class DataTests : IDisposable
+public class DataTests : DataFolderTest
 {
-    readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-data-tests-" + Guid.NewGuid().ToString("N"));
-
-    public DataTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataPath);
-        EngineLoop.Reset();
-    }
-
-    public void Dispose()
-    {
-        EngineLoop.Reset();
-        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
-        if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
-    }
-
-    static GRDataManager NewDataManager()
+    internal static GRDataManager NewDataManager()
     {
         var go = new GameObject("GRDataManager");
         go.AddComponent<GRDataManagerModel>();

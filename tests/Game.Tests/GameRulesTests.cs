@@ -5,23 +5,8 @@ using UnityEngine;
 using Xunit;
 
 // The game's own helpers: GRUtil's unlock window, the entity observers saved by PlayerDAO, the stage layout JSON.
-public class GameRulesTests : IDisposable
+public class GameRulesTests : DataFolderTest
 {
-    readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-rules-tests-" + Guid.NewGuid().ToString("N"));
-
-    public GameRulesTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataPath);
-        EngineLoop.Reset();
-    }
-
-    public void Dispose()
-    {
-        EngineLoop.Reset();
-        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
-        if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
-    }
-
     static string Date(DateTime time) { return time.ToString(GRTimeUtil.DateFormat); }
 
     // A record is open between its start and end dates (server time) and from its minimum app version on.
