@@ -34,8 +34,9 @@ public static class Player
             File.Copy(file, target, true);
         }
 
-        // The game's scripts are found by name in its assembly.
-        typeof(GRGameManager).Assembly.GetTypes();
+        // As the Unity player does at start, the game's script assemblies and the plug-ins they use are
+        // loaded, so the scene and prefab tables find every component by name.
+        foreach (var name in typeof(GRGameManager).Assembly.GetReferencedAssemblies()) Assembly.Load(name);
         using (var table = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scenes.json"))))
         {
             foreach (var scene in table.RootElement.EnumerateObject())

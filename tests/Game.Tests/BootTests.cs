@@ -10,8 +10,14 @@ public class BootTests
 {
     static bool Shows<T>() where T : Object => Object.FindObjectOfType<T>() != null;
 
-    // The screen is there and its scene change has finished (taps during a change are dropped).
-    static bool Ready<T>() where T : Object => Shows<T>() && !GRSceneManager.Instance.IsLoading;
+    // Waits for the screen and its scene change to finish (taps during a change are dropped),
+    // then looks at it for a second, as a person would before tapping.
+    static bool Reach<T>() where T : Object
+    {
+        bool reached = EngineLoop.RunUntil(() => Shows<T>() && !GRSceneManager.Instance.IsLoading, 30);
+        EngineLoop.RunSeconds(1);
+        return reached;
+    }
 
     [Fact]
     public void FirstStartGoesFromPolicyToTitleToTutorialAndSecondStartSkipsPolicy()
@@ -22,9 +28,9 @@ public class BootTests
         try
         {
             Player.Boot();
-            Assert.True(EngineLoop.RunUntil(Ready<PolicyPresenter>, 30));
+            Assert.True(Reach<PolicyPresenter>());
             Assert.True(Player.Tap("BtnAgree"));
-            Assert.True(EngineLoop.RunUntil(Ready<TopPresenter>, 30));
+            Assert.True(Reach<TopPresenter>());
             string usid = GD.M.PlayerAccountEntity.Value.Usid;
             Assert.Matches("^[0-9]+$", usid);
             Assert.Contains("TextUsid \"ID:" + usid + "\"", Player.Screen());
@@ -40,7 +46,7 @@ public class BootTests
             Player.Quit();
             EngineLoop.Reset();
             Player.Boot();
-            Assert.True(EngineLoop.RunUntil(Ready<TopPresenter>, 30));
+            Assert.True(Reach<TopPresenter>());
             Assert.False(Shows<PolicyPresenter>());
             Assert.Equal(usid, GD.M.PlayerAccountEntity.Value.Usid);
         }
