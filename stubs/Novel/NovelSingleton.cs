@@ -1,12 +1,33 @@
 // Stand-in for the novel engine's Novel.NovelSingleton, GameManager, GameView, StatusManager and GameSetting (plug-in stand-in, see README).
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Novel
 {
-    // The engine's manager object of the story scene.
+    // The engine's manager object of the story scene. It plays the story that the game's StoryService names, in its
+    // plainest form (the scenario files are not here): the scenario's name as the one message, NovelNext goes on,
+    // and at the end it hands back to the game.
     public class GameManager : MonoBehaviour
     {
+        public Text message;
+        public Button NovelNext;
+
+        void Start()
+        {
+            string story = SVC.Story.GetStoryFile();
+            if (string.IsNullOrEmpty(story)) return;
+            message.text = story;
+            StatusManager.isMessageShowing = true;
+            NovelNext.onClick.AddListener(End);
+        }
+
+        void End()
+        {
+            NovelNext.onClick.RemoveListener(End);
+            StatusManager.isMessageShowing = false;
+            SVC.Story.BackToPrevScene();
+        }
     }
 
     // The story's view: shakeTarget are the objects that a screen shake moves.

@@ -42,60 +42,11 @@ public static class Player
             foreach (var scene in table.RootElement.EnumerateObject())
             {
                 var roots = scene.Value.Clone();
-                SceneManager.SceneTable[scene.Name] = () => BuildScene(roots);
+                SceneManager.SceneTable[scene.Name] = () => ObjectTable.BuildScene(roots);
             }
         }
         SceneManager.LoadScene("Loading");
         EngineLoop.Step();
-    }
-
-    // A scene: its root objects, then the references between objects that a spec names in "links"
-    // ({"Type.field": "Root/Child/..." or a list of such paths}), as the scene file links them.
-    // Awake runs after the whole scene is built.
-    static void BuildScene(JsonElement specs)
-    {
-        var built = specs.EnumerateArray().Select(spec => (spec, ObjectTable.Build(spec))).ToList();
-        Func<string, Transform> find = path =>
-        {
-            var parts = path.Split(new[] { '/' }, 2);
-            var root = built.First(b => b.Item2.name == parts[0]).Item2.transform;
-            return parts.Length > 1 ? root.Find(parts[1]) : root;
-        };
-        foreach (var (spec, go) in built) Link(spec, go, find);
-    }
-
-    static void Link(JsonElement spec, GameObject go, Func<string, Transform> find)
-    {
-        if (spec.TryGetProperty("links", out JsonElement refs))
-            foreach (var r in refs.EnumerateObject())
-            {
-                int dot = r.Name.LastIndexOf('.');
-                var component = go.GetComponents<Component>().First(c => c.GetType().Name == r.Name.Substring(0, dot));
-                FieldInfo field = null;
-                for (var t = component.GetType(); field == null; t = t.BaseType)
-                    field = t.GetField(r.Name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                // The child that the engine made for the empty field gives way to the linked object.
-                var filled = field.GetValue(component) as Object;
-                var filledObject = filled is Component fc ? fc.gameObject : filled as GameObject;
-                if (filledObject != null && filledObject.name == field.Name && filledObject.transform.parent == go.transform) Object.DestroyImmediate(filledObject);
-                Type type = field.FieldType.IsArray ? field.FieldType.GetElementType()
-                    : field.FieldType.IsGenericType ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
-                Func<JsonElement, object> target = path =>
-                {
-                    var t = find(path.GetString());
-                    return type == typeof(GameObject) ? t.gameObject : typeof(Transform).IsAssignableFrom(type) ? t : (object)t.GetComponent(type);
-                };
-                if (r.Value.ValueKind != JsonValueKind.Array) { field.SetValue(component, target(r.Value)); continue; }
-                var items = r.Value.EnumerateArray().Select(target).ToArray();
-                var list = (System.Collections.IList)(field.FieldType.IsArray ? Array.CreateInstance(type, items.Length) : Activator.CreateInstance(field.FieldType));
-                for (int n = 0; n < items.Length; n++) if (field.FieldType.IsArray) list[n] = items[n]; else list.Add(items[n]);
-                field.SetValue(component, list);
-            }
-        if (spec.TryGetProperty("children", out JsonElement children))
-        {
-            int i = 0;
-            foreach (var child in children.EnumerateArray()) Link(child, go.transform.GetChild(i++).gameObject, find);
-        }
     }
 
     /// <summary>The person leaves the game: Android pauses the app before its process ends; the server
@@ -157,7 +108,7 @@ public static class Player
     static void Guard(Action action)
     {
         try { action(); }
-        catch (Exception e) { Debug.LogException(e); }
+        catch (Exception e) { UnityEngine.Debug.LogException(e); } // the game's own global Debug would drop it
     }
 
     static IEnumerable<GameObject> ActiveRoots()

@@ -57,17 +57,20 @@ namespace UnityEngine
 
         // ---- suspension: while a scene or a copy is being built, Awake/OnEnable wait until it is complete ----
         internal static void Suspend() => suspended++;
-        // first: the root of what was built; it is activated before anything else waiting.
-        internal static void Resume(GameObject first = null)
+        // built: the roots of what was built, in order; they are activated before anything else waiting.
+        internal static void Resume(params GameObject[] built)
         {
+            built = built.Where(g => g != null).ToArray();
             if (--suspended > 0)
             {
-                if (first == null) return;
-                pendingActivation.RemoveAll(g => g.transform.IsChildOf(first.transform));
-                pendingActivation.Add(first);
+                foreach (GameObject first in built)
+                {
+                    pendingActivation.RemoveAll(g => g.transform.IsChildOf(first.transform));
+                    pendingActivation.Add(first);
+                }
                 return;
             }
-            if (first != null) SyncTree(first);
+            foreach (GameObject first in built) SyncTree(first);
             while (pendingActivation.Count > 0)
             {
                 GameObject[] batch = pendingActivation.ToArray();

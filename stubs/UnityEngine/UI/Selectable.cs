@@ -29,9 +29,9 @@ namespace UnityEngine.UI
 
     public class Button : Selectable, IPointerClickHandler
     {
-        public class ButtonClickedEvent : UnityEvent { }
+        [System.Serializable] public class ButtonClickedEvent : UnityEvent { }
 
-        [field: System.NonSerialized] public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
         // A tap: onClick runs only on an active, enabled and interactable button.
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -43,12 +43,12 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable, IPointerClickHandler
     {
-        public class ToggleEvent : UnityEvent<bool> { }
+        [System.Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
         [SerializeField] bool m_IsOn;
         ToggleGroup toggleGroup;
 
-        [field: System.NonSerialized] public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
 
         // An enabled toggle is a member of its group.
         public ToggleGroup group
