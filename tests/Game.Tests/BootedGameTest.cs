@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Boots the game through the player on a fresh data folder up to the title screen, as a new
+// player: the server stand-in runs, the master data and the player's data are loaded and the
+// services exist.
+public abstract class BootedGameTest : IDisposable
+{
+    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-boot-" + Guid.NewGuid().ToString("N"));
+
+    protected BootedGameTest()
+    {
+        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataPath);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+        EngineLoop.Reset();
+        Player.Boot();
+        Assert.True(Reach<PolicyPresenter>());
+        Assert.True(Player.Tap("BtnAgree"));
+        Assert.True(Reach<TopPresenter>());
+    }
+
+    protected static bool Shows<T>() where T : Object => Object.FindObjectOfType<T>() != null;
+
+    // Waits for the screen and its scene change to finish (taps during a change are dropped).
+    protected static bool Reach<T>() where T : Object
+    {
+        bool reached = EngineLoop.RunUntil(() => Shows<T>() && !GRSceneManager.Instance.IsLoading, 30);
+        EngineLoop.RunSeconds(1);
+        return reached;
+    }
+
+    public void Dispose()
+    {
+        Player.Quit();
+        EngineLoop.Reset();
+        if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+    }
+}
