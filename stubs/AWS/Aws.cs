@@ -1,6 +1,7 @@
 // Stand-in for the AWS SDK for Unity (Amazon, Amazon.S3, Amazon.CognitoIdentity, Amazon.Runtime):
-// S3 objects are kept as files in a folder under the data folder (S3/<bucket>/<key>), so what is
-// put can be read back; the callbacks run on the main thread on the next frame.
+// S3 objects are kept as files in a folder (<AWS_S3_PATH>/<bucket>/<key>; the setting AWS_S3_PATH defaults
+// to S3 under the data folder), so what is put can be read back; the callbacks run on the main thread on
+// the next frame.
 using System;
 using System.IO;
 using UnityEngine;
@@ -82,7 +83,8 @@ namespace Amazon.S3
 
         private static string PathOf(string bucketName, string key)
         {
-            return Path.Combine(Application.persistentDataPath, "S3", bucketName ?? "", key);
+            var root = Environment.GetEnvironmentVariable("AWS_S3_PATH");
+            return Path.Combine(string.IsNullOrEmpty(root) ? Path.Combine(Application.persistentDataPath, "S3") : root, bucketName ?? "", key);
         }
 
         private static void Answer<TRequest, TResponse>(TRequest request, AmazonServiceCallback<TRequest, TResponse> callback, Func<TResponse> work) where TResponse : new()

@@ -96,7 +96,9 @@ namespace UnityEngine
             if (v == null) return null;
             if (map.TryGetValue(v, out object mapped)) return mapped;
             Type t = v.GetType();
-            if (v is Object || v is string || t.IsValueType || v is Delegate) return v;
+            // A game's [Serializable] struct is copied field by field below, so its references into the tree are remapped.
+            bool gameStruct = t.IsValueType && !t.IsPrimitive && !t.IsEnum && t.Assembly.GetName().Name == GameAssembly;
+            if (v is Object || v is string || (t.IsValueType && !gameStruct) || v is Delegate) return v;
             if (v is Array array && t.GetArrayRank() == 1)
             {
                 Array copy = Array.CreateInstance(t.GetElementType(), array.Length);

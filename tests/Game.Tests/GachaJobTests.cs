@@ -1,0 +1,138 @@
+// The gacha, present box and login bonus jobs, driven as a person plays them from the title screen:
+// a player past the tutorial taps the title, gets the day's login bonus, goes home, and from there
+// draws a gacha or opens the present box.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GachaJobTests : BootedGameTest
+{
+    // Taps the title (accepting the resource download if asked) as a player past the tutorial.
+    static void TapTitle()
+    {
+        SVC.Tutorial.ProceedTutorial(MainTutorialPhase.Finish);
+        Assert.True(Player.Tap("BtnTop"));
+        EngineLoop.RunSeconds(1);
+        Player.Tap("_OkButton");
+    }
+
+    static void EnterHome()
+    {
+        TapTitle();
+        Assert.True(Reach<LoginBonusPresenter>());
+        Assert.True(Player.Tap("BtnSkip"));
+        Assert.True(Reach<HomePresenter>());
+    }
+
+    static void OpenGachaPopup(GachaService.GachaType type, int gachaId)
+    {
+        GRSceneManager.Instance.ChangeScene(GRSceneManager.MainScene.SelectGacha);
+        Assert.True(Reach<SelectGachaPresenter>());
+        SelectGachaPresenter.ShowGachaPopup(type, SVC.Entity.GetGachaInfo(gachaId)); // as a CellGacha tap does
+        EngineLoop.RunSeconds(1);
+    }
+
+    [Fact]
+    public void NormalGachaDrawSpendsSilverAndGivesABall()
+    {
+        EnterHome();
+        SVC.Reward.Earn(new CommonRewardEntity { Type = "Silver", Count = 100 }, true, PresentOrigin.Mission);
+        int balls = GD.M.PlayerBallList.Count;
+        OpenGachaPopup(GachaService.GachaType.Normal, 1);
+
+        Assert.True(Player.Tap("GachaButtonLeft"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("_OkButton")); // the confirmation
+        Assert.True(Reach<GachaPerformancePresenter>());
+
+        Assert.Equal(90, SVC.Item.GetItemCount("Silver"));
+        var drawn = Assert.Single(SVC.Gacha.ChosenBallList);
+        Assert.Contains(drawn.BallId, GD.M.GachaDetailList.Where(d => d.GachaId == 1).Select(d => d.ItemId));
+        Assert.Equal(balls + 1, GD.M.PlayerBallList.Count);
+        Assert.Equal(drawn.BallId, GD.M.PlayerBallList.Last().BallId);
+    }
+
+    // A draw that isn't paid for doesn't happen: without enough gold the popup says so; a crystal
+    // (store) draw goes to the store, whose billing stand-in declines, so the receipt stays open.
+    [Fact]
+    public void UnpaidDrawsDoNotHappen()
+    {
+        EnterHome();
+        int balls = GD.M.PlayerBallList.Count;
+        OpenGachaPopup(GachaService.GachaType.Premiere, 2);
+
+        Assert.True(Player.Tap("GachaButtonLeft"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Shows<PopupGachaValidate>());
+
+        Assert.True(Player.Tap("GachaButtonPurchaseLeft"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("_OkButton"));
+        EngineLoop.RunSeconds(3);
+
+        var receipt = Assert.Single(GD.M.PlayerPurchaseReceiptList);
+        Assert.Equal(("com.example.ballbattle.gacha360", 0), (receipt.ProductId, receipt.Phase));
+        Assert.False(SVC.Purchase.IsPurchaseProcessing);
+        Assert.False(Shows<GachaPerformancePresenter>());
+        Assert.Empty(SVC.Gacha.ChosenBallList);
+        Assert.Empty(GD.M.PlayerGachaHistoryList);
+        Assert.Equal(balls, GD.M.PlayerBallList.Count);
+    }
+
+    [Fact]
+    public void ReceivingTheLoginBonusPresentAddsTheCoins()
+    {
+        EnterHome();
+        GRSceneManager.Instance.ChangeScene(GRSceneManager.MainScene.Present);
+        Assert.True(Reach<PresentPresenter>());
+
+        Assert.True(Player.Tap("BtnReceive"));
+        EngineLoop.RunSeconds(1);
+
+        Assert.Equal(100, SVC.Item.GetItemCount("Coin"));
+        Assert.True(Assert.Single(GD.M.PlayerPresentList).HasReceived());
+        Assert.False(GD.M.PlayerNotiEntity.Value.HasPresentNoti);
+        Assert.True(Shows<PopupCommon>()); // "received"
+    }
+
+    // Receive-all skips a present that would go over the item's count limit: it stays in the box.
+    [Fact]
+    public void ReceiveAllLeavesAPresentOverTheItemLimitInTheBox()
+    {
+        EnterHome();
+        SVC.Reward.Earn(new CommonRewardEntity { Type = "Gold", Count = 100000 }, false, PresentOrigin.Mission);
+        GRSceneManager.Instance.ChangeScene(GRSceneManager.MainScene.Present);
+        Assert.True(Reach<PresentPresenter>());
+
+        Assert.True(Player.Tap("BtnReceiveAll"));
+        EngineLoop.RunSeconds(1);
+
+        Assert.Equal((100, 0), (SVC.Item.GetItemCount("Coin"), SVC.Item.GetItemCount("Gold")));
+        Assert.False(GD.M.PlayerPresentList.Single(p => p.Type == "Gold").HasReceived());
+        Assert.True(GD.M.PlayerNotiEntity.Value.HasPresentNoti);
+    }
+
+    // The first start of the day shows the login bonus, which sends day 1's reward to the present
+    // box; a second start on the same day goes straight home without another bonus.
+    [Fact]
+    public void LoginBonusIsGivenOnceADay()
+    {
+        TapTitle();
+        Assert.True(Reach<LoginBonusPresenter>());
+        var present = Assert.Single(GD.M.PlayerPresentList);
+        Assert.Equal(("Coin", 100, (int)PresentOrigin.LoginBonus), (present.Type, present.Count, present.Origin));
+        Assert.Equal(0, GD.M.PlayerEntity.Value.LoginDays);
+        Assert.True(Player.Tap("TouchPanel")); // tomorrow's reward
+        Assert.True(Player.Tap("TouchPanel")); // home
+        Assert.True(Reach<HomePresenter>());
+
+        Player.Quit();
+        EngineLoop.Reset();
+        Player.Boot();
+        Assert.True(Reach<TopPresenter>());
+        TapTitle();
+        Assert.True(Reach<HomePresenter>());
+        Assert.False(Shows<LoginBonusPresenter>());
+        Assert.Single(GD.M.PlayerPresentList);
+    }
+}
