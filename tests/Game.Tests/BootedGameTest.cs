@@ -17,10 +17,11 @@ public abstract class BootedGameTest : IDisposable
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
         EngineLoop.Reset();
         Player.Boot();
-        Assert.True(Reach<PolicyPresenter>());
-        Assert.True(Player.Tap("BtnAgree"));
-        Assert.True(Reach<TopPresenter>());
+        Assert.True(ReachTitle());
     }
+
+    // A first start (or one before the tutorial began): the policy is agreed to, the title comes.
+    protected static bool ReachTitle() => Reach<PolicyPresenter>() && Player.Tap("BtnAgree") && Reach<TopPresenter>();
 
     protected static bool Shows<T>() where T : Object => Object.FindObjectOfType<T>() != null;
 
@@ -30,6 +31,16 @@ public abstract class BootedGameTest : IDisposable
         bool reached = EngineLoop.RunUntil(() => Shows<T>() && !GRSceneManager.Instance.IsLoading, 30);
         EngineLoop.RunSeconds(1);
         return reached;
+    }
+
+    // A player past the tutorial taps the title and accepts the additional data; true when the
+    // game asked for it. The game then goes on to the login bonus (or home if already given today).
+    protected static bool TapTitlePastTutorial()
+    {
+        SVC.Tutorial.ProceedTutorial(MainTutorialPhase.Finish);
+        Assert.True(Player.Tap("BtnTop"));
+        EngineLoop.RunSeconds(1);
+        return Player.Tap("_OkButton");
     }
 
     public void Dispose()

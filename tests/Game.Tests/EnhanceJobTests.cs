@@ -13,10 +13,7 @@ public class EnhanceJobTests : BootedGameTest
     // A player past the tutorial: BtnTop downloads the additional data and goes home.
     void GoHome()
     {
-        SVC.Tutorial.ProceedTutorial(MainTutorialPhase.Finish);
-        Assert.True(Player.Tap("BtnTop"));
-        EngineLoop.RunSeconds(1);
-        Assert.True(Player.Tap("_OkButton"));
+        Assert.True(TapTitlePastTutorial());
         Assert.True(EngineLoop.RunUntil(() => !GRSceneManager.Instance.IsLoading && GRSceneManager.Instance.NowSceneInfo.Scene == GRSceneManager.MainScene.LoginBonus, 30));
         EngineLoop.RunSeconds(1);
     }

@@ -7,18 +7,9 @@ using Xunit;
 
 public class GachaJobTests : BootedGameTest
 {
-    // Taps the title (accepting the resource download if asked) as a player past the tutorial.
-    static void TapTitle()
-    {
-        SVC.Tutorial.ProceedTutorial(MainTutorialPhase.Finish);
-        Assert.True(Player.Tap("BtnTop"));
-        EngineLoop.RunSeconds(1);
-        Player.Tap("_OkButton");
-    }
-
     static void EnterHome()
     {
-        TapTitle();
+        TapTitlePastTutorial();
         Assert.True(Reach<LoginBonusPresenter>());
         Assert.True(Player.Tap("BtnSkip"));
         Assert.True(Reach<HomePresenter>());
@@ -117,7 +108,7 @@ public class GachaJobTests : BootedGameTest
     [Fact]
     public void LoginBonusIsGivenOnceADay()
     {
-        TapTitle();
+        TapTitlePastTutorial();
         Assert.True(Reach<LoginBonusPresenter>());
         var present = Assert.Single(GD.M.PlayerPresentList);
         Assert.Equal(("Coin", 100, (int)PresentOrigin.LoginBonus), (present.Type, present.Count, present.Origin));
@@ -130,7 +121,7 @@ public class GachaJobTests : BootedGameTest
         EngineLoop.Reset();
         Player.Boot();
         Assert.True(Reach<TopPresenter>());
-        TapTitle();
+        TapTitlePastTutorial();
         Assert.True(Reach<HomePresenter>());
         Assert.False(Shows<LoginBonusPresenter>());
         Assert.Single(GD.M.PlayerPresentList);

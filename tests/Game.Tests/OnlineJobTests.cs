@@ -20,9 +20,6 @@ public class OnlineJobTests : BootedGameTest
         public void Dispose() => GRTimeUtil.AddDiffTimeFromServer(-shift);
     }
 
-    // A player who has not started the tutorial agrees to the policy on every start.
-    static bool ReachTitle() => Reach<PolicyPresenter>() && Player.Tap("BtnAgree") && Reach<TopPresenter>();
-
     static T Await<T>(Action<Action<T>> call) where T : class
     {
         T result = null;

@@ -13,10 +13,7 @@ public class QuestJobTests : BootedGameTest
     // A player past the tutorial taps the title and accepts the download: the game goes on to the login bonus.
     void EnterGame()
     {
-        GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.Finish;
-        Assert.True(Player.Tap("BtnTop"));
-        EngineLoop.RunSeconds(1);
-        Assert.True(Player.Tap("_OkButton"));
+        Assert.True(TapTitlePastTutorial());
         Assert.True(Reach<LoginBonusPresenter>());
     }
 
