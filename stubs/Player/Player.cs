@@ -60,7 +60,8 @@ public static class Player
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
     }
 
-    /// <summary>Runs the typed commands, one a line, until quit or the end of input.</summary>
+    /// <summary>Runs the typed commands, one a line, until quit or the end of input. A name may be
+    /// followed by a number n: the n-th active object of that name, in the order `screen` prints them.</summary>
     public static void Run(TextReader input, TextWriter output)
     {
         string line;
@@ -68,20 +69,37 @@ public static class Player
         {
             var parts = line.Trim().Split(new[] { ' ' }, 2);
             var arg = parts.Length > 1 ? parts[1].Trim() : "";
+            var words = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             switch (parts[0])
             {
                 case "": break;
                 case "quit": return;
-                case "wait": EngineLoop.RunSeconds(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+                case "wait": EngineLoop.RunSeconds(Number(arg)); break;
                 case "screen": output.Write(Screen()); break;
                 case "tap":
                     if (!Tap(arg)) output.WriteLine("no active object named " + arg);
-                    EngineLoop.Step();
                     break;
-                default: output.WriteLine("commands: tap NAME, wait SECONDS, screen, quit"); break;
+                case "drag":
+                    var names = new List<string>();
+                    foreach (var word in words)
+                        if (int.TryParse(word, out _) && names.Count > 0) names[names.Count - 1] += " " + word; else names.Add(word);
+                    if (names.Count != 3 || !Drag(names[0], names[1], names[2])) output.WriteLine("drag PANEL FROM TO: each an active object");
+                    break;
+                case "hold":
+                    if (words.Length < 2 || !Hold(string.Join(" ", words.Take(words.Length - 1)), Number(words.Last()))) output.WriteLine("hold NAME SECONDS: no such active object");
+                    break;
+                case "set":
+                    int n = words.Length > 2 && int.TryParse(words[1], out _) ? 2 : 1;
+                    if (words.Length < 2 || !Set(string.Join(" ", words.Take(n)), string.Join(" ", words.Skip(n)))) output.WriteLine("set NAME VALUE: no active InputField or Slider of that name");
+                    break;
+                case "pause": EngineLoop.Pause(true); break;
+                case "resume": EngineLoop.Pause(false); EngineLoop.Step(); break;
+                default: output.WriteLine("commands: tap NAME, drag PANEL FROM TO, hold NAME SECONDS, set NAME VALUE, wait SECONDS, screen, pause, resume, quit"); break;
             }
         }
     }
+
+    static float Number(string text) => float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 
     /// <summary>The active objects as indented names, with the text of each Text or TextMeshPro.</summary>
     public static string Screen()
@@ -91,18 +109,125 @@ public static class Player
         return text.ToString();
     }
 
-    /// <summary>Clicks the active object of that name: its Button, Toggle or pointer handlers.</summary>
+    /// <summary>Clicks the active object of that name (a name may end in " n": the n-th of that name):
+    /// its pointer handlers, Button or Toggle. As on a device, the touch goes down in one frame and up in
+    /// the next, where the click comes; Input sees both.</summary>
     public static bool Tap(string name)
     {
-        var target = ActiveRoots().SelectMany(r => r.GetComponentsInChildren<Transform>())
-            .LastOrDefault(t => t.name == name && t.gameObject.activeInHierarchy);
+        var target = Find(name);
         if (target == null) return false;
-        var data = new PointerEventData(EventSystem.current);
-        // As in the engine, an exception in a handler is logged and the game goes on.
-        foreach (var handler in target.GetComponents<IPointerDownHandler>()) Guard(() => handler.OnPointerDown(data));
-        foreach (var handler in target.GetComponents<IPointerUpHandler>()) Guard(() => handler.OnPointerUp(data));
-        foreach (var handler in target.GetComponents<IPointerClickHandler>()) Guard(() => handler.OnPointerClick(data));
+        Press(target, ScreenPoint(target));
+        Release(target, ScreenPoint(target), true);
         return true;
+    }
+
+    /// <summary>Presses on the panel at FROM's screen point, drags to TO's and lets go there.</summary>
+    public static bool Drag(string panel, string from, string to)
+    {
+        Transform target = Find(panel), start = Find(from), end = Find(to);
+        if (target == null || start == null || end == null) return false;
+        Vector2 a = ScreenPoint(start), b = ScreenPoint(end), at = a;
+        Press(target, a);
+        Each<IBeginDragHandler>(target, h => h.OnBeginDrag(Pointer(a, Vector2.zero)));
+        const int steps = 5;
+        for (int i = 1; i <= steps; i++)
+        {
+            Vector2 next = a + (b - a) * ((float)i / steps), delta = next - at;
+            at = next;
+            Input.Feed(new Touch { position = at, phase = TouchPhase.Moved });
+            Each<IDragHandler>(target, h => h.OnDrag(Pointer(at, delta)));
+            EngineLoop.Step();
+        }
+        Each<IEndDragHandler>(target, h => h.OnEndDrag(Pointer(b, Vector2.zero)));
+        Release(target, b, false);
+        return true;
+    }
+
+    /// <summary>Presses the object, keeps the finger there that many seconds and lets go.</summary>
+    public static bool Hold(string name, float seconds)
+    {
+        var target = Find(name);
+        if (target == null) return false;
+        Vector2 at = ScreenPoint(target);
+        Press(target, at);
+        for (int frame = 0; frame < Math.Round(seconds * 60); frame++) // 60 frames a second
+        {
+            Input.Feed(new Touch { position = at, phase = TouchPhase.Stationary });
+            EngineLoop.Step();
+        }
+        Release(target, at, true);
+        return true;
+    }
+
+    /// <summary>Enters a value: an InputField's text, as typed, or a Slider's value, as dragged.</summary>
+    public static bool Set(string name, string value)
+    {
+        var target = Find(name);
+        var field = target?.GetComponent<UnityEngine.UI.InputField>();
+        var slider = target?.GetComponent<UnityEngine.UI.Slider>();
+        if (field != null)
+        {
+            field.text = value;
+            field.onEndEdit.Invoke(field.text);
+        }
+        else if (slider != null) slider.value = Number(value);
+        else return false;
+        EngineLoop.Step();
+        return true;
+    }
+
+    // The active object of that name: the last one, or the n-th (from 1) when the name ends in " n".
+    static Transform Find(string name)
+    {
+        var all = ActiveRoots().SelectMany(r => Active(r.transform)).ToList();
+        int space = name.LastIndexOf(' ');
+        if (space > 0 && int.TryParse(name.Substring(space + 1), out int n))
+        {
+            var named = all.Where(t => t.name == name.Substring(0, space)).ToList();
+            return n >= 1 && n <= named.Count ? named[n - 1] : null;
+        }
+        return all.LastOrDefault(t => t.name == name);
+    }
+
+    static IEnumerable<Transform> Active(Transform t)
+    {
+        if (!t.gameObject.activeInHierarchy) yield break;
+        yield return t;
+        foreach (Transform child in t)
+            foreach (var each in Active(child)) yield return each;
+    }
+
+    // Where the object is on the screen: a UI object of an overlay canvas is placed in screen pixels,
+    // anything else is seen through its canvas's camera or the main camera.
+    static Vector2 ScreenPoint(Transform t)
+    {
+        var canvas = t.GetComponentInParent<Canvas>();
+        var camera = canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas?.worldCamera ?? Camera.main;
+        return camera == null ? (Vector2)t.position : (Vector2)camera.WorldToScreenPoint(t.position);
+    }
+
+    static PointerEventData Pointer(Vector2 position, Vector2 delta) => new PointerEventData(EventSystem.current) { position = position, delta = delta };
+
+    // The finger goes down on the object: its frame sees the touch begin.
+    static void Press(Transform target, Vector2 at)
+    {
+        Input.Feed(new Touch { position = at, phase = TouchPhase.Began });
+        Each<IPointerDownHandler>(target, h => h.OnPointerDown(Pointer(at, Vector2.zero)));
+        EngineLoop.Step();
+    }
+
+    // The finger leaves the screen: its frame sees the touch end; a tap or hold also clicks.
+    static void Release(Transform target, Vector2 at, bool click)
+    {
+        Input.Feed(new Touch { position = at, phase = TouchPhase.Ended });
+        Each<IPointerUpHandler>(target, h => h.OnPointerUp(Pointer(at, Vector2.zero)));
+        if (click) Each<IPointerClickHandler>(target, h => h.OnPointerClick(Pointer(at, Vector2.zero)));
+        EngineLoop.Step();
+    }
+
+    static void Each<T>(Transform target, Action<T> call)
+    {
+        foreach (var handler in target.GetComponents<T>()) Guard(() => call(handler));
     }
 
     static void Guard(Action action)

@@ -15,10 +15,12 @@ namespace UnityEngine
 
     public static class Input
     {
-        static Touch[] touches = new Touch[0];
+        static readonly Touch[] none = new Touch[0];
+        static readonly Queue<Touch[]> frames = new Queue<Touch[]>();
+        static Touch[] touches => frames.Count > 0 ? frames.Peek() : none;
 
-        // The player hands in the touches of the coming frame; they last one frame.
-        public static void Feed(params Touch[] frameTouches) => touches = frameTouches ?? new Touch[0];
+        // The player hands in the touches of the coming frames, one Feed a frame in turn; each lasts one frame.
+        public static void Feed(params Touch[] frameTouches) => frames.Enqueue(frameTouches ?? none);
 
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int index) => touches[index];
@@ -27,7 +29,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && touches.Any(t => t.phase == TouchPhase.Began);
         public static bool GetMouseButtonUp(int button) => button == 0 && touches.Any(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
 
-        internal static void EndFrame() => touches = new Touch[0];
-        internal static void Reset() => touches = new Touch[0];
+        internal static void EndFrame() { if (frames.Count > 0) frames.Dequeue(); }
+        internal static void Reset() => frames.Clear();
     }
 }
