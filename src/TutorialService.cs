@@ -242,8 +242,8 @@ public class TutorialService : DalvaTix<TutorialService>
   // 選択したフェーズにリセットする
   public void ResetTutorial()
   {
-    // Moves back to the first phase of the current chapter. Phases after ExplainBoosterBall keep
-    // their main phase, but the sub-tutorial phases below are still reset.
+    // Moves back to the first phase of the current chapter; Finish keeps its main phase, but the
+    // sub-tutorial phases below are still reset.
     if( MainPhase <= MainTutorialPhase.Prologue )
     {
       GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.None;
@@ -260,7 +260,7 @@ public class TutorialService : DalvaTix<TutorialService>
     {
       GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.GachaTop1;
     }
-    else if( MainPhase <= MainTutorialPhase.GachaResult )
+    else if( MainPhase <= MainTutorialPhase.HomeGo )
     {
       GD.M.PlayerEntity.Value.MainTutorialPhase = (int)MainTutorialPhase.HomeFriends;
     }
