@@ -112,6 +112,7 @@ public class RewardService
 		if (Info.Type == ItemKey.Ball) {
 			for (int i = 0; i < Info.Count; i++) {
 				var ballPresentEntity = GRUtil.CloneDeep (entity);
+				ballPresentEntity.Id = GD.M.PlayerPresentList.Count + 1;
 				ballPresentEntity.Count = 1;
 				GD.M.PlayerPresentList.Add (ballPresentEntity);
 			}
