@@ -10,8 +10,6 @@ public class PlayerPurchaseReceiptEntity : GRPlayerEntityBase
     /// </summary>
     public static string TableName = "player_purchase_receipt";
     public int Id;
-    public int Phase;
-    public bool Deleted;
     public string ProductId;
     public int Price;
     public int SpendType;
@@ -19,10 +17,12 @@ public class PlayerPurchaseReceiptEntity : GRPlayerEntityBase
     public string Receipt;
     public string TransactionId;
     public string Signature;
+    public int Phase;
     public bool IsRestored;
     public int StoreType;
     public long CreatedAt;
     public long UpdatedAt;
+    public bool Deleted;
 
     /// <summary>
     /// Logical deletion sets Deleted and leaves the row in place.
