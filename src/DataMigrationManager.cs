@@ -90,7 +90,7 @@ public class DataMigrationManager : DalvaTix<DataMigrationManager>
 
     private bool CanAutoBackupAfterGacha
     {
-        get { return 0 < GM.I.GetParam("can_auto_backup_at_startup"); }
+        get { return 0 < GM.I.GetParam("can_auto_backup_after_gacha"); }
     }
 
 
