@@ -50,7 +50,7 @@ public class GachaJobTests : BootedGameTest
     {
         EnterHome();
         int balls = GD.M.PlayerBallList.Count;
-        OpenGachaPopup(GachaService.GachaType.Premiere, 2);
+        OpenGachaPopup(GachaService.GachaType.Premiere, 3);
 
         Assert.True(Player.Tap("GachaButtonLeft"));
         EngineLoop.RunSeconds(1);
@@ -61,13 +61,19 @@ public class GachaJobTests : BootedGameTest
         Assert.True(Player.Tap("_OkButton"));
         EngineLoop.RunSeconds(3);
 
-        var receipt = Assert.Single(GD.M.PlayerPurchaseReceiptList);
-        Assert.Equal(("com.example.ballbattle.gacha360", 0), (receipt.ProductId, receipt.Phase));
         Assert.False(SVC.Purchase.IsPurchaseProcessing);
         Assert.False(Shows<GachaPerformancePresenter>());
         Assert.Empty(SVC.Gacha.ChosenBallList);
         Assert.Empty(GD.M.PlayerGachaHistoryList);
         Assert.Equal(balls, GD.M.PlayerBallList.Count);
+
+        // The open receipt is read back after a restart as it was written.
+        Player.Quit();
+        EngineLoop.Reset();
+        Player.Boot();
+        Assert.True(Reach<TopPresenter>());
+        var receipt = Assert.Single(GD.M.PlayerPurchaseReceiptList);
+        Assert.Equal(("com.example.ballbattle.gacha360", 1, 3, 0), (receipt.ProductId, receipt.Price, receipt.ObtainId, receipt.Phase));
     }
 
     [Fact]
@@ -84,6 +90,30 @@ public class GachaJobTests : BootedGameTest
         Assert.True(Assert.Single(GD.M.PlayerPresentList).HasReceived());
         Assert.False(GD.M.PlayerNotiEntity.Value.HasPresentNoti);
         Assert.True(Shows<PopupCommon>()); // "received"
+    }
+
+    // A present of two balls is two presents, both still in the box after a restart.
+    [Fact]
+    public void APresentOfTwoBallsIsKeptWholeOverARestart()
+    {
+        EnterHome();
+        SVC.Reward.Earn(new CommonRewardEntity { Type = "Ball", Param = 2, Count = 2 }, false, PresentOrigin.Compensation);
+        Player.Quit();
+        EngineLoop.Reset();
+        Player.Boot();
+        Assert.True(Reach<TopPresenter>());
+        TapTitlePastTutorial();
+        Assert.True(Reach<HomePresenter>());
+        int balls = GD.M.PlayerBallList.Count;
+
+        Assert.True(Player.Tap("BtnMenu"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("BtnPresent"));
+        Assert.True(Reach<PresentPresenter>());
+        Assert.True(Player.Tap("BtnReceiveAll"));
+        EngineLoop.RunSeconds(1);
+
+        Assert.Equal(balls + 2, GD.M.PlayerBallList.Count);
     }
 
     // Receive-all skips a present that would go over the item's count limit: it stays in the box.
