@@ -359,6 +359,9 @@ public class GRGameManager : DalvaTix<GRGameManager>
         SVC.Stage.StageTypeValue = StageType.Event;
         InitStageInfo();
 
+        //イベントマスターに登録されているイベントが全てPlayerEventListにあるかを検証
+        InitEventInfo();
+
         //--------------------------------------------------------------------------------
         //図鑑情報IDはプレイヤーデータである為マスターデータ読み込み後にInitを呼ぶ必要あり
         //--------------------------------------------------------------------------------
@@ -606,6 +609,23 @@ public class GRGameManager : DalvaTix<GRGameManager>
             entity.State             = (stage.ReleaseConditionId != -1) ? StageState.Lock : StageState.New;
             entity.ClearCount        = 0;
             GD.M.PlayerStageList.Add(entity);
+        }
+    }
+
+    // PlayerEventEntityの初期化
+    private void InitEventInfo()
+    {
+        foreach (var eventInfo in GD.M.EventList.OrderBy(e => e.Id))
+        {
+            //既存イベントと被っていればskip
+            if (GD.M.PlayerEventList.Value.Exists(p => p.Id == eventInfo.Id)) { continue; }
+
+            //既存イベントと被らないイベントは追加登録
+            PlayerEventEntity entity = new PlayerEventEntity();
+            entity.Id                = eventInfo.Id;
+            entity.GrainerToken      = "0";
+            entity.State             = PlayerEventState.None;
+            GD.M.PlayerEventList.Add(entity);
         }
     }
 
