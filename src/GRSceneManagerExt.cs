@@ -189,7 +189,7 @@ public static class GRSceneManagerExt
                 "04_LimitBreak/LimitBreakBallSelect",
                 "",
                 "",
-                "",
+                "Event/Ranking",
                 "12_KemoP/SelectKemoP",
                 "12_KemoP/KemoPAllocation",
                 "",
