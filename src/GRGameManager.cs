@@ -547,6 +547,26 @@ public class GRGameManager : DalvaTix<GRGameManager>
             entity.State            = (area.ReleaseConditionId != -1) ? StageState.Lock : StageState.New;
             GD.M.PlayerAreaList.Add(entity);
         }
+
+        // イベント関連
+        {
+            List<EventEntity> eventList                = SVC.Event.GetMiniEventList();
+            foreach (var eventInfo in eventList)
+            {
+                //既存エリアと被っていればskip
+                if (playerAreaInfoList.Exists(p => p.PlayerAreaId == eventInfo.AreaId)) { continue; }
+
+                //既存エリアと被らないエリアは追加登録
+                var entity              = new PlayerAreaEntity();
+                entity.Id               = GD.M.PlayerAreaList.Count + 1;
+                entity.PlayerAreaId     = eventInfo.AreaId;
+                entity.ClearCount       = 0;
+                entity.Type             = StageType.Event;
+                entity.State            = StageState.New;
+                GD.M.PlayerAreaList.Add(entity);
+            }
+        }
+
         //New付けの確認
         //全クリ確認
         if (SVC.Stage.GetPlayerStageList(StageType.None).Count == 0) { return; }
@@ -560,25 +580,6 @@ public class GRGameManager : DalvaTix<GRGameManager>
                 // appended, which is the first area added this run. If the last stage is cleared
                 // and no new area was appended, the index is past the end and this throws.
                 SVC.Stage.GetPlayerAreaList()[playerAreaInfoList.Count].State = StageState.New;
-            }
-
-            // イベント関連
-            {
-                List<EventEntity> eventList                = SVC.Event.GetMiniEventList();
-                foreach (var eventInfo in eventList)
-                {
-                    //既存エリアと被っていればskip
-                    if (playerAreaInfoList.Exists(p => p.PlayerAreaId == eventInfo.AreaId)) { continue; }
-
-                    //既存エリアと被らないエリアは追加登録
-                    var entity              = new PlayerAreaEntity();
-                    entity.Id               = GD.M.PlayerAreaList.Count + 1;
-                    entity.PlayerAreaId     = eventInfo.AreaId;
-                    entity.ClearCount       = 0;
-                    entity.Type             = StageType.Event;
-                    entity.State            = StageState.New;
-                    GD.M.PlayerAreaList.Add(entity);
-                }
             }
         }
     }
