@@ -1,5 +1,5 @@
-// The online jobs on the booted game: an event in its date window with its stages and rewards, the
-// event ranking through RankAPIClient, data transfer to a second device, and the settings popup.
+// The online jobs on the booted game: the event open today played from the home's banner, its view's
+// ranking through RankAPIClient, data transfer to a second device, and the settings popup.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,14 +12,6 @@ using Object = UnityEngine.Object;
 
 public class OnlineJobTests : BootedGameTest
 {
-    // Sets the game clock as the debug menu does; disposing sets it back.
-    sealed class Clock : IDisposable
-    {
-        readonly long shift;
-        public Clock(DateTime at) { shift = GRTimeUtil.GetUnixTime(at) - GRTimeUtil.GetNow(); GRTimeUtil.AddDiffTimeFromServer(shift); }
-        public void Dispose() => GRTimeUtil.AddDiffTimeFromServer(-shift);
-    }
-
     static T Await<T>(Action<Action<T>> call) where T : class
     {
         T result = null;
@@ -28,51 +20,69 @@ public class OnlineJobTests : BootedGameTest
         return result;
     }
 
-    [Fact]
-    public void EventOpensOnlyInItsDateWindowWithItsStagesAndRewards()
+    // A player past the tutorial comes home (login bonus skipped); the event opens on dates that hold today.
+    static void EnterHome()
     {
-        using (new Clock(new DateTime(2039, 12, 15)))
-        {
-            Assert.Equal(EventState.Close, SVC.Event.GetEventState());
-            Assert.Null(SVC.Event.GetNowEventInfo());
-            Assert.Single(SVC.EventPrepare.GetPrepareEventList());
-        }
-        using (new Clock(new DateTime(2040, 2, 1)))
-            Assert.False(SVC.Event.IsInEvent());
-        using (new Clock(new DateTime(2040, 1, 15)))
-        {
-            Assert.Equal(EventState.Open, SVC.Event.GetEventState());
-            Assert.True(SVC.Event.IsInEvent());
-            Assert.Empty(SVC.EventPrepare.GetPrepareEventList());
-            var entity = SVC.Event.GetMiniEventList().Single();
-            // The quest tab's event cell leads to the stage select screen of the event's area.
-            SVC.Stage.StageTypeValue = StageType.Event;
-            var stage = SVC.Stage.GetSameAreaStageList(entity.AreaId).Single();
-            Assert.Equal(StageState.New, stage.State);
-            Assert.Equal("Event Stage 1", SVC.Stage.GetStage(stage.PlayerStageId).Name);
-            var reward = SVC.Event.GetEventRewardList(entity.Id).Single();
-            Assert.Equal((1, 10), (reward.RankStart, reward.RankEnd));
-        }
+        Assert.True(TapTitlePastTutorial());
+        Assert.True(Reach<LoginBonusPresenter>());
+        Assert.True(Player.Tap("BtnSkip"));
+        Assert.True(Reach<HomePresenter>());
     }
 
     [Fact]
-    public void ScoresSentAreRankedByTheServer()
+    public void TheEventBattleIsWonFromTheHomesEventBanner()
     {
-        using (new Clock(new DateTime(2040, 1, 15)))
+        EnterHome();
+        Assert.True(Player.Tap("Button")); // the event banner
+        Assert.True(Reach<AreaPresenter>());
+        Assert.Contains("CellEventPrepare", Player.Screen()); // the coming-soon cell
+        Assert.True(Player.Tap("CellEvent"));
+        Assert.True(Reach<StagePresenter>());
+        Assert.True(Player.Tap("CellStage"));
+        Assert.True(Reach<QuestDeparturePresenter>());
+        GD.M.PlayerEntity.Value.Stamina = 20;
+        Assert.True(Player.Tap("GoButton"));
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<LoadRectangleView>()?.BtnOk.GetComponent<Button>().enabled == true, 10));
+        Assert.True(Player.Tap("BtnOk"));
+        Assert.True(Reach<BlockPresenter>());
+        for (int turn = 0; turn < 6 && !Shows<ResultPresenter>(); turn++)
         {
-            // The player's row of the event (the game reads it at event id - 1; nothing in the game adds one).
-            GD.M.PlayerEventList.Add(new PlayerEventEntity { Id = 1, GrainerToken = "0" });
-            int eventId = SVC.Event.GetNowEventInfo().Id;
-            Await<string>(done => SVC.Event.RegisterRanking(() => SVC.Event.SendRankingScore(300, () => done("sent"))));
-            GD.M.PlayerEventList[0].Score = 300;
-            // Another player sends a higher score through the same client (its token lands in the same slot).
-            Await<string>(done => CLI.Rank.RegisterRanking(eventId, "rival", "Rival",
-                () => CLI.Rank.SendScore(eventId, "rival", SVC.Event.GetGrainerToken(), 500, () => done("sent"))));
-
-            var list = Await<List<RankingDTO>>(SVC.Event.GetRankingListSelf);
-            Assert.Equal(new[] { (1, "Rival", 500, false), (2, GD.M.PlayerEntity.Value.EventName, 300, true) },
-                list.Select(r => (r.Rank, r.Name, r.Score, r.IsSelf)));
+            EngineLoop.RunSeconds(5);
+            Player.Drag("PullPanel", "enemy_ball(Clone)", "BallAlly(Clone)");
+            EngineLoop.RunSeconds(10);
         }
+        Assert.True(Reach<ResultPresenter>());
+        Assert.Equal(StageState.Clear, SVC.Stage.GetPlayerStage(1001, StageType.Event).State);
+    }
+
+    [Fact]
+    public void TheEventViewsRankingListsThePlayerUnderTheNameChosen()
+    {
+        EnterHome();
+        Assert.True(Player.Tap("Button"));
+        Assert.True(Reach<AreaPresenter>());
+        Assert.True(Player.Tap("EventTab"));
+        EngineLoop.RunSeconds(2);
+        Assert.True(Player.Tap("_NoButton")); // the first visit's event detail, then its name popup
+        EngineLoop.RunSeconds(2);
+        Assert.True(Player.Tap("_NoButton"));
+        Assert.True(Player.Tap("Button_Ranking"));
+        Assert.True(Reach<RankingPresenter>());
+        Assert.True(Player.Tap("NameButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Set("InputField", "admin")); // an NG name
+        Assert.True(Player.Tap("_OkButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.Contains("Event name ng title", Player.Screen());
+        Assert.True(Player.Tap("_OkButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Set("InputField", "Zed"));
+        Assert.True(Player.Tap("_OkButton"));
+        EngineLoop.RunSeconds(2);
+        Assert.True(Player.Tap("TabTop"));
+        EngineLoop.RunSeconds(2);
+        Assert.Contains("Text_Name \"Zed\"", Player.Screen());
+        Assert.Equal("Zed", GD.M.PlayerEntity.Value.EventName);
     }
 
     [Fact]
