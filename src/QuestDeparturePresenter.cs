@@ -85,7 +85,7 @@ public class QuestDeparturePresenter : MonoBehaviour
                 GD.M.SavePlayerEntity();
                 SVC.Ana.SendSelectPartyLogEvent(GD.M.PlayerPartyList[SVC.Party.PartyIndex].GetBallIdArray());
                 
-                SVC.Server.RequestQuestStartActionLog(stage.AreaId, stage.AreaId);
+                SVC.Server.RequestQuestStartActionLog(stage.AreaId, stage.StageId);
                 
                 SVC.Ana.IncreaseAnalyticsCount(AnalyticsService.CountType.QuestDeparture, 1);
                 DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceEnterBattle);
