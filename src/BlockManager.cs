@@ -161,7 +161,7 @@ public class BlockManager
         }
         catch { }
 
-        foreach (int i in GD.M.PlayerPartyList[0].GetBallIdArray())
+        foreach (int i in GD.M.PlayerPartyList[GD.M.PlayerEntity.Value.PartyIndex].GetBallIdArray())
         {
 
             PlayerBallEntity b = SVC.Entity.GetPlayerBallEntity(i);

@@ -289,6 +289,6 @@ public class ResultPresenter : BaseScenePresenter
     private void SaveClearReward()
     {
         GD.M.SavePlayerData();
-        SVC.Server.RequestQuestClearActionLog(StageInfo.AreaId, StageInfo.AreaId, SVC.Reward.GetCommaRewardList(RewardList));
+        SVC.Server.RequestQuestClearActionLog(StageInfo.AreaId, StageInfo.StageId, SVC.Reward.GetCommaRewardList(RewardList));
     }
 }
