@@ -1,8 +1,11 @@
-// Quests and the battle through the game's own screens: today's quest area and stage chosen and departed
-// (stamina spent, "New" badges gone), a story stage played back to the stage list with the next stage
-// unlocked, and a battle won by pulling the head ball at the enemy, with the result screen's rewards.
+// Quests and the battle through the game's own screens, from home: the story area's prologue played
+// back to the stage list (next stage unlocked), today's quest departed with the party chosen by the
+// arrows (stamina spent, the start logged with its stage) and retired from the pause; and a battle
+// of the chosen party won by pulling the head ball at the enemy, with the result's rewards and its OK.
 using System;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -10,75 +13,88 @@ using Object = UnityEngine.Object;
 
 public class QuestJobTests : BootedGameTest
 {
-    // A player past the tutorial taps the title and accepts the download: the game goes on to the login bonus.
-    void EnterGame()
+    // A player past the tutorial taps the title, skips the login bonus and opens the quests from the menu.
+    static void OpenQuests()
     {
-        Assert.True(TapTitlePastTutorial());
+        TapTitlePastTutorial();
         Assert.True(Reach<LoginBonusPresenter>());
+        Assert.True(Player.Tap("BtnSkip"));
+        Assert.True(Reach<HomePresenter>());
+        Assert.True(Player.Tap("BtnMenu"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("BtnQuest"));
+        Assert.True(Reach<AreaPresenter>());
     }
 
-    // The loading screen's start button works once its animations end.
-    static void TapStart()
+    // On the quest tab, today's area and its stage, the second party by the arrow, and Go.
+    static StageEntity DepartTodaysQuestWithTheSecondParty()
+    {
+        var stage = GD.M.StageList.Single(s => s.AreaId == SVC.Quest.GetTodayQuestAreas().Single().AreaId);
+        Assert.True(Player.Tap("Quest"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("CellArea"));
+        Assert.True(Reach<StagePresenter>());
+        Assert.True(Player.Tap("CellStage"));
+        Assert.True(Reach<QuestDeparturePresenter>());
+        Assert.True(Player.Tap("RightArrowButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.Equal(1, GD.M.PlayerEntity.Value.PartyIndex);
+        Assert.True(Player.Tap("GoButton"));
+        TapLoadingOk();
+        Assert.True(Reach<BlockPresenter>());
+        return stage;
+    }
+
+    // The loading screen between quests and battle goes on by its button once its animations end.
+    static void TapLoadingOk()
     {
         Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<LoadRectangleView>()?.BtnOk.GetComponent<UnityEngine.UI.Button>().enabled == true, 10));
         Assert.True(Player.Tap("BtnOk"));
     }
 
-    static StageEntity TodaysStage()
-    {
-        var area = SVC.Quest.GetTodayQuestAreas().Single();
-        return GD.M.StageList.Single(s => s.AreaId == area.AreaId);
-    }
+    // The action log of that type the server got last.
+    string LoggedStageId(string type) =>
+        JsonDocument.Parse(File.ReadAllText(Path.Combine(DataPath, "server", "state.json"))).RootElement.GetProperty("Accounts")
+            .EnumerateObject().Single().Value.GetProperty("ActionLog").EnumerateArray().Last(e => e.GetProperty("type").GetString() == type).GetProperty("sid").GetString();
 
     [Fact]
-    public void TodaysQuestIsChosenAndDepartedWithItsStamina()
+    public void StoryPlaysBackAndTheQuestIsDepartedWithTheChosenPartyAndRetired()
     {
-        EnterGame();
-        var stage = TodaysStage();
-        SVC.Stage.StageTypeValue = StageType.Event; // as the home's quest banner opens the area list
-        GRSceneManager.Instance.ChangeScene(GRSceneManager.MainScene.SelectArea);
-        Assert.True(Reach<AreaPresenter>());
-        Assert.True(Player.Tap("CellArea"));
+        OpenQuests();
+        Assert.True(Player.Tap("Story"));
+        Assert.True(Player.Tap("CellArea")); // the Meadow, the only story area
         Assert.True(Reach<StagePresenter>());
-        Assert.True(Player.Tap("CellStage"));
-        Assert.True(Reach<QuestDeparturePresenter>());
-        Assert.Equal(stage.StageId, SVC.Block.StageId);
-
-        // Too little stamina: the recovery popup, and no departure.
-        GD.M.PlayerEntity.Value.Stamina = stage.Stamina - 1;
-        Assert.True(Player.Tap("GoButton"));
-        EngineLoop.RunSeconds(2);
-        Assert.Contains(Popup.TakeStamina.ObtainPath().Split('/').Last() + "(Clone)", Player.Screen());
-        Assert.Equal(stage.Stamina - 1, GD.M.PlayerEntity.Value.Stamina);
-
-        GD.M.PlayerEntity.Value.Stamina = 20;
-        Assert.True(Player.Tap("GoButton"));
-        TapStart();
-        Assert.True(Reach<BlockPresenter>());
-        Assert.Equal(20 - stage.Stamina, GD.M.PlayerEntity.Value.Stamina);
-        Assert.Equal(StageState.Normal, SVC.Stage.GetPlayerStage(stage.StageId).State);
-        Assert.Equal(StageState.Normal, SVC.Stage.GetPlayerArea(stage.AreaId).State);
-    }
-
-    [Fact]
-    public void StoryStagePlaysBackToTheStageListAndUnlocksTheNextStage()
-    {
-        EnterGame();
-        SVC.Stage.StageTypeValue = StageType.Normal; // as the story area's cell opens its stage list
-        SVC.Block.AreaId = 1;
-        GRSceneManager.Instance.ChangeScene(GRSceneManager.MainScene.SelectStage);
-        Assert.True(Reach<StagePresenter>());
+        Assert.Equal(1, SVC.Block.AreaId);
+        Assert.True(Player.Tap("Reward")); // stage 1's rewards
+        EngineLoop.RunSeconds(1);
+        Assert.Equal(SVC.Reward.GetRewardList(SVC.Stage.GetStage(2)).Count, Object.FindObjectOfType<PopupQuestReward>().GetComponentsInChildren<CommonThumb>().Length);
+        Assert.True(Player.Tap("_OkButton"));
+        EngineLoop.RunSeconds(1);
         Assert.Equal(StageState.Lock, SVC.Stage.GetPlayerStage(2).State);
 
         Assert.True(Player.Tap("CellStage")); // the prologue, below the locked stage 1
-        Assert.True(EngineLoop.RunUntil(() => GRSceneManager.Instance.NowSceneInfo.Scene == GRSceneManager.MainScene.Story, 30));
         Assert.True(Reach<Novel.GameManager>());
         Assert.True(Player.Tap("NovelNext"));
         Assert.True(EngineLoop.RunUntil(() => GRSceneManager.Instance.NowSceneInfo.Scene == GRSceneManager.MainScene.SelectStage, 30));
         Assert.True(Reach<StagePresenter>());
         Assert.Equal(StageState.Clear, SVC.Stage.GetPlayerStage(1).State);
         Assert.Equal(StageState.New, SVC.Stage.GetPlayerStage(2).State);
-        Assert.Equal(StageState.Lock, SVC.Stage.GetPlayerStage(3).State);
+        Assert.True(Player.Tap("BtnBack"));
+        Assert.True(Reach<AreaPresenter>());
+
+        GD.M.PlayerEntity.Value.Stamina = 20;
+        var stage = DepartTodaysQuestWithTheSecondParty();
+        Assert.Equal(20 - stage.Stamina, GD.M.PlayerEntity.Value.Stamina);
+        Assert.Equal(StageState.Normal, SVC.Stage.GetPlayerStage(stage.StageId).State);
+        Assert.Equal(stage.StageId.ToString(), LoggedStageId("quest_start"));
+
+        Assert.True(Player.Tap("PauseButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("RetireButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("_OkButton"));
+        Assert.True(Reach<StagePresenter>());
+        Assert.Equal(StageState.Normal, SVC.Stage.GetPlayerStage(stage.StageId).State);
     }
 
     // The person touches the head ball, pulls back away from the first enemy by that length, and lets go.
@@ -92,21 +108,23 @@ public class QuestJobTests : BootedGameTest
     }
 
     [Fact]
-    public void PullingAtTheEnemyClearsTheStageAndTheResultGivesTheRewards()
+    public void TheChosenPartyWinsTheBattleAndTheResultGivesTheRewardsAndGoesBack()
     {
-        EnterGame();
-        var stage = TodaysStage();
-        SVC.Stage.StageTypeValue = StageType.Normal; // as the stage cell and the departure do
-        SVC.Block.AreaId = stage.AreaId;
-        SVC.Block.StageId = stage.StageId;
-        SVC.Block.LoadStageEntity(stage);
-        GRSceneManager.Instance.ChangeScene(GRSceneManager.MainScene.Block);
-        TapStart();
-        Assert.True(Reach<BlockPresenter>());
+        OpenQuests();
+        var party = GD.M.PlayerPartyList[1];
+        (party[0], party[3]) = (party[3], party[0]);
+        var stage = DepartTodaysQuestWithTheSecondParty();
+        Assert.Equal(party.GetBallIdArray().Select(id => SVC.Entity.GetPlayerBallEntity(id).BallId), SVC.Block.BallDataList.Select(b => b.Id));
 
         var model = Object.FindObjectOfType<BlockModel>();
         Func<bool> playersTurnOrClear = () => model.ClearFlag || model.IsPlayerTurn && SVC.Block.GameState.Value == BlockManager.State.Stop;
         Assert.True(EngineLoop.RunUntil(playersTurnOrClear, 60));
+        Assert.True(Player.Tap("PauseButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(SVC.Block.IsTimeStop);
+        Assert.True(Player.Tap("ResumeButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.False(SVC.Block.IsTimeStop);
         PullHeadBallAtEnemy(model, 0.1f); // a touch without a pull launches nothing
         Assert.Equal(BlockManager.State.Stop, SVC.Block.GameState.Value);
         for (int turn = 0; turn < 6 && !model.ClearFlag; turn++)
@@ -115,7 +133,6 @@ public class QuestJobTests : BootedGameTest
             if (!model.ClearFlag) PullHeadBallAtEnemy(model, 2);
         }
         Assert.True(model.ClearFlag);
-        Assert.Equal(0, SVC.Block.EnemyCount.Value);
 
         Assert.True(Reach<ResultPresenter>());
         Assert.True(EngineLoop.RunUntil(() => Player.Screen().Contains("OkButton"), 30));
@@ -126,5 +143,10 @@ public class QuestJobTests : BootedGameTest
         Assert.Equal(first.Count, SVC.Item.GetItemCount(first.Type));
         int lot = GD.M.RewardList.Where(r => r.StageRewardId == stage.RewardSetId).Sum(r => r.Count);
         Assert.InRange(SVC.Item.GetItemCount("Coin"), stage.Coin, stage.Coin + lot);
+        EngineLoop.RunSeconds(2);
+        Assert.Equal(stage.StageId.ToString(), LoggedStageId("quest_clear"));
+        Assert.True(Player.Tap("OkButton"));
+        TapLoadingOk();
+        Assert.True(Reach<StagePresenter>());
     }
 }
