@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -97,15 +96,10 @@ public class QuestJobTests : BootedGameTest
         Assert.Equal(StageState.Normal, SVC.Stage.GetPlayerStage(stage.StageId).State);
     }
 
-    // The person touches the head ball, pulls back away from the first enemy by that length, and lets go.
-    static void PullHeadBallAtEnemy(BlockModel model, float length)
-    {
-        Vector3 head = model.Balls.transform.GetChild(0).position, enemy = model.Enemies.transform.GetChild(0).position;
-        Vector2 from = Camera.main.WorldToScreenPoint(head), to = Camera.main.WorldToScreenPoint(head - (enemy - head).normalized * length);
-        model.PullPanel.OnPointerDown(new PointerEventData(EventSystem.current) { position = from });
-        model.PullPanel.OnDrag(new PointerEventData(EventSystem.current) { position = to });
-        model.PullPanel.OnPointerUp(new PointerEventData(EventSystem.current) { position = to });
-    }
+    // The person presses on the first enemy, drags to the head ball (the pull, back from the enemy) and
+    // lets go there; from the head ball to itself is a touch without a pull.
+    static void PullHeadBallFrom(Transform start, BlockModel model) =>
+        Assert.True(Player.Drag("PullPanel", start.name + " 1", model.Balls.transform.GetChild(0).name + " 1"));
 
     [Fact]
     public void TheChosenPartyWinsTheBattleAndTheResultGivesTheRewardsAndGoesBack()
@@ -125,12 +119,12 @@ public class QuestJobTests : BootedGameTest
         Assert.True(Player.Tap("ResumeButton"));
         EngineLoop.RunSeconds(1);
         Assert.False(SVC.Block.IsTimeStop);
-        PullHeadBallAtEnemy(model, 0.1f); // a touch without a pull launches nothing
+        PullHeadBallFrom(model.Balls.transform.GetChild(0), model); // a touch without a pull launches nothing
         Assert.Equal(BlockManager.State.Stop, SVC.Block.GameState.Value);
         for (int turn = 0; turn < 6 && !model.ClearFlag; turn++)
         {
             Assert.True(EngineLoop.RunUntil(playersTurnOrClear, 60));
-            if (!model.ClearFlag) PullHeadBallAtEnemy(model, 2);
+            if (!model.ClearFlag) PullHeadBallFrom(model.Enemies.transform.GetChild(0), model);
         }
         Assert.True(model.ClearFlag);
 
