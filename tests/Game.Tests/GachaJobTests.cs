@@ -41,6 +41,11 @@ public class GachaJobTests : BootedGameTest
         Assert.Contains(drawn.BallId, GD.M.GachaDetailList.Where(d => d.GachaId == 1).Select(d => d.ItemId));
         Assert.Equal(balls + 1, GD.M.PlayerBallList.Count);
         Assert.Equal(drawn.BallId, GD.M.PlayerBallList.Last().BallId);
+
+        // The performance waits for its opening, then a tap each starts the lottery, shows the ball and opens its detail.
+        for (int tap = 0; tap < 3; tap++, EngineLoop.Step()) Assert.True(Player.Tap("GachaTapPanel"));
+        Assert.True(Shows<PopupOutGameBallDetail>());
+        Assert.False(Shows<GachaPerformancePresenter>());
     }
 
     // A draw that isn't paid for doesn't happen: without enough gold the popup says so; a crystal

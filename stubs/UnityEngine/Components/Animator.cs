@@ -1,6 +1,8 @@
-// Stand-in for Unity's UnityEngine.Animator and AnimatorStateInfo (engine stand-in, see README): every state ends at once, one frame after it starts.
+// Stand-in for Unity's UnityEngine.Animator and AnimatorStateInfo (engine stand-in, see README): every state ends at once, one frame after it starts;
+// the base layer starts in the controller's default state and follows its transitions (both given by the prefab table).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -28,6 +30,10 @@ namespace UnityEngine
         [NonSerialized] readonly List<LayerState> layers = new List<LayerState> { new LayerState { name = "Base Layer", weight = 1f } };
         [NonSerialized] readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
         [SerializeField] RuntimeAnimatorController m_Controller;
+        // The controller's part that the scripts wait on: the default state and transitions "From -> To on Condition",
+        // taken once From has ended if the condition holds: "end" (none), a bool parameter's name (true) or "Name = n" (an integer parameter).
+        [SerializeField] string defaultState = "";
+        [SerializeField] string[] transitions = new string[0];
 
         public Animator() { layers[0].frame = Time.frameCount; }
 
@@ -95,12 +101,33 @@ namespace UnityEngine
             if (layerIndex < 0 || layerIndex >= layers.Count) return default;
             LayerState l = layers[layerIndex];
             bool ended = Time.frameCount > l.frame && speed != 0f && isActiveAndEnabled;
+            if (layerIndex == 0 && l.state == "") l.state = defaultState;
+            if (layerIndex == 0 && ended && Follow(l)) ended = false;
             return new AnimatorStateInfo
             {
                 layerName = l.name, stateName = l.state,
                 fullPathHash = StringToHash(l.name + "." + l.state), shortNameHash = StringToHash(l.state),
                 normalizedTime = ended ? Mathf.Max(1f, l.start) : l.start,
             };
+        }
+
+        // The first transition from the layer's ended state whose condition holds: its target starts now.
+        bool Follow(LayerState l)
+        {
+            foreach (string[] t in transitions.Select(t => t.Split(new[] { " -> ", " on " }, StringSplitOptions.None)))
+            {
+                if (t[0] != l.state || !Holds(t[2])) continue;
+                l.state = t[1]; l.start = 0f; l.frame = Time.frameCount;
+                return true;
+            }
+            return false;
+        }
+
+        bool Holds(string condition)
+        {
+            string[] c = condition.Split(" = ");
+            parameters.TryGetValue(StringToHash(c[0]), out object value);
+            return condition == "end" || (c.Length == 1 ? value is true : value is int n && n.ToString() == c[1]);
         }
     }
 }

@@ -204,6 +204,7 @@ namespace UnityEngine
         {
             if (type.IsEnum) return v.ValueKind == JsonValueKind.String ? Enum.Parse(type, v.GetString()) : Enum.ToObject(type, v.GetInt64());
             if (type == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
+            if (type == typeof(string[])) return v.EnumerateArray().Select(e => e.GetString()).ToArray();
             if (type == typeof(bool)) return v.GetBoolean();
             if (typeof(Object).IsAssignableFrom(type)) return Resources.Load(v.GetString(), type); // an asset (clip, sprite...) by its path
             if (type == typeof(Vector2) || type == typeof(Vector3))
