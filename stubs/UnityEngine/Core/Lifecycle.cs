@@ -95,7 +95,7 @@ namespace UnityEngine
             return c;
         }
 
-        // Serialized fields of a Component/GameObject type that are null get a child object named after the field;
+        // Serialized fields of a Component/GameObject type that are null (and not [HideInInspector]) get a child object named after the field;
         // null strings, arrays, lists and serializable classes become empty values, as Unity's deserialisation leaves them.
         internal static void FillFields(object target, GameObject owner, int depth, HashSet<Type> chain)
         {
@@ -103,6 +103,7 @@ namespace UnityEngine
             {
                 if (f.GetValue(target) != null) continue;
                 Type ft = f.FieldType;
+                if (typeof(Object).IsAssignableFrom(ft) && f.IsDefined(typeof(HideInInspector), false)) continue; // the inspector cannot set it: it stays null
                 object value = null;
                 if (ft == typeof(string)) value = "";
                 else if (ft.IsArray && ft.GetArrayRank() == 1) value = Array.CreateInstance(ft.GetElementType(), 0);
