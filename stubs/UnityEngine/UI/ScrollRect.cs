@@ -1,4 +1,6 @@
-// Stand-in for Unity's UnityEngine.UI.ScrollRect (engine stand-in, see README): drags and scrolls move the content within its bounds; no inertia.
+// Stand-in for Unity's UnityEngine.UI.ScrollRect (engine stand-in, see README): drags and scrolls move the content within its bounds and raise
+// onValueChanged with the normalized position; no inertia.
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -9,8 +11,12 @@ namespace UnityEngine.UI
         [SerializeField] bool m_Horizontal = true;
         [SerializeField] bool m_Vertical = true;
         [System.NonSerialized] bool dragging;
+        [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+
+        [System.Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         public RectTransform content { get => m_Content; set => m_Content = value; }
+        public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
         public bool vertical { get => m_Vertical; set => m_Vertical = value; }
 
@@ -19,6 +25,19 @@ namespace UnityEngine.UI
         {
             Rect view = ((RectTransform)transform).rect, c = m_Content.rect;
             return new Vector2(Mathf.Max(0f, c.width - view.width), Mathf.Max(0f, c.height - view.height));
+        }
+
+        public Vector2 normalizedPosition => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
+
+        // 0 at the left, 1 at the right (content anchored at the left and moved left by scrolling).
+        public float horizontalNormalizedPosition
+        {
+            get
+            {
+                float hidden = Hidden().x;
+                if (hidden <= 0f) return m_Content.anchoredPosition.x < 0f ? 1f : 0f;
+                return -m_Content.anchoredPosition.x / hidden;
+            }
         }
 
         // 1 at the top, 0 at the bottom (content anchored at the top and moved up by scrolling).
@@ -40,10 +59,11 @@ namespace UnityEngine.UI
 
         void MoveContent(Vector2 delta)
         {
-            Vector2 hidden = Hidden(), p = m_Content.anchoredPosition;
+            Vector2 hidden = Hidden(), p = m_Content.anchoredPosition, before = p;
             if (m_Horizontal) p.x = Mathf.Clamp(p.x + delta.x, -hidden.x, 0f);
             if (m_Vertical) p.y = Mathf.Clamp(p.y + delta.y, 0f, hidden.y);
             m_Content.anchoredPosition = p;
+            if (p != before) m_OnValueChanged.Invoke(normalizedPosition);
         }
 
         public virtual void OnBeginDrag(PointerEventData eventData)
