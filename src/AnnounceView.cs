@@ -37,7 +37,7 @@ using Outpost.CommonView.Animation;
 				UnityEngine.Object.Instantiate(GRResourceCommon.LoadPrefab("Prefabs/Scene/UI/00_Component/Cell/CellNotice"), UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity, ListView.transform);
 			// Reparented with worldPositionStays false so the cell keeps its prefab-local layout.
 			cellObj.transform.SetParent(ListView.transform, false);
-			CellAnnounce sc = cellObj.GetComponentInChildren<CellAnnounce>();
+			CellAnnounce sc = cellObj.GetComponentInChildren<CellAnnounce>(true);
 			sc.Init(index,dto);
 			ItemObjects.Add(cellObj);
 		}

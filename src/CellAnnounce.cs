@@ -32,7 +32,7 @@ public class CellAnnounce : CommonButton
 	/// <summary>
 	/// ボタンタップ
 	/// </summary>
-	public void OnButtonDown()
+	protected override void OnButtonDown()
 	{
 		SetNewImageActive(false);
 		// Requires an AnnouncePresenter in a parent object.
