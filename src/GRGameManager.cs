@@ -646,11 +646,12 @@ public class GRGameManager : DalvaTix<GRGameManager>
     {
         int nowDay = GRTimeUtil.GetNowDay();
 
-        // Resets the counter only when the date has changed. Otherwise the day's running total
-        // carries on.
+        // Resets the counter and the claimed rewards only when the date has changed. Otherwise the
+        // day's running total carries on.
         if(GRUtil.IsDateUpdated())
         {
             GD.M.PlayerEntity.Value.TodayPlayTime = 0;
+            GD.M.PlayerEntity.Value.PlayTimeGetFlag = 0;
         }
 
         // Adds one second per tick for as long as this object lives. AddTo ends the subscription
