@@ -88,9 +88,10 @@ public class PopupSetting : BasePopup {
 
         // Skip(1) drops the value emitted on subscribe, so opening the popup does not resend the
         // current setting.
-        Toggle_Push.OnValueChangedAsObservable().Skip(1).Subscribe(value =>
-            SVC.Push.SetSubscribe(value) // プッシュの購読変更.
-        ).AddTo(this);
+        Toggle_Push.OnValueChangedAsObservable().Skip(1).Subscribe(value => {
+            SVC.Push.EnableNoti = value;
+            SVC.Push.SetSubscribe(value); // プッシュの購読変更.
+        }).AddTo(this);
 
         // Skip(1) keeps the initial emission from setting the volume again; the same holds for the
         // SE slider.
