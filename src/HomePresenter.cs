@@ -295,6 +295,9 @@ public class HomePresenter : BaseScenePresenter
 			// お知らせ
 			yield return ShowAnnouncePopupIfNeeded();
 
+			// 相互送客
+			DalvaTix<GearBridgeManager>.Instance.ShowPopup();
+
 			// インタースティシャル
 			SVC.Ad.ShowInterstitialIfNeeded();
 		}
