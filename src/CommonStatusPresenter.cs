@@ -61,6 +61,13 @@ public class CommonStatusPresenter : MonoBehaviour
         Observable.Interval(TimeSpan.FromSeconds(1))
             .Subscribe(_ => Model.DecreaceStaminaTimeUtil())
             .AddTo(this);
+
+        // The time to the next stamina point, as m:ss; hidden while stamina is full.
+        Model.TakeStaminaTimeUntil.Subscribe(time => StaminaTimeText.text = $"{time / 60}:{time % 60:00}").AddTo(this);
+        Observable.EveryUpdate().Select(_ => SVC.CStatus.IsMaxStamina())
+            .DistinctUntilChanged()
+            .Subscribe(isMax => StaminaTime.SetActive(!isMax))
+            .AddTo(this);
             
         // 取得数増減でカウントインアニメーション
         Observable.EveryUpdate().Select(_ => SVC.Item.GetItemCount(ItemKey.Coin))
