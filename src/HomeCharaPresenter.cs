@@ -190,8 +190,8 @@ public class HomeCharaPresenter : MonoBehaviour {
         if (ShouldAddData == true) {
             //訪問情報を追加
             var lCharaEntity = new PlayerHomeCharaEntity();
-            // The id is the list size plus one, so ids can repeat after entries are deleted.
-            lCharaEntity.Id = GD.M.PlayerHomeCharaList.Count + 1;
+            // The id is one past the largest id in the list, so it never repeats a seated one.
+            lCharaEntity.Id = GD.M.PlayerHomeCharaList.Select(c => c.Id).DefaultIfEmpty().Max() + 1;
             lCharaEntity.BallId = Entity.BallId;
             lCharaEntity.AreaNum = this.AreaNum;
             // Uses the maximum value until the character stands and a real end time is set.

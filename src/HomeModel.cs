@@ -106,20 +106,19 @@ public class HomeModel : MonoBehaviour
 	/// </summary>
 	private void VisitCharaInInterval( long Seconds )
 	{
-		// Each pass uses up one visit interval and seats one character. Example: a gap of 100 with
-		// intervals of 30 gives visits at 70, 40 and 10, then stops. The recursion also ends early
-		// once no seat or no eligible character is left.
+		// Each pass uses up one visit interval and seats one character while the remaining gap is
+		// positive. Example: a gap of 100 with intervals of 30 gives visits at 70, 40 and 10, then
+		// stops. The recursion also ends early once no seat or no eligible character is left.
 		var currentAt	= (long)GetNextCharaVisitInterval();
 		Seconds			-= currentAt;
+		if ( 0L >= Seconds )
+			return;
 
 		var ret = VisitChara( false );
 		if ( !ret )
 			return;
 
-		if ( 0L < Seconds )
-		{
-			VisitCharaInInterval( Seconds );
-		}
+		VisitCharaInInterval( Seconds );
 
 	}
 
