@@ -1,0 +1,76 @@
+// The home and menu jobs played from the title as a person: the announcements, the play-time
+// missions and the settings screen with its contact.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class HomeJobTests : BootedGameTest
+{
+    static void EnterHome()
+    {
+        TapTitlePastTutorial();
+        Assert.True(Reach<LoginBonusPresenter>());
+        Assert.True(Player.Tap("BtnSkip"));
+        Assert.True(Reach<HomePresenter>());
+    }
+
+    [Fact]
+    public void AnnouncementCellOpensItsPopupAndIsMarkedRead()
+    {
+        EnterHome();
+        Assert.True(Player.Tap("BtnMenu"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("BtnAnnounce"));
+        Assert.True(Reach<AnnouncePresenter>());
+        Assert.True(Player.Tap("Announce")); // the notices' tab
+        EngineLoop.RunSeconds(1);
+
+        Assert.True(Player.Tap("CellAnnounce"));
+        EngineLoop.RunSeconds(1);
+        Assert.Equal("Welcome", Object.FindObjectOfType<PopupAnnounce>().Title.text);
+        Assert.False(Object.FindObjectOfType<CellAnnounce>().transform.Find("NewIcon").gameObject.activeSelf);
+        Assert.True(SVC.Announce.HasAlreadyRead(1));
+    }
+
+    // The day's reward is claimed once; the next day it can be claimed again.
+    [Fact]
+    public void PlayTimeRewardIsClaimedOnceADay()
+    {
+        EnterHome();
+        GD.M.PlayerEntity.Value.TodayPlayTime = 30 * 60;
+        int coins = SVC.Item.GetItemCount("Coin");
+        Assert.True(Player.Tap("PlayTimeButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("GetButton 1"));
+        EngineLoop.RunSeconds(1);
+        Assert.Equal(coins + 100, SVC.Item.GetItemCount("Coin"));
+        Assert.Equal(1, GD.M.PlayerEntity.Value.PlayTimeGetFlag);
+
+        GD.M.PlayerEntity.Value.NextDateUpdateAt = GRTimeUtil.GetNow(); // midnight passes
+        Player.Quit();
+        EngineLoop.Reset();
+        Player.Boot();
+        Assert.True(Reach<TopPresenter>());
+        Assert.Equal(0, GD.M.PlayerEntity.Value.PlayTimeGetFlag);
+    }
+
+    [Fact]
+    public void ContactUsOnTheTitlesSettingsUploadsTheDatabaseAndMailsItsId()
+    {
+        Assert.True(Player.Tap("BtnSetting"));
+        Assert.True(Reach<SettingPresenter>());
+        var log = new StringWriter();
+        var stderr = Console.Error;
+        Console.SetError(log); // where the engine stand-in's Application.OpenURL reports
+        try
+        {
+            Assert.True(Player.Tap("BtnContactUs"));
+            Assert.True(EngineLoop.RunUntil(() => log.ToString().Contains("OpenURL: mailto:"), 10));
+        }
+        finally { Console.SetError(stderr); }
+        string upload = Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "S3", DataMigrationData.S3CSBucketName)));
+        Assert.Contains("ID%3A" + Path.GetFileNameWithoutExtension(upload), log.ToString());
+    }
+}
