@@ -122,8 +122,8 @@ public class OnlineJobTests : BootedGameTest
         var popup = Object.Instantiate(GRResourceCommon.LoadPrefab(PopupExt.ObtainPath(Popup.Setting)));
         EngineLoop.Step();
         Slider Slider(string name) => popup.GetComponentsInChildren<Slider>().Single(s => s.name == name);
-        Slider("Slider_BGM").value = 0.25f;
-        Slider("Slider_SE").value = 0.75f;
+        Assert.True(Player.Set("Slider_BGM", "0.25"));
+        Assert.True(Player.Set("Slider_SE", "0.75"));
         EngineLoop.RunSeconds(0.5f);
         Assert.True(Player.Tap("Button_Close"));
         EngineLoop.RunSeconds(2);
