@@ -186,14 +186,14 @@ public class PopupPowerUp : BasePopupEnhance
 
     private int GetSkillLevelUpLottery(float BallSkillUpRate)
     {
-        // Any rate of 1 or more yields no skill-up here. Otherwise the rate is a percent: 30 means
-        // a roll of at most 30 out of 100 wins.
+        // Any rate of 1 or more yields no skill-up here. Otherwise the rate is a ratio: 0.3 means
+        // a roll of at most 0.3 out of 1 wins.
         if (BallSkillUpRate >= 1)
         {
             return 0;
         }
 
-        float random = Random.Range(0.0f, 100f);
+        float random = Random.Range(0.0f, 1f);
         return random <= BallSkillUpRate ? 1 : 0;
     }
 }
