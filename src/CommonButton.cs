@@ -37,6 +37,7 @@ public class CommonButton : BaseButton
   // ボタンの有効・無効の表示を切り替える
   public void SetEnabled( bool Enabled )
   {
+    GetComponent<Button>().interactable = Enabled;
     if( Enabled ) this.Play( "Normal" );
     else          this.Play( "Disabled" );
   }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// プレイヤーデータのリストを保持し、前回保存後に触られたかを覚えておくクラス
+/// プレイヤーデータのリストを保持し、読み込み後に触られたかを覚えておくクラス
 /// 削除は論理削除：削除フラグを列に持つエンティティ（LogicallyDeletedをoverrideしたもの）は削除済みとしてAllCacheに残り、
 /// 保存時にフラグごと書かれる。フラグを持たないエンティティはリストから消えるだけ。
 /// 列挙・Count・インデクサは削除されていない要素だけを扱う。
@@ -19,7 +19,7 @@ public class EntityCollectionObserver<T> : IEnumerable<T> where T : GRPlayerEnti
 	private List<T> DeletedItems = new List<T>();
 
 	/// <summary>
-	/// 前回保存後に要素が読まれた、または変更された
+	/// 読み込み後に要素が読まれた、または変更された（渡した要素は参照なので保存後も書き換えられうる）
 	/// </summary>
 	public bool AccessedAfterSave { get; set; }
 
@@ -49,11 +49,10 @@ public class EntityCollectionObserver<T> : IEnumerable<T> where T : GRPlayerEnti
 	}
 
 	/// <summary>
-	/// 保存後に呼ぶ
+	/// 保存後に呼ぶ。EntityServiceの辞書などが持つ要素は次の保存までに書き換えられうるので、触られたリストは次も書く
 	/// </summary>
 	public void ResetAccess()
 	{
-		AccessedAfterSave = false;
 	}
 
 	public int Count

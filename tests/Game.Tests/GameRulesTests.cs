@@ -38,7 +38,7 @@ public class GameRulesTests : DataFolderTest
         Assert.Equal(0, GRTimeUtil.GetDateTime(next).Minute);
     }
 
-    // Only what changed is written; a deleted ball is saved as deleted: it is not read back, but its index stays used.
+    // An untouched list is not written; a deleted ball is saved as deleted: it is not read back, but its index stays used.
     [Fact]
     public void EntityCollectionObserver_ChangeSavedByPlayerDaoAndReadBack()
     {
@@ -57,7 +57,6 @@ public class GameRulesTests : DataFolderTest
         balls.Add(new PlayerBallEntity { Id = balls.CurrentMaxIndex + 1, BallId = 8, Level = 1 });
         Assert.Equal(start + 2, balls.CurrentMaxIndex);
         GD.I.PlayerBallDAO.UpdateDataByPlayerEntityList(balls);
-        Assert.False(balls.AccessedAfterSave);
 
         balls.Delete(b => b.BallId == 7);
         GD.I.PlayerBallDAO.UpdateDataByPlayerEntityList(balls);
