@@ -1,7 +1,9 @@
 // The enhancing jobs through their screens: power-up (PowerMaterialPresenter + PopupPowerUp), limit break
-// (ToppaBasePresenter + PopupToppa), point allocation (AllocationMaterialPresenter) and party editing
-// (EditPartyPresenter), on a player who has finished the tutorial and reached home.
+// (ToppaBasePresenter + PopupToppa), point allocation (AllocationMaterialPresenter), party editing
+// (SelectPartyPresenter, EditPartyPresenter) and the ball list (SelectBallPresenter, PopupOutGameBallDetail),
+// on a player who has finished the tutorial and reached home.
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -10,12 +12,20 @@ using Xunit;
 
 public class EnhanceJobTests : BootedGameTest
 {
-    // A player past the tutorial: BtnTop downloads the additional data and goes home.
+    // A player past the tutorial: BtnTop downloads the additional data, the login bonus is tapped away, home.
     void GoHome()
     {
         Assert.True(TapTitlePastTutorial());
-        Assert.True(EngineLoop.RunUntil(() => !GRSceneManager.Instance.IsLoading && GRSceneManager.Instance.NowSceneInfo.Scene == GRSceneManager.MainScene.LoginBonus, 30));
-        EngineLoop.RunSeconds(1);
+        Assert.True(Reach<LoginBonusPresenter>());
+        Play("tap TouchPanel; tap TouchPanel");
+        Assert.True(Reach<HomePresenter>());
+    }
+
+    // The person's typed commands ("; " between them); gives the screen after them.
+    static string Play(string commands)
+    {
+        Player.Run(new StringReader(commands.Replace("; ", "\n")), TextWriter.Null);
+        return Player.Screen();
     }
 
     void Open<T>(GRSceneManager.MainScene scene) where T : UnityEngine.Object
@@ -32,8 +42,9 @@ public class EnhanceJobTests : BootedGameTest
 
     static CommonBallThumb BallThumb(int id) => UnityEngine.Object.FindObjectsOfType<CommonBallThumb>().Last(t => t.Entity != null && t.Entity.Id == id && t.gameObject.activeInHierarchy && t.name == "CommonBallThumb(Clone)");
 
-    // Power-up: a rare-2 ball and one LvPowerS go into ball 1 for 200 + 50 coins; 201 + 1 exp is level 4,
-    // the material's full skill rate gives skill level 2, three levels give 3 allocation points each.
+    // Power-up from the menu, past its two tutorial popups: Go without material opens nothing; a rare-2 ball
+    // and one LvPowerS go into ball 1 for 200 + 50 coins; 201 + 1 exp is level 4, the material's full skill
+    // rate gives skill level 2, three levels give 3 allocation points each. After a restart it stays paid.
     [Fact]
     public void PowerUp_ConsumesMaterialsAndCoinsAndLevelsTheBallUp()
     {
@@ -42,24 +53,27 @@ public class EnhanceJobTests : BootedGameTest
         SVC.Item.AddItem("Coin", 1000, PresentOrigin.None);
         SVC.Item.AddItem("LvPowerS", 1, PresentOrigin.None);
         SVC.Entity.GetPlayerVideoEntity(AdZone.VideoPower).Count = 0; // no ad offer left today
-        SVC.Party.SelectBall = SVC.Entity.GetPlayerBallEntity(1);
-        Open<PowerMaterialPresenter>(GRSceneManager.MainScene.PowerMaterial);
+        Assert.Contains("Title \"Tutorial 17\"", Play("tap BtnMenu; wait 1; tap BtnPowerUp; wait 3; tap _OkButton; wait 2"));
+        Play("tap _OkButton; wait 2");
+        TapThumb(BallThumb(1));
+        Assert.True(Reach<PowerMaterialPresenter>());
+        Play("tap GoButton; wait 1");
+        Assert.False(Shows<PopupPowerUp>());
 
         // The item first: each exp change rebuilds the preview from the ball as it was, skill level included.
         TapThumb(UnityEngine.Object.FindObjectsOfType<ItemThumb>().Last(t => t.Container?.Item.ItemKey == "LvPowerS"));
         TapThumb(BallThumb(material.Id));
-        Assert.Contains("NeedCoinText \"250\"", Player.Screen());
-        Assert.True(Player.Tap("GoButton"));
-        EngineLoop.RunSeconds(1);
-        Assert.True(Player.Tap("_OkButton"));
-        EngineLoop.RunSeconds(3);
+        Assert.Contains("NeedCoinText \"250\"", Play("tap GoButton; wait 1; tap _OkButton; wait 3"));
 
         PlayerBallEntity ball = SVC.Entity.GetPlayerBallEntity(1);
         Assert.Equal((4, 202, 2, 9), (ball.Level, ball.Exp, ball.SkillLevel, ball.KemoPoint));
         Assert.Equal(120 + 240 * 3 / 39, ball.Hp); // three of the 39 steps to max level 40 (last limit break)
         Assert.DoesNotContain(GD.M.PlayerBallList, b => b.Id == material.Id);
-        Assert.Equal(0, SVC.Item.GetItemCount("LvPowerS"));
-        Assert.Equal(750, SVC.Item.GetItemCount("Coin"));
+        Player.Quit();
+        EngineLoop.Reset();
+        Player.Boot();
+        Assert.True(Reach<TopPresenter>());
+        Assert.Equal((4, 0, 750), (SVC.Entity.GetPlayerBallEntity(1).Level, SVC.Item.GetItemCount("LvPowerS"), SVC.Item.GetItemCount("Coin")));
     }
 
     // Limit break: ball 1's first break takes the one LvPowerS its limit row asks for and
@@ -105,20 +119,37 @@ public class EnhanceJobTests : BootedGameTest
         Assert.Equal((140, 37), (ball.Hp, ball.Attack));
     }
 
-    // Party editing: with the third slot chosen, a ball from the table takes its place in the active party
-    // (the HP sum follows); a ball already in the party is not put in a second time.
+    // Party editing from the balls screen: the arrow turns to party 2, a tap on its ball opens the edit, where a
+    // ball from the table takes the chosen third slot of party 2 (the HP sum follows); one already in it is not
+    // put in a second time.
     [Fact]
-    public void EditParty_PutsTheTappedBallIntoTheChosenSlot()
+    public void EditParty_PutsTheTappedBallIntoTheChosenSlotOfTheShownParty()
     {
         GoHome();
         PlayerBallEntity added = SVC.Ball.BallGet(4);
-        Open<EditPartyPresenter>(GRSceneManager.MainScene.EditParty);
-        Assert.True(Player.Tap("Slot3"));
+        Assert.Contains("GroupName \"Party 2\"", Play("tap BtnMenu; wait 1; tap BtnFriends; wait 3; tap BtnParty; wait 3; tap RightArrowButton; wait 2"));
+        Play("tap Ball3 2; wait 3; tap Slot3; wait 1");
         TapThumb(BallThumb(added.Id));
         TapThumb(BallThumb(1));
 
-        Assert.Equal(new[] { 1, 2, added.Id, 4 }, GD.M.PlayerPartyList[SVC.Party.PartyIndex].GetBallIdArray());
+        Assert.Equal(1, SVC.Party.PartyIndex);
+        Assert.Equal(new[] { 1, 2, added.Id, 4 }, GD.M.PlayerPartyList[1].GetBallIdArray());
         Assert.Contains("HpText \"560\"", Player.Screen()); // 120 + 120 + 160 + 160
+    }
+
+    // The ball list from the balls screen: sorted by level the level-5 ball comes first, the rare-1 filter
+    // leaves two balls, a long touch shows the first one's detail and its back button closes it.
+    [Fact]
+    public void BallList_SortsFiltersAndShowsTheDetailOfAHeldBall()
+    {
+        GoHome();
+        SVC.Entity.GetPlayerBallEntity(3).Level = 5;
+        string screen = Play("tap BtnMenu; wait 1; tap BtnFriends; wait 3; tap BtnFriendsList; wait 3; tap SortButton; wait 1; tap SortLevel; tap _OkButton; wait 1");
+        Assert.True(screen.IndexOf("LevelText \"5\"") < screen.IndexOf("LevelText \"1\""));
+        Assert.Contains("Text_Numerator \"2\"", Play("tap FilterButton; wait 1; tap Rare1; tap _OkButton; wait 1"));
+        Assert.Contains("Text_Name \"Tama\"", Play("hold LongTouchEventPanel 1 1; wait 2"));
+        Play("tap BackButtonObject; wait 2");
+        Assert.False(Shows<PopupOutGameBallDetail>());
     }
 
     // The limit-break popup names what is short: materials and coins, coins only, materials only.
