@@ -15,11 +15,15 @@ public class GachaJobTests : BootedGameTest
         Assert.True(Reach<HomePresenter>());
     }
 
-    static void OpenGachaPopup(GachaService.GachaType type, int gachaId)
+    // From home through the menu to the gacha list's tab (Premiere or Normal) and its first gacha.
+    static void OpenGachaPopup(string tab)
     {
-        GRSceneManager.Instance.ChangeScene(GRSceneManager.MainScene.SelectGacha);
+        Assert.True(Player.Tap("BtnMenu"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("BtnGacha"));
         Assert.True(Reach<SelectGachaPresenter>());
-        SelectGachaPresenter.ShowGachaPopup(type, SVC.Entity.GetGachaInfo(gachaId)); // as a CellGacha tap does
+        Assert.True(Player.Tap(tab));
+        Assert.True(Player.Tap("BtnGacha 1"));
         EngineLoop.RunSeconds(1);
     }
 
@@ -29,7 +33,7 @@ public class GachaJobTests : BootedGameTest
         EnterHome();
         SVC.Reward.Earn(new CommonRewardEntity { Type = "Silver", Count = 100 }, true, PresentOrigin.Mission);
         int balls = GD.M.PlayerBallList.Count;
-        OpenGachaPopup(GachaService.GachaType.Normal, 1);
+        OpenGachaPopup("Normal");
 
         Assert.True(Player.Tap("GachaButtonLeft"));
         EngineLoop.RunSeconds(1);
@@ -46,6 +50,11 @@ public class GachaJobTests : BootedGameTest
         for (int tap = 0; tap < 3; tap++, EngineLoop.Step()) Assert.True(Player.Tap("GachaTapPanel"));
         Assert.True(Shows<PopupOutGameBallDetail>());
         Assert.False(Shows<GachaPerformancePresenter>());
+
+        // Back to the list, which reopens the gacha drawn.
+        Assert.True(Player.Tap("BackButtonGachaObject"));
+        Assert.True(Reach<SelectGachaPresenter>());
+        Assert.True(Shows<PopupGachaNormal>());
     }
 
     // A draw that isn't paid for doesn't happen: without enough gold the popup says so; a crystal
@@ -55,7 +64,7 @@ public class GachaJobTests : BootedGameTest
     {
         EnterHome();
         int balls = GD.M.PlayerBallList.Count;
-        OpenGachaPopup(GachaService.GachaType.Premiere, 3);
+        OpenGachaPopup("Premiere");
 
         Assert.True(Player.Tap("GachaButtonLeft"));
         EngineLoop.RunSeconds(1);
