@@ -203,7 +203,7 @@ namespace GameServerStub
             if (m.UsedByTd != null) return Failed(400, MscAlreadyMigrated);
             m.UsedByTd = a.Td;
             m.UsedAt = GameServer.Now;
-            a.RestrictedUntil = GameServer.Now + RestrictionSeconds;
+            owner.RestrictedUntil = GameServer.Now + RestrictionSeconds;
             GameServer.Save();
             return Ok(new Dictionary<string, object> { ["msc"] = MscSuccess, ["mg"] = Hidden("true") });
         }

@@ -39,7 +39,7 @@ namespace GameServerStub
         public bool Banned { get; set; }
         /// <summary>The "dh" flag: 1 lets the game skip its save-data hash check.</summary>
         public bool SkipHashValidate { get; set; }
-        /// <summary>Until this time (unix s) the account may not hand its data over again (after it received a migration).</summary>
+        /// <summary>Until this time (unix s) the account may not hand its data over again (after it was taken over on another device).</summary>
         public long RestrictedUntil { get; set; }
         public string MigrationId { get; set; }
         public List<Compensation> Compensations { get; set; } = new List<Compensation>();
