@@ -21,9 +21,6 @@ namespace GameServerStub
         internal static string DataDir;
         internal static string FilesDir => Path.Combine(AppContext.BaseDirectory, "Data");
 
-        /// <summary>"mn" of the server time answer: true while the game is in maintenance.</summary>
-        public static bool Maintenance { get; set; }
-
         /// <summary>Starts the server on a free port of 127.0.0.1 and returns its base URL. State is kept in dataDir (state.json) if given, else in memory.</summary>
         public static string Start(string dataDir = null)
         {
@@ -70,7 +67,12 @@ namespace GameServerStub
             try
             {
                 var req = Request.From(ctx.Request);
-                lock (gate) res = Route(req);
+                lock (gate)
+                {
+                    // The stored state is read again for each request, so a person's edit of state.json (maintenance) counts at once.
+                    if (DataDir != null) State = ServerState.Load(DataDir);
+                    res = Route(req);
+                }
             }
             catch (Exception e)
             {
@@ -103,7 +105,7 @@ namespace GameServerStub
         static Response ServerTime()
         {
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            return Response.Json(200, new Dictionary<string, object> { ["st"] = Enc(now.ToString()), ["mn"] = Maintenance });
+            return Response.Json(200, new Dictionary<string, object> { ["st"] = Enc(now.ToString()), ["mn"] = State.Maintenance });
         }
 
         internal static void Save() => State.Save(DataDir);

@@ -1,4 +1,4 @@
-// Stand-in for the game servers' database (server stand-in, see README): accounts, migrations, rankings and ad counts, kept in memory or in state.json of a data folder.
+// Stand-in for the game servers' database (server stand-in, see README): accounts, migrations, rankings, ad counts and the maintenance switch, kept in memory or in state.json of a data folder.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -12,6 +12,8 @@ namespace GameServerStub
         public Dictionary<string, Dictionary<string, RankEntry>> Rankings { get; set; } = new Dictionary<string, Dictionary<string, RankEntry>>();
         public Dictionary<string, int> AdImpressions { get; set; } = new Dictionary<string, int>();
         public Dictionary<string, int> AdClicks { get; set; } = new Dictionary<string, int>();
+        /// <summary>"mn" of the server time answer: true while the game is in maintenance (a person sets it in state.json).</summary>
+        public bool Maintenance { get; set; }
 
         static readonly JsonSerializerOptions Options = new JsonSerializerOptions { WriteIndented = true };
 
