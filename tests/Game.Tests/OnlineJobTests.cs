@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using GameServerStub;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -76,42 +76,54 @@ public class OnlineJobTests : BootedGameTest
     }
 
     [Fact]
-    public void SecondDeviceGetsTheFirstPlayersDataWithTheMigrationId()
+    public void SecondDeviceTakesTheDataOverThroughTheTransferScreens()
     {
-        // Both devices reach the one S3 (the AWS stand-in's folder) and the one game server.
+        // Two devices on one server (the second's server folder is the first's) and one S3 (the AWS stand-in's folder).
         Environment.SetEnvironmentVariable("AWS_S3_PATH", Path.Combine(DataPath, "s3"));
-        string serverState = Path.Combine(Path.GetDirectoryName(Application.persistentDataPath), "server");
         string secondDevice = DataPath + "-second";
+        Directory.CreateDirectory(secondDevice);
+        Directory.CreateSymbolicLink(Path.Combine(secondDevice, "server"), Path.Combine(DataPath, "server"));
+        // From the title to the transfer screen; a backup or a take-over is confirmed by ticking each warning.
+        void OpenTransferScreen()
+        {
+            Assert.True(Player.Tap("BtnDataMigration") && Reach<DataMigrationPresenter>());
+        }
+        void Confirm(string button)
+        {
+            Assert.True(Player.Tap(button));
+            EngineLoop.RunSeconds(3);
+            Assert.True(Player.Tap("CheckBoxToggle 1") && Player.Tap("CheckBoxToggle 2") && Player.Tap("_OkButton"));
+            EngineLoop.RunSeconds(3);
+        }
         try
         {
-            var dmm = DataMigrationManager.Instance;
-            Assert.Equal(MigrationResult.Success, Await<object>(done => dmm.GenerateMigrationID(r => done(r))));
-            string usid = GD.M.PlayerAccountEntity.Value.Usid, password = DataMigrationData.MigrationID;
-            string eventUserId = GD.M.PlayerEntity.Value.EventUserId;
+            OpenTransferScreen();
+            Confirm("CreateButton");
+            var issued = Regex.Match(Player.Screen(), "UserIdText \"(\\d+)\"\\s+PasswordText \"(\\w+)\"");
+            Assert.True(issued.Success);
 
             Player.Quit();
             EngineLoop.Reset();
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", secondDevice);
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Start(serverState));
             Player.Boot();
             Assert.True(ReachTitle());
-            Assert.NotEqual(eventUserId, GD.M.PlayerEntity.Value.EventUserId);
-
-            dmm = DataMigrationManager.Instance;
-            Assert.Equal(MigrationResult.Success, Await<object>(done => dmm.ValidateForMigrate(usid, password, r => done(r))));
-            Assert.Equal(MigrationResult.Success, Await<object>(done => dmm.Migrate(usid, password, r => done(r))));
-            GD.I.Reboot();
-            Assert.True(ReachTitle());
-            Assert.Equal(eventUserId, GD.M.PlayerEntity.Value.EventUserId);
+            OpenTransferScreen();
+            Assert.True(Player.Set("InputUserId", issued.Groups[1].Value) && Player.Set("InputPassword", issued.Groups[2].Value));
+            Confirm("MigrateButton");
+            // The success popup's OK restarts the game on the first player's data.
+            Assert.True(Player.Tap("_OkButton") && ReachTitle());
+            Assert.Contains("TextUsid \"ID:" + issued.Groups[1].Value + "\"", Player.Screen());
+            // The account that now holds the data may not hand it on again for three days.
+            OpenTransferScreen();
+            Confirm("CreateButton");
+            Assert.Contains("引継ぎ制限期間中", Player.Screen());
         }
         finally
         {
             Player.Quit();
-            GameServer.Stop();
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
             Environment.SetEnvironmentVariable("AWS_S3_PATH", null);
             EngineLoop.Reset();
-            if (Directory.Exists(secondDevice)) Directory.Delete(secondDevice, true);
+            Directory.Delete(secondDevice, true);
         }
     }
 
