@@ -93,10 +93,14 @@ public class OnlineJobTests : BootedGameTest
         string secondDevice = DataPath + "-second";
         Directory.CreateDirectory(secondDevice);
         Directory.CreateSymbolicLink(Path.Combine(secondDevice, "server"), Path.Combine(DataPath, "server"));
-        // From the title to the transfer screen; a backup or a take-over is confirmed by ticking each warning.
+        // From the title: the agreement's OK unlocks once its text is dragged to the end; a backup or a
+        // take-over is confirmed by ticking each warning.
         void OpenTransferScreen()
         {
             Assert.True(Player.Tap("BtnDataMigration") && Reach<DataMigrationPresenter>());
+            Assert.True(Player.Drag("ScrollView", "_OkButton", "_Title") && Player.Tap("_OkButton"));
+            EngineLoop.RunSeconds(1);
+            Assert.DoesNotContain("PopupConfirmation", Player.Screen());
         }
         void Confirm(string button)
         {
