@@ -15,11 +15,15 @@ public class GachaJobTests : BootedGameTest
         Assert.True(Reach<HomePresenter>());
     }
 
-    static void OpenGachaPopup(GachaService.GachaType type, int gachaId)
+    // From home through the menu to the gacha list's tab (Premiere or Normal) and its first gacha.
+    static void OpenGachaPopup(string tab)
     {
-        GRSceneManager.Instance.ChangeScene(GRSceneManager.MainScene.SelectGacha);
+        Assert.True(Player.Tap("BtnMenu"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("BtnGacha"));
         Assert.True(Reach<SelectGachaPresenter>());
-        SelectGachaPresenter.ShowGachaPopup(type, SVC.Entity.GetGachaInfo(gachaId)); // as a CellGacha tap does
+        Assert.True(Player.Tap(tab));
+        Assert.True(Player.Tap("BtnGacha 1"));
         EngineLoop.RunSeconds(1);
     }
 
@@ -29,7 +33,7 @@ public class GachaJobTests : BootedGameTest
         EnterHome();
         SVC.Reward.Earn(new CommonRewardEntity { Type = "Silver", Count = 100 }, true, PresentOrigin.Mission);
         int balls = GD.M.PlayerBallList.Count;
-        OpenGachaPopup(GachaService.GachaType.Normal, 1);
+        OpenGachaPopup("Normal");
 
         Assert.True(Player.Tap("GachaButtonLeft"));
         EngineLoop.RunSeconds(1);
@@ -41,6 +45,16 @@ public class GachaJobTests : BootedGameTest
         Assert.Contains(drawn.BallId, GD.M.GachaDetailList.Where(d => d.GachaId == 1).Select(d => d.ItemId));
         Assert.Equal(balls + 1, GD.M.PlayerBallList.Count);
         Assert.Equal(drawn.BallId, GD.M.PlayerBallList.Last().BallId);
+
+        // The performance waits for its opening, then a tap each starts the lottery, shows the ball and opens its detail.
+        for (int tap = 0; tap < 3; tap++, EngineLoop.Step()) Assert.True(Player.Tap("GachaTapPanel"));
+        Assert.True(Shows<PopupOutGameBallDetail>());
+        Assert.False(Shows<GachaPerformancePresenter>());
+
+        // Back to the list, which reopens the gacha drawn.
+        Assert.True(Player.Tap("BackButtonGachaObject"));
+        Assert.True(Reach<SelectGachaPresenter>());
+        Assert.True(Shows<PopupGachaNormal>());
     }
 
     // A draw that isn't paid for doesn't happen: without enough gold the popup says so; a crystal
@@ -50,7 +64,7 @@ public class GachaJobTests : BootedGameTest
     {
         EnterHome();
         int balls = GD.M.PlayerBallList.Count;
-        OpenGachaPopup(GachaService.GachaType.Premiere, 2);
+        OpenGachaPopup("Premiere");
 
         Assert.True(Player.Tap("GachaButtonLeft"));
         EngineLoop.RunSeconds(1);
@@ -61,13 +75,19 @@ public class GachaJobTests : BootedGameTest
         Assert.True(Player.Tap("_OkButton"));
         EngineLoop.RunSeconds(3);
 
-        var receipt = Assert.Single(GD.M.PlayerPurchaseReceiptList);
-        Assert.Equal(("com.example.ballbattle.gacha360", 0), (receipt.ProductId, receipt.Phase));
         Assert.False(SVC.Purchase.IsPurchaseProcessing);
         Assert.False(Shows<GachaPerformancePresenter>());
         Assert.Empty(SVC.Gacha.ChosenBallList);
         Assert.Empty(GD.M.PlayerGachaHistoryList);
         Assert.Equal(balls, GD.M.PlayerBallList.Count);
+
+        // The open receipt is read back after a restart as it was written.
+        Player.Quit();
+        EngineLoop.Reset();
+        Player.Boot();
+        Assert.True(Reach<TopPresenter>());
+        var receipt = Assert.Single(GD.M.PlayerPurchaseReceiptList);
+        Assert.Equal(("com.example.ballbattle.gacha360", 1, 3, 0), (receipt.ProductId, receipt.Price, receipt.ObtainId, receipt.Phase));
     }
 
     [Fact]
@@ -84,6 +104,30 @@ public class GachaJobTests : BootedGameTest
         Assert.True(Assert.Single(GD.M.PlayerPresentList).HasReceived());
         Assert.False(GD.M.PlayerNotiEntity.Value.HasPresentNoti);
         Assert.True(Shows<PopupCommon>()); // "received"
+    }
+
+    // A present of two balls is two presents, both still in the box after a restart.
+    [Fact]
+    public void APresentOfTwoBallsIsKeptWholeOverARestart()
+    {
+        EnterHome();
+        SVC.Reward.Earn(new CommonRewardEntity { Type = "Ball", Param = 2, Count = 2 }, false, PresentOrigin.Compensation);
+        Player.Quit();
+        EngineLoop.Reset();
+        Player.Boot();
+        Assert.True(Reach<TopPresenter>());
+        TapTitlePastTutorial();
+        Assert.True(Reach<HomePresenter>());
+        int balls = GD.M.PlayerBallList.Count;
+
+        Assert.True(Player.Tap("BtnMenu"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("BtnPresent"));
+        Assert.True(Reach<PresentPresenter>());
+        Assert.True(Player.Tap("BtnReceiveAll"));
+        EngineLoop.RunSeconds(1);
+
+        Assert.Equal(balls + 2, GD.M.PlayerBallList.Count);
     }
 
     // Receive-all skips a present that would go over the item's count limit: it stays in the box.

@@ -1,10 +1,10 @@
-// The online jobs on the booted game: an event in its date window with its stages and rewards, the
-// event ranking through RankAPIClient, data transfer to a second device, and the settings popup.
+// The online jobs on the booted game: the event open today played from the home's banner, its view's
+// ranking through RankAPIClient, data transfer to a second device, and the settings popup.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using GameServerStub;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -12,14 +12,6 @@ using Object = UnityEngine.Object;
 
 public class OnlineJobTests : BootedGameTest
 {
-    // Sets the game clock as the debug menu does; disposing sets it back.
-    sealed class Clock : IDisposable
-    {
-        readonly long shift;
-        public Clock(DateTime at) { shift = GRTimeUtil.GetUnixTime(at) - GRTimeUtil.GetNow(); GRTimeUtil.AddDiffTimeFromServer(shift); }
-        public void Dispose() => GRTimeUtil.AddDiffTimeFromServer(-shift);
-    }
-
     static T Await<T>(Action<Action<T>> call) where T : class
     {
         T result = null;
@@ -28,90 +20,124 @@ public class OnlineJobTests : BootedGameTest
         return result;
     }
 
-    [Fact]
-    public void EventOpensOnlyInItsDateWindowWithItsStagesAndRewards()
+    // A player past the tutorial comes home (login bonus skipped); the event opens on dates that hold today.
+    static void EnterHome()
     {
-        using (new Clock(new DateTime(2039, 12, 15)))
-        {
-            Assert.Equal(EventState.Close, SVC.Event.GetEventState());
-            Assert.Null(SVC.Event.GetNowEventInfo());
-            Assert.Single(SVC.EventPrepare.GetPrepareEventList());
-        }
-        using (new Clock(new DateTime(2040, 2, 1)))
-            Assert.False(SVC.Event.IsInEvent());
-        using (new Clock(new DateTime(2040, 1, 15)))
-        {
-            Assert.Equal(EventState.Open, SVC.Event.GetEventState());
-            Assert.True(SVC.Event.IsInEvent());
-            Assert.Empty(SVC.EventPrepare.GetPrepareEventList());
-            var entity = SVC.Event.GetMiniEventList().Single();
-            // The quest tab's event cell leads to the stage select screen of the event's area.
-            SVC.Stage.StageTypeValue = StageType.Event;
-            var stage = SVC.Stage.GetSameAreaStageList(entity.AreaId).Single();
-            Assert.Equal(StageState.New, stage.State);
-            Assert.Equal("Event Stage 1", SVC.Stage.GetStage(stage.PlayerStageId).Name);
-            var reward = SVC.Event.GetEventRewardList(entity.Id).Single();
-            Assert.Equal((1, 10), (reward.RankStart, reward.RankEnd));
-        }
+        Assert.True(TapTitlePastTutorial());
+        Assert.True(Reach<LoginBonusPresenter>());
+        Assert.True(Player.Tap("BtnSkip"));
+        Assert.True(Reach<HomePresenter>());
     }
 
     [Fact]
-    public void ScoresSentAreRankedByTheServer()
+    public void TheEventBattleIsWonFromTheHomesEventBanner()
     {
-        using (new Clock(new DateTime(2040, 1, 15)))
+        EnterHome();
+        Assert.True(Player.Tap("Button")); // the event banner
+        Assert.True(Reach<AreaPresenter>());
+        Assert.Contains("CellEventPrepare", Player.Screen()); // the coming-soon cell
+        Assert.True(Player.Tap("CellEvent"));
+        Assert.True(Reach<StagePresenter>());
+        Assert.True(Player.Tap("CellStage"));
+        Assert.True(Reach<QuestDeparturePresenter>());
+        GD.M.PlayerEntity.Value.Stamina = 20;
+        Assert.True(Player.Tap("GoButton"));
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<LoadRectangleView>()?.BtnOk.GetComponent<Button>().enabled == true, 10));
+        Assert.True(Player.Tap("BtnOk"));
+        Assert.True(Reach<BlockPresenter>());
+        for (int turn = 0; turn < 6 && !Shows<ResultPresenter>(); turn++)
         {
-            // The player's row of the event (the game reads it at event id - 1; nothing in the game adds one).
-            GD.M.PlayerEventList.Add(new PlayerEventEntity { Id = 1, GrainerToken = "0" });
-            int eventId = SVC.Event.GetNowEventInfo().Id;
-            Await<string>(done => SVC.Event.RegisterRanking(() => SVC.Event.SendRankingScore(300, () => done("sent"))));
-            GD.M.PlayerEventList[0].Score = 300;
-            // Another player sends a higher score through the same client (its token lands in the same slot).
-            Await<string>(done => CLI.Rank.RegisterRanking(eventId, "rival", "Rival",
-                () => CLI.Rank.SendScore(eventId, "rival", SVC.Event.GetGrainerToken(), 500, () => done("sent"))));
-
-            var list = Await<List<RankingDTO>>(SVC.Event.GetRankingListSelf);
-            Assert.Equal(new[] { (1, "Rival", 500, false), (2, GD.M.PlayerEntity.Value.EventName, 300, true) },
-                list.Select(r => (r.Rank, r.Name, r.Score, r.IsSelf)));
+            EngineLoop.RunSeconds(5);
+            Player.Drag("PullPanel", "enemy_ball(Clone)", "BallAlly(Clone)");
+            EngineLoop.RunSeconds(10);
         }
+        Assert.True(Reach<ResultPresenter>());
+        Assert.Equal(StageState.Clear, SVC.Stage.GetPlayerStage(1001, StageType.Event).State);
     }
 
     [Fact]
-    public void SecondDeviceGetsTheFirstPlayersDataWithTheMigrationId()
+    public void TheEventViewsRankingListsThePlayerUnderTheNameChosen()
     {
-        // Both devices reach the one S3 (the AWS stand-in's folder) and the one game server.
+        EnterHome();
+        Assert.True(Player.Tap("Button"));
+        Assert.True(Reach<AreaPresenter>());
+        Assert.True(Player.Tap("EventTab"));
+        EngineLoop.RunSeconds(2);
+        Assert.True(Player.Tap("_NoButton")); // the first visit's event detail, then its name popup
+        EngineLoop.RunSeconds(2);
+        Assert.True(Player.Tap("_NoButton"));
+        Assert.True(Player.Tap("Button_Ranking"));
+        Assert.True(Reach<RankingPresenter>());
+        Assert.True(Player.Tap("NameButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Set("InputField", "admin")); // an NG name
+        Assert.True(Player.Tap("_OkButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.Contains("Event name ng title", Player.Screen());
+        Assert.True(Player.Tap("_OkButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Set("InputField", "Zed"));
+        Assert.True(Player.Tap("_OkButton"));
+        EngineLoop.RunSeconds(2);
+        Assert.True(Player.Tap("TabTop"));
+        EngineLoop.RunSeconds(2);
+        Assert.Contains("Text_Name \"Zed\"", Player.Screen());
+        Assert.Equal("Zed", GD.M.PlayerEntity.Value.EventName);
+    }
+
+    [Fact]
+    public void SecondDeviceTakesTheDataOverThroughTheTransferScreens()
+    {
+        // Two devices on one server (the second's server folder is the first's) and one S3 (the AWS stand-in's folder).
         Environment.SetEnvironmentVariable("AWS_S3_PATH", Path.Combine(DataPath, "s3"));
-        string serverState = Path.Combine(Path.GetDirectoryName(Application.persistentDataPath), "server");
         string secondDevice = DataPath + "-second";
+        Directory.CreateDirectory(secondDevice);
+        Directory.CreateSymbolicLink(Path.Combine(secondDevice, "server"), Path.Combine(DataPath, "server"));
+        // From the title: the agreement's OK unlocks once its text is dragged to the end; a backup or a
+        // take-over is confirmed by ticking each warning.
+        void OpenTransferScreen()
+        {
+            Assert.True(Player.Tap("BtnDataMigration") && Reach<DataMigrationPresenter>());
+            Assert.True(Player.Drag("ScrollView", "_OkButton", "_Title") && Player.Tap("_OkButton"));
+            EngineLoop.RunSeconds(1);
+            Assert.DoesNotContain("PopupConfirmation", Player.Screen());
+        }
+        void Confirm(string button)
+        {
+            Assert.True(Player.Tap(button));
+            EngineLoop.RunSeconds(3);
+            Assert.True(Player.Tap("CheckBoxToggle 1") && Player.Tap("CheckBoxToggle 2") && Player.Tap("_OkButton"));
+            EngineLoop.RunSeconds(3);
+        }
         try
         {
-            var dmm = DataMigrationManager.Instance;
-            Assert.Equal(MigrationResult.Success, Await<object>(done => dmm.GenerateMigrationID(r => done(r))));
-            string usid = GD.M.PlayerAccountEntity.Value.Usid, password = DataMigrationData.MigrationID;
-            string eventUserId = GD.M.PlayerEntity.Value.EventUserId;
+            OpenTransferScreen();
+            Confirm("CreateButton");
+            var issued = Regex.Match(Player.Screen(), "UserIdText \"(\\d+)\"\\s+PasswordText \"(\\w+)\"");
+            Assert.True(issued.Success);
 
             Player.Quit();
             EngineLoop.Reset();
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", secondDevice);
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Start(serverState));
             Player.Boot();
             Assert.True(ReachTitle());
-            Assert.NotEqual(eventUserId, GD.M.PlayerEntity.Value.EventUserId);
-
-            dmm = DataMigrationManager.Instance;
-            Assert.Equal(MigrationResult.Success, Await<object>(done => dmm.ValidateForMigrate(usid, password, r => done(r))));
-            Assert.Equal(MigrationResult.Success, Await<object>(done => dmm.Migrate(usid, password, r => done(r))));
-            GD.I.Reboot();
-            Assert.True(ReachTitle());
-            Assert.Equal(eventUserId, GD.M.PlayerEntity.Value.EventUserId);
+            OpenTransferScreen();
+            Assert.True(Player.Set("InputUserId", issued.Groups[1].Value) && Player.Set("InputPassword", issued.Groups[2].Value));
+            Confirm("MigrateButton");
+            // The success popup's OK restarts the game on the first player's data.
+            Assert.True(Player.Tap("_OkButton") && ReachTitle());
+            Assert.Contains("TextUsid \"ID:" + issued.Groups[1].Value + "\"", Player.Screen());
+            // The account that now holds the data may not hand it on again for three days.
+            OpenTransferScreen();
+            Confirm("CreateButton");
+            Assert.Contains("引継ぎ制限期間中", Player.Screen());
         }
         finally
         {
             Player.Quit();
-            GameServer.Stop();
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
             Environment.SetEnvironmentVariable("AWS_S3_PATH", null);
             EngineLoop.Reset();
-            if (Directory.Exists(secondDevice)) Directory.Delete(secondDevice, true);
+            Directory.Delete(secondDevice, true);
         }
     }
 
@@ -122,8 +148,8 @@ public class OnlineJobTests : BootedGameTest
         var popup = Object.Instantiate(GRResourceCommon.LoadPrefab(PopupExt.ObtainPath(Popup.Setting)));
         EngineLoop.Step();
         Slider Slider(string name) => popup.GetComponentsInChildren<Slider>().Single(s => s.name == name);
-        Slider("Slider_BGM").value = 0.25f;
-        Slider("Slider_SE").value = 0.75f;
+        Assert.True(Player.Set("Slider_BGM", "0.25"));
+        Assert.True(Player.Set("Slider_SE", "0.75"));
         EngineLoop.RunSeconds(0.5f);
         Assert.True(Player.Tap("Button_Close"));
         EngineLoop.RunSeconds(2);
