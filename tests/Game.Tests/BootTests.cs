@@ -21,10 +21,7 @@ public class BootTests : BootedGameTest
         Assert.Equal(MainTutorialPhase.Prologue, SVC.Tutorial.MainPhase);
         Assert.True(EngineLoop.RunUntil(() => GRSceneManager.Instance.NowSceneInfo.Scene == GRSceneManager.MainScene.Story, 30));
 
-        Player.Quit();
-        EngineLoop.Reset();
-        Player.Boot();
-        Assert.True(Reach<TopPresenter>());
+        Restart();
         Assert.False(Shows<PolicyPresenter>());
         Assert.Equal(usid, GD.M.PlayerAccountEntity.Value.Usid);
     }

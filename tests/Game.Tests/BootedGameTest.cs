@@ -43,6 +43,24 @@ public abstract class BootedGameTest : IDisposable
         return Player.Tap("_OkButton");
     }
 
+    // A player past the tutorial taps the title, skips the login bonus and reaches home.
+    protected static void EnterHome()
+    {
+        Assert.True(TapTitlePastTutorial());
+        Assert.True(Reach<LoginBonusPresenter>());
+        Assert.True(Player.Tap("BtnSkip"));
+        Assert.True(Reach<HomePresenter>());
+    }
+
+    // The person quits and starts the game again on the same data folder, up to the title.
+    protected static void Restart()
+    {
+        Player.Quit();
+        EngineLoop.Reset();
+        Player.Boot();
+        Assert.True(Reach<TopPresenter>());
+    }
+
     public void Dispose()
     {
         Player.Quit();

@@ -69,10 +69,7 @@ public class EnhanceJobTests : BootedGameTest
         Assert.Equal((4, 202, 2, 9), (ball.Level, ball.Exp, ball.SkillLevel, ball.KemoPoint));
         Assert.Equal(120 + 240 * 3 / 39, ball.Hp); // three of the 39 steps to max level 40 (last limit break)
         Assert.DoesNotContain(GD.M.PlayerBallList, b => b.Id == material.Id);
-        Player.Quit();
-        EngineLoop.Reset();
-        Player.Boot();
-        Assert.True(Reach<TopPresenter>());
+        Restart();
         Assert.Equal((4, 0, 750), (SVC.Entity.GetPlayerBallEntity(1).Level, SVC.Item.GetItemCount("LvPowerS"), SVC.Item.GetItemCount("Coin")));
     }
 

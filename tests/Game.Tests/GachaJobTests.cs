@@ -7,14 +7,6 @@ using Xunit;
 
 public class GachaJobTests : BootedGameTest
 {
-    static void EnterHome()
-    {
-        TapTitlePastTutorial();
-        Assert.True(Reach<LoginBonusPresenter>());
-        Assert.True(Player.Tap("BtnSkip"));
-        Assert.True(Reach<HomePresenter>());
-    }
-
     // From home through the menu to the gacha list's tab (Premiere or Normal) and its first gacha.
     static void OpenGachaPopup(string tab)
     {
@@ -82,10 +74,7 @@ public class GachaJobTests : BootedGameTest
         Assert.Equal(balls, GD.M.PlayerBallList.Count);
 
         // The open receipt is read back after a restart as it was written.
-        Player.Quit();
-        EngineLoop.Reset();
-        Player.Boot();
-        Assert.True(Reach<TopPresenter>());
+        Restart();
         var receipt = Assert.Single(GD.M.PlayerPurchaseReceiptList);
         Assert.Equal(("com.example.ballbattle.gacha360", 1, 3, 0), (receipt.ProductId, receipt.Price, receipt.ObtainId, receipt.Phase));
     }
@@ -112,10 +101,7 @@ public class GachaJobTests : BootedGameTest
     {
         EnterHome();
         SVC.Reward.Earn(new CommonRewardEntity { Type = "Ball", Param = 2, Count = 2 }, false, PresentOrigin.Compensation);
-        Player.Quit();
-        EngineLoop.Reset();
-        Player.Boot();
-        Assert.True(Reach<TopPresenter>());
+        Restart();
         TapTitlePastTutorial();
         Assert.True(Reach<HomePresenter>());
         int balls = GD.M.PlayerBallList.Count;
@@ -161,10 +147,7 @@ public class GachaJobTests : BootedGameTest
         Assert.True(Player.Tap("TouchPanel")); // home
         Assert.True(Reach<HomePresenter>());
 
-        Player.Quit();
-        EngineLoop.Reset();
-        Player.Boot();
-        Assert.True(Reach<TopPresenter>());
+        Restart();
         TapTitlePastTutorial();
         Assert.True(Reach<HomePresenter>());
         Assert.False(Shows<LoginBonusPresenter>());

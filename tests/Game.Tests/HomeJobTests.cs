@@ -8,14 +8,6 @@ using Object = UnityEngine.Object;
 
 public class HomeJobTests : BootedGameTest
 {
-    static void EnterHome()
-    {
-        TapTitlePastTutorial();
-        Assert.True(Reach<LoginBonusPresenter>());
-        Assert.True(Player.Tap("BtnSkip"));
-        Assert.True(Reach<HomePresenter>());
-    }
-
     [Fact]
     public void AnnouncementCellOpensItsPopupAndIsMarkedRead()
     {
@@ -49,10 +41,7 @@ public class HomeJobTests : BootedGameTest
         Assert.Equal(1, GD.M.PlayerEntity.Value.PlayTimeGetFlag);
 
         GD.M.PlayerEntity.Value.NextDateUpdateAt = GRTimeUtil.GetNow(); // midnight passes
-        Player.Quit();
-        EngineLoop.Reset();
-        Player.Boot();
-        Assert.True(Reach<TopPresenter>());
+        Restart();
         Assert.Equal(0, GD.M.PlayerEntity.Value.PlayTimeGetFlag);
     }
 

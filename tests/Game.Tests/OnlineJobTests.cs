@@ -20,15 +20,6 @@ public class OnlineJobTests : BootedGameTest
         return result;
     }
 
-    // A player past the tutorial comes home (login bonus skipped); the event opens on dates that hold today.
-    static void EnterHome()
-    {
-        Assert.True(TapTitlePastTutorial());
-        Assert.True(Reach<LoginBonusPresenter>());
-        Assert.True(Player.Tap("BtnSkip"));
-        Assert.True(Reach<HomePresenter>());
-    }
-
     [Fact]
     public void TheEventBattleIsWonFromTheHomesEventBanner()
     {

@@ -15,10 +15,7 @@ public class QuestJobTests : BootedGameTest
     // A player past the tutorial taps the title, skips the login bonus and opens the quests from the menu.
     static void OpenQuests()
     {
-        TapTitlePastTutorial();
-        Assert.True(Reach<LoginBonusPresenter>());
-        Assert.True(Player.Tap("BtnSkip"));
-        Assert.True(Reach<HomePresenter>());
+        EnterHome();
         Assert.True(Player.Tap("BtnMenu"));
         EngineLoop.RunSeconds(1);
         Assert.True(Player.Tap("BtnQuest"));
