@@ -42,16 +42,18 @@ public class EnhanceJobTests : BootedGameTest
 
     static CommonBallThumb BallThumb(int id) => UnityEngine.Object.FindObjectsOfType<CommonBallThumb>().Last(t => t.Entity != null && t.Entity.Id == id && t.gameObject.activeInHierarchy && t.name == "CommonBallThumb(Clone)");
 
-    // Power-up from the menu, past its two tutorial popups: Go without material opens nothing; a rare-2 ball
-    // and one LvPowerS go into ball 1 for 200 + 50 coins; 201 + 1 exp is level 4, the material's full skill
-    // rate gives skill level 2, three levels give 3 allocation points each. After a restart it stays paid.
+    // Power-up from the menu, past its two tutorial popups: Go without material opens nothing; a rare-2 ball,
+    // three LvPowerS (a thumb each) and one SkillLvPowerS go into ball 1 for 200 + 4 * 50 coins; 201 + 3 * 100
+    // exp is level 5, the ball's and the skill stone's full rates give skill level 3, four levels give 3
+    // allocation points each. After a restart it stays paid.
     [Fact]
     public void PowerUp_ConsumesMaterialsAndCoinsAndLevelsTheBallUp()
     {
         GoHome();
         PlayerBallEntity material = SVC.Ball.BallGet(3);
         SVC.Item.AddItem("Coin", 1000, PresentOrigin.None);
-        SVC.Item.AddItem("LvPowerS", 1, PresentOrigin.None);
+        SVC.Item.AddItem("LvPowerS", 3, PresentOrigin.None);
+        SVC.Item.AddItem("SkillLvPowerS", 1, PresentOrigin.None);
         SVC.Entity.GetPlayerVideoEntity(AdZone.VideoPower).Count = 0; // no ad offer left today
         Assert.Contains("Title \"Tutorial 17\"", Play("tap BtnMenu; wait 1; tap BtnPowerUp; wait 3; tap _OkButton; wait 2"));
         Play("tap _OkButton; wait 2");
@@ -60,17 +62,18 @@ public class EnhanceJobTests : BootedGameTest
         Play("tap GoButton; wait 1");
         Assert.False(Shows<PopupPowerUp>());
 
-        // The item first: each exp change rebuilds the preview from the ball as it was, skill level included.
-        TapThumb(UnityEngine.Object.FindObjectsOfType<ItemThumb>().Last(t => t.Container?.Item.ItemKey == "LvPowerS"));
+        // The items first: each exp change rebuilds the preview from the ball as it was, skill level included.
+        foreach (ItemThumb stone in UnityEngine.Object.FindObjectsOfType<ItemThumb>().Where(t => t.gameObject.activeInHierarchy && t.Container != null).ToList())
+            TapThumb(stone);
         TapThumb(BallThumb(material.Id));
-        Assert.Contains("NeedCoinText \"250\"", Play("tap GoButton; wait 1; tap _OkButton; wait 3"));
+        Assert.Contains("NeedCoinText \"400\"", Play("tap GoButton; wait 1; tap _OkButton; wait 3"));
 
         PlayerBallEntity ball = SVC.Entity.GetPlayerBallEntity(1);
-        Assert.Equal((4, 202, 2, 9), (ball.Level, ball.Exp, ball.SkillLevel, ball.KemoPoint));
-        Assert.Equal(120 + 240 * 3 / 39, ball.Hp); // three of the 39 steps to max level 40 (last limit break)
+        Assert.Equal((5, 501, 3, 12), (ball.Level, ball.Exp, ball.SkillLevel, ball.KemoPoint));
+        Assert.Equal(120 + 240 * 4 / 39, ball.Hp); // four of the 39 steps to max level 40 (last limit break)
         Assert.DoesNotContain(GD.M.PlayerBallList, b => b.Id == material.Id);
         Restart();
-        Assert.Equal((4, 0, 750), (SVC.Entity.GetPlayerBallEntity(1).Level, SVC.Item.GetItemCount("LvPowerS"), SVC.Item.GetItemCount("Coin")));
+        Assert.Equal((5, 0, 0, 600), (SVC.Entity.GetPlayerBallEntity(1).Level, SVC.Item.GetItemCount("LvPowerS"), SVC.Item.GetItemCount("SkillLvPowerS"), SVC.Item.GetItemCount("Coin")));
     }
 
     // Limit break: ball 1's first break takes the one LvPowerS its limit row asks for and
