@@ -95,7 +95,7 @@ public class RewardService
 	void SendToPresentBox(CommonRewardEntity Info, PresentOrigin Origin, string Message = "")
 	{
 		PlayerPresentEntity entity = new PlayerPresentEntity ();
-		entity.Id = GD.M.PlayerPresentList.Count + 1;
+		entity.Id = GD.M.PlayerPresentList.CurrentMaxIndex + 1;
 		entity.Type = Info.Type;
 		entity.Param = Info.Param;
 		entity.Count = Info.Count;
@@ -112,7 +112,7 @@ public class RewardService
 		if (Info.Type == ItemKey.Ball) {
 			for (int i = 0; i < Info.Count; i++) {
 				var ballPresentEntity = GRUtil.CloneDeep (entity);
-				ballPresentEntity.Id = GD.M.PlayerPresentList.Count + 1;
+				ballPresentEntity.Id = GD.M.PlayerPresentList.CurrentMaxIndex + 1;
 				ballPresentEntity.Count = 1;
 				GD.M.PlayerPresentList.Add (ballPresentEntity);
 			}
