@@ -256,9 +256,9 @@ public class GachaService
             if (GachaEntity.Type == GachaKey.Premiere)
             {
                 var log = new PlayerGachaHistoryEntity();
-                // The history id is the count before this entry plus 1. Only Premiere draws are
-                // logged.
-                log.Id = GD.M.PlayerGachaHistoryList.Count + 1;
+                // The history id is one past the list's max index (deleted rows included). Only
+                // Premiere draws are logged.
+                log.Id = GD.M.PlayerGachaHistoryList.CurrentMaxIndex + 1;
                 log.BallId = ballId;
                 log.GachaId = GachaEntity.GachaId;
                 log.Time = GRTimeUtil.GetNow();
