@@ -9,6 +9,7 @@ using UniRx;
 public class GRGameManager : DalvaTix<GRGameManager>
 {
 	private GRTimer GRTimer;
+	private IDisposable PlayTimeTimer;
 
 	//--------------------------------------------------------------------------------
 	//サービス郡
@@ -675,9 +676,10 @@ public class GRGameManager : DalvaTix<GRGameManager>
             GD.M.PlayerEntity.Value.PlayTimeGetFlag = 0;
         }
 
-        // Adds one second per tick for as long as this object lives. AddTo ends the subscription
-        // when it is destroyed.
-        Observable.Interval(System.TimeSpan.FromSeconds(1)).Subscribe(_ =>
+        // Adds one second per tick for as long as this object lives. It is started once, so Init
+        // running again on a reboot adds no second timer. AddTo ends it when this is destroyed.
+        if (PlayTimeTimer != null) { return; }
+        PlayTimeTimer = Observable.Interval(System.TimeSpan.FromSeconds(1)).Subscribe(_ =>
         {
             GD.M.PlayerEntity.Value.TodayPlayTime = GD.M.PlayerEntity.Value.TodayPlayTime + 1;
 
