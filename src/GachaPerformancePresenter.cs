@@ -450,13 +450,8 @@ public class GachaPerformancePresenter : BaseScenePresenter
 				CharaName4Star1.text		= BallInfo.Name;
 				CharaName5Star1.text		= BallInfo.Name;
 
-				// The New badges are only ever hidden here, never shown again, so they stay off
-				// for later balls of this rarity.
-				if(PlayerBallInfo.IsNew != 1)
-				{
-					New4Star1.SetActive(false);
-					New5Star1.SetActive(false);
-				}
+				New4Star1.SetActive(PlayerBallInfo.IsNew == 1);
+				New5Star1.SetActive(PlayerBallInfo.IsNew == 1);
 			}
 			break;
 			// 2
@@ -473,11 +468,8 @@ public class GachaPerformancePresenter : BaseScenePresenter
 				CharaName4Star2.text		= BallInfo.Name;
 				CharaName5Star2.text		= BallInfo.Name;
 
-				if (PlayerBallInfo.IsNew != 1)
-				{
-					New4Star2.SetActive(false);
-					New5Star2.SetActive(false);
-				}
+				New4Star2.SetActive(PlayerBallInfo.IsNew == 1);
+				New5Star2.SetActive(PlayerBallInfo.IsNew == 1);
 			}
 			break;
 			// 3
@@ -494,11 +486,8 @@ public class GachaPerformancePresenter : BaseScenePresenter
 				CharaName4Star3.text		= BallInfo.Name;
 				CharaName5Star3.text		= BallInfo.Name;
 
-				if (PlayerBallInfo.IsNew != 1)
-				{
-					New4Star3.SetActive(false);
-					New5Star3.SetActive(false);
-				}
+				New4Star3.SetActive(PlayerBallInfo.IsNew == 1);
+				New5Star3.SetActive(PlayerBallInfo.IsNew == 1);
 			}
 			break;
 			// 4
@@ -515,11 +504,8 @@ public class GachaPerformancePresenter : BaseScenePresenter
 				CharaName4Star4.text		= BallInfo.Name;
 				CharaName5Star4.text		= BallInfo.Name;
 
-				if (PlayerBallInfo.IsNew != 1)
-				{
-					New4Star4.SetActive(false);
-					New5Star4.SetActive(false);
-				}
+				New4Star4.SetActive(PlayerBallInfo.IsNew == 1);
+				New5Star4.SetActive(PlayerBallInfo.IsNew == 1);
 			}
 			break;
 		}
