@@ -42,16 +42,21 @@ public class PopupSort : BasePopup {
             // Every child toggle is cleared first, then the reset toggle is turned back on.
             this.GetComponentsInChildren<Toggle>().ToList().ForEach(toggle => toggle.isOn = false);
             if(this.ResetOnToggle != null){ this.ResetOnToggle.isOn = true; }
-            // This changes the entity passed to Init directly; CurrentSortEntity is the same
-            // object unless cancel has already swapped it.
+            // This changes the entity passed to Init directly, the same object as
+            // CurrentSortEntity.
             SortEntity.SortType = SortType.Get;
         };
 
         // キャンセル処理
         this.ThirdEvent = () => {
-            // Only the field is swapped back; the object the toggles already changed, which the
-            // caller still holds, is left as it is.
-            this.CurrentSortEntity = this.BackupSortEntity;
+            // The saved sort type and filters go back into the object the toggles changed, which
+            // the caller holds.
+            this.CurrentSortEntity.SortType = this.BackupSortEntity.SortType;
+            this.CurrentSortEntity.FilterRare = this.BackupSortEntity.FilterRare;
+            this.CurrentSortEntity.FilterAnimal = this.BackupSortEntity.FilterAnimal;
+            this.CurrentSortEntity.FilterTerrain = this.BackupSortEntity.FilterTerrain;
+            this.CurrentSortEntity.FilterTimeOfDay = this.BackupSortEntity.FilterTimeOfDay;
+            this.CurrentSortEntity.FilterItem = this.BackupSortEntity.FilterItem;
             this.Hide();
         };
     }
