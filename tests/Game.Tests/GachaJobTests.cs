@@ -116,6 +116,20 @@ public class GachaJobTests : BootedGameTest
         Assert.Equal(balls + 2, GD.M.PlayerBallList.Count);
     }
 
+    // Once a present has expired, a new one takes an id of its own: the one still in the box stays.
+    [Fact]
+    public void ANewPresentAfterAnExpiredOneLeavesTheBoxAsItWas()
+    {
+        EnterHome();
+        SVC.Reward.Earn(new CommonRewardEntity { Type = "Silver", Count = 50 }, false, PresentOrigin.Mission);
+        GD.M.PlayerPresentList.Single(p => p.Type == "Coin").EarnedAt = 0; // the login bonus's present expires
+        Restart();
+        SVC.Reward.Earn(new CommonRewardEntity { Type = "Gold", Count = 30 }, false, PresentOrigin.Compensation);
+        Restart();
+
+        Assert.Equal(new[] { "Silver", "Gold" }, GD.M.PlayerPresentList.Select(p => p.Type));
+    }
+
     // Receive-all skips a present that would go over the item's count limit: it stays in the box.
     [Fact]
     public void ReceiveAllLeavesAPresentOverTheItemLimitInTheBox()
