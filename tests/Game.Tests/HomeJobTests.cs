@@ -45,6 +45,24 @@ public class HomeJobTests : BootedGameTest
         Assert.Equal(0, GD.M.PlayerEntity.Value.PlayTimeGetFlag);
     }
 
+    // The day-change restart runs the game's Init again; the play time still counts one second a second.
+    [Fact]
+    public void PlayTimeCountsOneSecondASecondAfterARestartForTheNewDay()
+    {
+        EnterHome();
+        GD.M.PlayerEntity.Value.NextDateUpdateAt = GRTimeUtil.GetNow(); // midnight passes
+        Assert.True(Player.Tap("BtnMenu"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("BtnGacha"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("_OkButton")); // the restart popup
+        Assert.True(Reach<TopPresenter>());
+
+        int playTime = GD.M.PlayerEntity.Value.TodayPlayTime;
+        EngineLoop.RunSeconds(10);
+        Assert.Equal(playTime + 10, GD.M.PlayerEntity.Value.TodayPlayTime);
+    }
+
     [Fact]
     public void ContactUsOnTheTitlesSettingsUploadsTheDatabaseAndMailsItsId()
     {
