@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Physics2D: the 2D world stepped each FixedUpdate, contacts and their messages, CircleCastAll (engine stand-in, see README).
+// Stand-in for Unity's UnityEngine.Physics2D: the 2D world stepped each FixedUpdate, contacts and their messages, bodies' sleep, CircleCastAll (engine stand-in, see README).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -9,6 +9,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         static readonly Vector2 Gravity = new Vector2(0f, -9.81f);
+        const float LinearSleepTolerance = 0.01f, TimeToSleep = 0.5f; // Unity's defaults
         static readonly List<Rigidbody2D> Bodies = new List<Rigidbody2D>();
         static readonly List<Collider2D> Colliders = new List<Collider2D>();
         static Dictionary<Pair, bool> contacts = new Dictionary<Pair, bool>(); // pair -> is trigger
@@ -52,6 +53,9 @@ namespace UnityEngine
             {
                 if (body.IsDynamic) body.velocity = (body.velocity + Gravity * (body.gravityScale * dt)) * (1f / (1f + body.drag * dt));
                 if (body.velocity != Vector2.zero) body.transform.position += (Vector3)(body.velocity * dt);
+                // As in Unity, a body slower than the sleep tolerance for the time to sleep sleeps, its velocity then zero.
+                body.slowTime = body.velocity.magnitude > LinearSleepTolerance ? 0f : body.slowTime + dt;
+                if (body.slowTime >= TimeToSleep) body.velocity = Vector2.zero;
             }
 
             var live = LiveColliders();

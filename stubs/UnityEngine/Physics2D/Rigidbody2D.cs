@@ -11,6 +11,8 @@ namespace UnityEngine
         public float gravityScale { get; set; } = 1f;
         public bool isKinematic { get; set; }
 
+        internal float slowTime; // how long the body has been slower than the sleep tolerance
+
         internal bool IsDynamic => !isKinematic;
         internal float InverseMass => isKinematic || mass <= 0f ? 0f : 1f / mass;
     }
