@@ -77,16 +77,17 @@ public static class Player
                 case "wait": EngineLoop.RunSeconds(Number(arg)); break;
                 case "screen": output.Write(Screen()); break;
                 case "tap":
-                    if (!Tap(arg)) output.WriteLine("no active object named " + arg);
+                    if (!Tap(arg)) output.WriteLine(Covered(arg) ?? "no active object named " + arg);
                     break;
                 case "drag":
                     var names = new List<string>();
                     foreach (var word in words)
                         if (int.TryParse(word, out _) && names.Count > 0) names[names.Count - 1] += " " + word; else names.Add(word);
-                    if (names.Count != 3 || !Drag(names[0], names[1], names[2])) output.WriteLine("drag PANEL FROM TO: each an active object");
+                    if (names.Count != 3 || !Drag(names[0], names[1], names[2])) output.WriteLine((names.Count == 3 ? Covered(names[0]) : null) ?? "drag PANEL FROM TO: each an active object");
                     break;
                 case "hold":
-                    if (words.Length < 2 || !Hold(string.Join(" ", words.Take(words.Length - 1)), Number(words.Last()))) output.WriteLine("hold NAME SECONDS: no such active object");
+                    var held = string.Join(" ", words.Take(words.Length - 1));
+                    if (words.Length < 2 || !Hold(held, Number(words.Last()))) output.WriteLine(Covered(held) ?? "hold NAME SECONDS: no such active object");
                     break;
                 case "set":
                     int n = words.Length > 2 && int.TryParse(words[1], out _) ? 2 : 1;
@@ -111,11 +112,12 @@ public static class Player
 
     /// <summary>Clicks the active object of that name (a name may end in " n": the n-th of that name):
     /// its pointer handlers, Button or Toggle. As on a device, the touch goes down in one frame and up in
-    /// the next, where the click comes; Input sees both.</summary>
+    /// the next, where the click comes; Input sees both. Like a drag or a hold, it is refused (false) when
+    /// an open popup covers the object.</summary>
     public static bool Tap(string name)
     {
         var target = Find(name);
-        if (target == null) return false;
+        if (target == null || Covered(name) != null) return false;
         Press(target, ScreenPoint(target));
         Release(target, ScreenPoint(target), true);
         return true;
@@ -125,7 +127,7 @@ public static class Player
     public static bool Drag(string panel, string from, string to)
     {
         Transform target = Find(panel), start = Find(from), end = Find(to);
-        if (target == null || start == null || end == null) return false;
+        if (target == null || start == null || end == null || Covered(panel) != null) return false;
         Vector2 a = ScreenPoint(start), b = ScreenPoint(end), at = a;
         Press(target, a);
         Each<IBeginDragHandler>(target, h => h.OnBeginDrag(Pointer(a, Vector2.zero)));
@@ -147,7 +149,7 @@ public static class Player
     public static bool Hold(string name, float seconds)
     {
         var target = Find(name);
-        if (target == null) return false;
+        if (target == null || Covered(name) != null) return false;
         Vector2 at = ScreenPoint(target);
         Press(target, at);
         for (int frame = 0; frame < Math.Round(seconds * 60); frame++) // 60 frames a second
@@ -174,6 +176,18 @@ public static class Player
         else return false;
         EngineLoop.Step();
         return true;
+    }
+
+    // In Unity an open popup's full-screen background takes every touch outside the popup: the line that
+    // says so when the named object is not inside the topmost open popup (an overlay canvas draws above
+    // the others, then the higher sorting order, then the later popup), else null.
+    static string Covered(string name)
+    {
+        var target = Find(name);
+        var top = Object.FindObjectsOfType<BaseAnimator>().Where(p => p is BasePopup || p is BasePopupTMPro)
+            .OrderBy(p => p.transform.root.GetComponent<Canvas>() is Canvas c ? (c.renderMode == RenderMode.ScreenSpaceOverlay, c.sortingOrder) : (false, 0))
+            .LastOrDefault();
+        return target == null || top == null || top.GetComponentsInChildren<Transform>().Contains(target) ? null : name + ": under the open popup " + top.name;
     }
 
     // The active object of that name: the last one, or the n-th (from 1) when the name ends in " n".

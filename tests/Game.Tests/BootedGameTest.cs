@@ -43,13 +43,16 @@ public abstract class BootedGameTest : IDisposable
         return Player.Tap("_OkButton");
     }
 
-    // A player past the tutorial taps the title, skips the login bonus and reaches home.
+    // A player past the tutorial taps the title, skips the login bonus, reaches home and closes the
+    // sister app's popup that home shows.
     protected static void EnterHome()
     {
         Assert.True(TapTitlePastTutorial());
         Assert.True(Reach<LoginBonusPresenter>());
         Assert.True(Player.Tap("BtnSkip"));
         Assert.True(Reach<HomePresenter>());
+        Assert.True(Player.Tap("_NoButton"));
+        EngineLoop.RunSeconds(1);
     }
 
     // The person quits and starts the game again on the same data folder, up to the title.

@@ -12,13 +12,15 @@ using Xunit;
 
 public class EnhanceJobTests : BootedGameTest
 {
-    // A player past the tutorial: BtnTop downloads the additional data, the login bonus is tapped away, home.
+    // A player past the tutorial: BtnTop downloads the additional data, the login bonus is tapped away, home,
+    // whose sister app popup is closed.
     void GoHome()
     {
         Assert.True(TapTitlePastTutorial());
         Assert.True(Reach<LoginBonusPresenter>());
         Play("tap TouchPanel; tap TouchPanel");
         Assert.True(Reach<HomePresenter>());
+        Play("tap _NoButton; wait 1"); // the sister app's popup that home shows
     }
 
     // The person's typed commands ("; " between them); gives the screen after them.

@@ -61,6 +61,8 @@ public class GachaJobTests : BootedGameTest
         Assert.True(Player.Tap("GachaButtonLeft"));
         EngineLoop.RunSeconds(1);
         Assert.True(Shows<PopupGachaValidate>());
+        Assert.True(Player.Tap("_OkButton")); // closes it
+        EngineLoop.RunSeconds(1);
 
         Assert.True(Player.Tap("GachaButtonPurchaseLeft"));
         EngineLoop.RunSeconds(1);

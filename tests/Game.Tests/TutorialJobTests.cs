@@ -1,6 +1,7 @@
 // The main tutorial as a new player plays it, in one go: from the title through the download, the
 // prologue's story, the tutorial battle (its three waves, the skill and the boss's mode gauge), the
-// tutorial gacha and the home's popups, to the login bonus with the tutorial finished.
+// tutorial gacha and the home's popups, to the login bonus with the tutorial finished. In its battle, a
+// pull under a popup is refused.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -11,8 +12,8 @@ public class TutorialJobTests : BootedGameTest
 {
     static bool Active(string name) => Player.Screen().Split('\n').Any(line => line.Trim() == name);
 
-    [Fact]
-    public void FirstStartPlaysTheTutorialFromTheTitleToHome()
+    // From the title through the download and the prologue's story into the tutorial's battle.
+    static BlockModel EnterTutorialBattle()
     {
         Assert.True(Player.Tap("BtnTop"));
         EngineLoop.RunSeconds(2);
@@ -22,9 +23,15 @@ public class TutorialJobTests : BootedGameTest
         Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<LoadRectangleView>()?.BtnOk.GetComponent<UnityEngine.UI.Button>().enabled == true, 30));
         Assert.True(Player.Tap("BtnOk"));
         Assert.True(Reach<BlockPresenter>());
+        return Object.FindObjectOfType<BlockModel>();
+    }
+
+    [Fact]
+    public void FirstStartPlaysTheTutorialFromTheTitleToHome()
+    {
+        var model = EnterTutorialBattle();
 
         // The party's HP at the start takes the terrain's tenth at most.
-        var model = Object.FindObjectOfType<BlockModel>();
         Assert.True(EngineLoop.RunUntil(() => Active("_OkButton"), 30));
         int partyHp = SVC.Party.GetPlayerBallListFromParty().Sum(ball => ball.Hp);
         Assert.InRange(model.Player.Health.MaxHp, partyHp, partyHp + partyHp / 10);
@@ -63,5 +70,16 @@ public class TutorialJobTests : BootedGameTest
         for (int popup = 0; popup < 3; popup++, EngineLoop.RunSeconds(1)) Assert.True(Player.Tap("_OkButton"));
         Assert.True(Reach<LoginBonusPresenter>());
         Assert.Equal(MainTutorialPhase.Finish, SVC.Tutorial.MainPhase);
+    }
+
+    // The first tutorial popup takes the touch: a pull under it is refused and no shot goes.
+    [Fact]
+    public void ADragUnderATutorialPopupIsRefused()
+    {
+        EnterTutorialBattle();
+        Assert.True(EngineLoop.RunUntil(() => Active("_OkButton"), 30));
+        Assert.False(Player.Drag("PullPanel", "enemy_ball(Clone) 1", "BallAlly(Clone) 1"));
+        Assert.Equal(BlockManager.State.Stop, SVC.Block.GameState.Value);
+        Assert.True(Active("_OkButton"));
     }
 }
