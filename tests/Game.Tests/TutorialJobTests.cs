@@ -1,7 +1,7 @@
 // The main tutorial as a new player plays it, in one go: from the title through the download, the
 // prologue's story, the tutorial battle (its three waves, the skill and the boss's mode gauge), the
 // tutorial gacha and the home's popups, to the login bonus with the tutorial finished. In its battle, a
-// pull under a popup is refused.
+// pull under a popup is refused, and the free continue tapped at once lets the battle go on.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -81,5 +81,25 @@ public class TutorialJobTests : BootedGameTest
         Assert.False(Player.Drag("PullPanel", "enemy_ball(Clone) 1", "BallAlly(Clone) 1"));
         Assert.Equal(BlockManager.State.Stop, SVC.Block.GameState.Value);
         Assert.True(Active("_OkButton"));
+    }
+
+    // The free continue, tapped as soon as it shows while the field still moves, revives the party and
+    // the battle goes on: the party falls three times (its HP set to 1 before each shot), and after each
+    // continue the next turn comes.
+    [Fact]
+    public void TheBattleGoesOnAfterTheFreeContinueTappedAtOnce()
+    {
+        var model = EnterTutorialBattle();
+        System.Func<bool> playersTurn = () => model.IsPlayerTurn && SVC.Block.GameState.Value == BlockManager.State.Stop;
+        for (int falls = 0, shots = 0; ; EngineLoop.RunSeconds(1))
+        {
+            Assert.True(EngineLoop.RunUntil(() => Active("_OkButton") || Active("TutorialDummyButton(Clone)") || playersTurn(), 60));
+            if (falls == 3 && shots > 0) break; // the turn after the last continue has ended
+            if (Player.Screen().Contains("Title \"Tutorial 3\"")) (falls, shots) = (falls + 1, 0);
+            if (Player.Tap("_OkButton") || Player.Tap("TutorialDummyButton(Clone)")) continue;
+            model.Player.Health.ReactiveHp.Value = 1;
+            Assert.True(Player.Drag("PullPanel", model.Enemies.transform.GetChild(0).name + " 1", "BallAlly(Clone) 1"));
+            shots++;
+        }
     }
 }
