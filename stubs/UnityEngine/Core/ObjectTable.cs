@@ -9,7 +9,7 @@ using System.Text.Json;
 namespace UnityEngine
 {
     // Spec: {"name": "...", "components": ["TypeName", ...], "values": {"TypeName.field": value}, "children": [specs], "active": true,
-    //   "refs": {"TypeName.field(.field...)": "path" or ["path", ...]}, "calls": {"TypeName.event": ["(path:)TypeName.Method", ...]}}
+    //   "refs": {"TypeName.field(.field...)": "path" or ["path", ...] or null (the field stays empty)}, "calls": {"TypeName.event": ["(path:)TypeName.Method", ...]}}
     // A path names an object of what is built: in a prefab relative to its root ("" is the root), in a scene "Root/Child/...".
     public static class ObjectTable
     {
@@ -135,7 +135,7 @@ namespace UnityEngine
             Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
             Func<JsonElement, object> target = p =>
             {
-                Transform t = find(p.GetString());
+                Transform t = p.ValueKind == JsonValueKind.Null ? null : find(p.GetString());
                 return t == null ? null : type == typeof(GameObject) ? t.gameObject : typeof(Transform).IsAssignableFrom(type) ? t : (object)t.GetComponent(type);
             };
             object old = f.GetValue(holder);
