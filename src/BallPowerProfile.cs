@@ -57,8 +57,9 @@ public class BallPowerProfile : BaseBallProfile {
       // 加算後のエンティティ
       var powerUpEntity = SVC.Enhance.GetPowerUpBall(BeforeEntity, (BeforeEntity.Exp+exp));
 
-      // エンティティを反映
+      // エンティティを反映し、選んだ素材のスキルレベルを掛け直す
       SetAfterEntity(powerUpEntity);
+      UpdateSkillLevelFactor();
     }).AddTo(this);
 
     // ボールのスキルレベルが変更された時

@@ -64,10 +64,10 @@ public class EnhanceJobTests : BootedGameTest
         Play("tap GoButton; wait 1");
         Assert.False(Shows<PopupPowerUp>());
 
-        // The items first: each exp change rebuilds the preview from the ball as it was, skill level included.
-        foreach (ItemThumb stone in UnityEngine.Object.FindObjectsOfType<ItemThumb>().Where(t => t.gameObject.activeInHierarchy && t.Container != null).ToList())
-            TapThumb(stone);
+        // The ball, then the skill stone, then the power stones: their exp keeps the skill levels chosen before.
         TapThumb(BallThumb(material.Id));
+        foreach (ItemThumb stone in UnityEngine.Object.FindObjectsOfType<ItemThumb>().Where(t => t.gameObject.activeInHierarchy && t.Container != null).OrderBy(t => t.Container.Item.GetItemEntity().ItemType != ItemType.SkillLvPower).ToList())
+            TapThumb(stone);
         Assert.Contains("NeedCoinText \"400\"", Play("tap GoButton; wait 1; tap _OkButton; wait 3"));
 
         PlayerBallEntity ball = SVC.Entity.GetPlayerBallEntity(1);
