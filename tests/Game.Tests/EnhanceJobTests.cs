@@ -139,14 +139,19 @@ public class EnhanceJobTests : BootedGameTest
         Assert.Contains("HpText \"560\"", Player.Screen()); // 120 + 120 + 160 + 160
     }
 
-    // The ball list from the balls screen: sorted by level the level-5 ball comes first, the rare-1 filter
-    // leaves two balls, a long touch shows the first one's detail and its back button closes it.
+    // The ball list from the balls screen: of two rare-2 balls in no party, NEW shows on the one not yet shown
+    // alone; sorted by level the level-5 ball comes first, the rare-1 filter leaves two balls, a long touch shows
+    // the first one's detail and its back button closes it.
     [Fact]
     public void BallList_SortsFiltersAndShowsTheDetailOfAHeldBall()
     {
         GoHome();
         SVC.Entity.GetPlayerBallEntity(3).Level = 5;
-        string screen = Play("tap BtnMenu; wait 1; tap BtnFriends; wait 3; tap BtnFriendsList; wait 3; tap SortButton; wait 1; tap SortLevel; tap _OkButton; wait 1");
+        SVC.Ball.BallGet(3).IsNew = 0;
+        PlayerBallEntity fresh = SVC.Ball.BallGet(3);
+        Play("tap BtnMenu; wait 1; tap BtnFriends; wait 3; tap BtnFriendsList; wait 3");
+        Assert.Equal(new[] { fresh.Id }, UnityEngine.Object.FindObjectsOfType<CommonBallThumb>().Where(t => t.gameObject.activeInHierarchy && t.transform.Find("New").gameObject.activeSelf).Select(t => t.Entity.Id));
+        string screen = Play("tap SortButton; wait 1; tap SortLevel; tap _OkButton; wait 1");
         Assert.True(screen.IndexOf("LevelText \"5\"") < screen.IndexOf("LevelText \"1\""));
         Assert.Contains("Text_Numerator \"2\"", Play("tap FilterButton; wait 1; tap Rare1; tap _OkButton; wait 1"));
         Assert.Contains("Text_Name \"Tama\"", Play("hold LongTouchEventPanel 1 1; wait 2"));
