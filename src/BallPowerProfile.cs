@@ -57,8 +57,8 @@ public class BallPowerProfile : BaseBallProfile {
       // 加算後のエンティティ
       var powerUpEntity = SVC.Enhance.GetPowerUpBall(BeforeEntity, (BeforeEntity.Exp+exp));
 
-      // エンティティを反映し、選んだ素材のスキルレベルを掛け直す
-      SetAfterEntity(powerUpEntity);
+      // 選んだ素材のスキルレベルを掛け直して、エンティティを反映
+      AfterEntity = powerUpEntity;
       UpdateSkillLevelFactor();
     }).AddTo(this);
 
