@@ -160,10 +160,10 @@ public abstract class AbstractLevelUpElement : MonoBehaviour {
     AnimSpeed = 0.0f;
 
     // Tweenを終わらせる
-    if (ExpTween != null) ExpTween.Kill();
-    if (NextNeetExpTween != null) NextNeetExpTween.Kill();
-    // Killing does not run OnComplete, so the final text and fill come only from Model.SkipCulc.
-    if (GaugeTween != null) GaugeTween.Kill();
+    if (ExpTween != null) ExpTween.Kill(true);
+    if (NextNeetExpTween != null) NextNeetExpTween.Kill(true);
+    // Killing with completion runs OnComplete, so the text and fill jump to their final values.
+    if (GaugeTween != null) GaugeTween.Kill(true);
 
     // 処理の方
     Model.SkipCulc();
