@@ -55,6 +55,12 @@ public class AdmobBanner : MonoBehaviour
         DestroyBanner();
     }
 
+    private void OnDestroy()
+    {
+        DestroyBanner();
+        BannerView = null;
+    }
+
     private void Start()
     {
         // With RequestOnAwake unset, nothing loads until RequestBanner is called elsewhere.
@@ -75,7 +81,8 @@ public class AdmobBanner : MonoBehaviour
         // CanShow stays false until the load callback sets it.
         CanShow = false;
 
-        // Each call makes a new view without destroying the old one.
+        // Each call destroys the old view before making a new one.
+        DestroyBanner();
         BannerView = new BannerView(AdZoneExt.ObtainId(Zone), AdSize.Banner, Position);
         BannerView.SizeAdjustBannerView();
         BannerView.SetRefreshInterval(RefreshInterval);

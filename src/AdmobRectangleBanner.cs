@@ -8,6 +8,7 @@ public class AdmobRectangleBanner : AdmobBanner
     /// </summary>
     public override void RequestBanner()
     {
+        DestroyBanner();
         BannerView = new BannerView(AdZoneExt.ObtainId(Zone), AdSize.MediumRectangle, Position);
         BannerView.SizeAdjustBannerView();
         BannerView.SetRefreshInterval(RefreshInterval);
