@@ -14,6 +14,11 @@ public class AdmobInterstitial : MonoBehaviour
 		DestroyInterstitial();
 	}
 
+	void OnDestroy()
+	{
+		DestroyInterstitial();
+	}
+
 	public void RequestInterstitial()
 	{
 		// The flag is set before loading and is cleared by a failed load or by Destroy.
