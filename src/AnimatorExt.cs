@@ -7,9 +7,9 @@ public static class AnimatorExt
         var NowClip = Animator.GetCurrentAnimatorStateInfo(0);
         var StateHash = NowClip.shortNameHash;
 
-        // Seeks using the clip's length in seconds on the state currently playing, not on
+        // Seeks to the end (normalized time 1) of the state currently playing, not of
         // AnimClip's own state.
-        Animator.Play(StateHash, 0, AnimClip.length);
+        Animator.Play(StateHash, 0, 1f);
     }
 
     public static bool IsPlay(this Animator Animator, string StateName)
