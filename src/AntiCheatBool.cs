@@ -100,14 +100,14 @@ public struct AntiCheatBool {
         if (x.Value == 0) {
             return Null;
         }
-        // Convert.ToInt32 turns false into 0, the Null value, so true is 1 and false 0 here.
-        return (x.Value == Convert.ToInt32(y)) ? False : True;
+        // A bool maps to 1 for true and -1 for false, matching True and False.
+        return (x.Value == (y ? 1 : -1)) ? False : True;
     }
     public static AntiCheatBool operator !=(bool x, AntiCheatBool y) {
         if (y.Value == 0) {
             return Null;
         }
-        return (Convert.ToInt32(x) == y.Value) ? False : True;
+        return ((x ? 1 : -1) == y.Value) ? False : True;
     }
 
     /// <summary>
@@ -123,13 +123,13 @@ public struct AntiCheatBool {
         if (x.Value == 0) {
             return Null;
         }
-        return (x.Value != Convert.ToInt32(y)) ? False : True;
+        return (x.Value != (y ? 1 : -1)) ? False : True;
     }
     public static AntiCheatBool operator ==(bool x, AntiCheatBool y) {
         if (y.Value == 0) {
             return Null;
         }
-        return (Convert.ToInt32(x) != y.Value) ? False : True;
+        return ((x ? 1 : -1) != y.Value) ? False : True;
     }
 
     /// <summary>
@@ -148,11 +148,11 @@ public struct AntiCheatBool {
         return new AntiCheatBool((x.Value >= y.Value) ? y.Value : x.Value);
     }
     public static AntiCheatBool operator &(AntiCheatBool x, bool y) {
-        // A bool false converts to 0, so ANDing it gives Null, not false.
-        return new AntiCheatBool((x.Value >= Convert.ToInt32(y)) ? Convert.ToInt32(y) : x.Value);
+        // A bool false converts to -1, so ANDing it gives false.
+        return new AntiCheatBool((x.Value >= (y ? 1 : -1)) ? (y ? 1 : -1) : x.Value);
     }
     public static AntiCheatBool operator &(bool x, AntiCheatBool y) {
-        return new AntiCheatBool((Convert.ToInt32(x) >= y.Value) ? y.Value : Convert.ToInt32(x));
+        return new AntiCheatBool(((x ? 1 : -1) >= y.Value) ? y.Value : (x ? 1 : -1));
     }
 
     /// <summary>
@@ -163,10 +163,10 @@ public struct AntiCheatBool {
         return new AntiCheatBool((x.Value <= y.Value) ? y.Value : x.Value);
     }
     public static AntiCheatBool operator |(AntiCheatBool x, bool y) {
-        return new AntiCheatBool((x.Value <= Convert.ToInt32(y)) ? Convert.ToInt32(y) : x.Value);
+        return new AntiCheatBool((x.Value <= (y ? 1 : -1)) ? (y ? 1 : -1) : x.Value);
     }
     public static AntiCheatBool operator |(bool x, AntiCheatBool y) {
-        return new AntiCheatBool((Convert.ToInt32(x) <= y.Value) ? y.Value : Convert.ToInt32(x));
+        return new AntiCheatBool(((x ? 1 : -1) <= y.Value) ? y.Value : (x ? 1 : -1));
     }
 
     /// <summary>
