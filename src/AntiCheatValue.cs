@@ -265,13 +265,13 @@ public struct AntiCheatInt
         if (!(obj is AntiCheatInt)) { return false; }
         var x = (AntiCheatInt)obj;
         // Compares decoded values, not encoded arrays, so two encodings of the same int are equal.
-        return Value == x.Value && Defined == x.Defined;
+        return Defined == x.Defined && (!Defined || Value == x.Value);
     }
 
     public override int GetHashCode()
     {
         // Hashes the decoded value so it agrees with Equals.
-        return Value.GetHashCode();
+        return !Defined ? 0 : Value.GetHashCode();
     }
 
     override public string ToString()
@@ -401,12 +401,12 @@ public struct AntiCheatString
     {
         if (!(obj is AntiCheatString)) { return false; }
         var x = (AntiCheatString)obj;
-        return Value == x.Value && Defined == x.Defined;
+        return Defined == x.Defined && (!Defined || Value == x.Value);
     }
 
     public override int GetHashCode()
     {
-        return Value.GetHashCode();
+        return !Defined ? 0 : Value.GetHashCode();
     }
 
     override public string ToString()
