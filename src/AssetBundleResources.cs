@@ -25,6 +25,14 @@ public static class AssetBundleResources
         }
         // 基本的なアンロード処理
         UnloadAll();
+        // UnloadAll returns early after UnloadManifestBundle, so release bundles still cached.
+        if (LoadedABCache != null)
+        {
+            foreach (var loadedAB in LoadedABCache.Values)
+            {
+                loadedAB.Unload(true);
+            }
+        }
         // The cache is replaced even when UnloadAll returned early.
         LoadedABCache = new Dictionary<string, AssetBundle>();
         
@@ -32,6 +40,7 @@ public static class AssetBundleResources
         ManifestBundle = AssetBundleUtil.LoadLocalManifestBundle();
         if (ManifestBundle == null)
         {
+            Initialized = false;
             GRUtil.SafeCall(OnFailed);
             return;
         }
