@@ -76,7 +76,8 @@ public class AwsAPIClient : DalvaTix<AwsAPIClient>
     }
 
     /// <summary>
-    /// CB runs only when the response carries a stream, and the whole object is buffered in memory.
+    /// CB gets null when the request fails, otherwise it runs only when the response carries a stream,
+    /// and the whole object is buffered in memory.
     /// FileName is used as the key without URL encoding, unlike ValidateS3Data.
     /// </summary>
     public void GetObject(string FileName,Action<byte[]> CB)
@@ -84,6 +85,12 @@ public class AwsAPIClient : DalvaTix<AwsAPIClient>
         Client.GetObjectAsync(S3BucketName, FileName, (responseObj) =>
         {
             var response = responseObj.Response;
+
+            if (responseObj.Exception != null || response == null)
+            {
+                CB?.Invoke(null);
+                return;
+            }
 
             if (response.ResponseStream != null)
             {

@@ -537,7 +537,7 @@ public class DataMigrationManager : DalvaTix<DataMigrationManager>
 
     /// <summary>
     /// Replaces the local database with the downloaded bytes without any further check. The
-    /// callback always reports Success once the write finishes.
+    /// callback reports Success once the write finishes, or ErrorAPI when the download failed.
     /// </summary>
     void DownloadFromS3AndMigrateData(string FilePathPrefix, Action<MigrationResult> CB)
     {
@@ -551,6 +551,11 @@ public class DataMigrationManager : DalvaTix<DataMigrationManager>
                     return null;
                 }).ObserveOnMainThread().Subscribe(_ =>
                 {
+                    if (result == null)
+                    {
+                        CB.Invoke(MigrationResult.ErrorAPI);
+                        return;
+                    }
                     var path = AbstructDAO.Define.DatabasePath;
                 
                     // データ上書き
