@@ -40,7 +40,7 @@ public class BaseAnimator : MonoBehaviour
     int currentStateHash = currentState.fullPathHash;
 
     // 0 が 最初から | 1 が 最後まで
-    this.GetComponent<Animator>().Play( currentStateHash, 0, 0.5f );
+    this.GetComponent<Animator>().Play( currentStateHash, 0, startFrame );
   }
   
   // 指定したアニメーションステートをスキップする
