@@ -16,7 +16,6 @@ public class BaseEnhancePresenter : BasePerformancePresenter
 
     protected override void Start()
     {
-        base.Start();
         var _selectBallElement = SelectBallParent.GetComponentInChildren<CommonBallElement>();
         _selectBallElement.Init(SVC.Party.SelectBall, true);
 
