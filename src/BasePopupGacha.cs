@@ -55,7 +55,7 @@ public class BasePopupGacha : BasePopup
 
 	/// <summary>
 	/// Blocks a second PlayGacha while a confirmation or gacha run is in progress. It is set just
-	/// before the confirmation opens and cleared on cancel, on reboot, on the crystal handoff, or
+	/// before the confirmation opens or the tutorial server check starts, and cleared on cancel, on reboot, on the crystal handoff, or
 	/// once the hide animation ends.
 	/// </summary>
 	private bool IsShowConfirmPopup = false;
@@ -200,11 +200,16 @@ public class BasePopupGacha : BasePopup
 		{
 			// During this tutorial phase the confirmation and price lookup are skipped. The gacha
 			// starts straight after the server check unless a reboot is needed.
+			IsShowConfirmPopup = true;
 			StartCoroutine(DalvaTix<GRSceneManager>.Instance.Postprocessor.CheckServerData(true, (shouldReboot) =>
 			{
 				if (!shouldReboot)
 				{
 					StartGacha(GachaButtonType, ConsumeType, LimitedGachaCount);
+				}
+				else
+				{
+					IsShowConfirmPopup = false;
 				}
 			}));
 
