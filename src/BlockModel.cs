@@ -1054,7 +1054,7 @@ public class BlockModel : MonoBehaviour
             else
             {
                 var touchBall = GetBallFromTapPosition(tarangetTouchPos, true);
-                if (touchBall != null)
+                if (touchBall != null && !ForceCancel)
                 {
                     touchBall.GetComponent<ActiveSkillUsable>().ToggleUseActiveSkill();
                 }
