@@ -30,20 +30,22 @@ public class CellBattleStage : CellStage
 
 
 		var reward = SVC.Reward.GetFirstReward(Entity);
-		// An existing thumb is reused when a recycled cell is initialized again, and moved under
-		// ItemPoint with its transform reset.
+		// An existing thumb is replaced when a recycled cell is initialized again, so it shows this
+		// stage's reward, and the new one is placed under ItemPoint with its transform reset.
 		if (Thumb == null)
 		{
 			Thumb = CommonThumb.CreatePrefab(reward, ItemPoint.transform);
 		}
 		else
 		{
+			Destroy(Thumb.gameObject);
+			Thumb = CommonThumb.CreatePrefab(reward, ItemPoint.transform);
 			Thumb.transform.SetParent(ItemPoint.transform);
 			Thumb.transform.localPosition = Vector3.zero;
 			Thumb.transform.localScale = Vector3.one;
 		}
 
-		// This lookup can return null, and the State read below needs a matching player stage
+		// This lookup can return null, so the State read below checks for a matching player stage
 		// record.
 		var playerStageCache = GD.M.PlayerStageList.Where(entity => entity.PlayerStageId == Entity.StageId).FirstOrDefault();
 
@@ -52,7 +54,7 @@ public class CellBattleStage : CellStage
 		Thumb.SetAlready(false);
 		Thumb.SetButtonInteractable(true);
 
-        if (playerStageCache.State == StageState.Clear)
+        if (playerStageCache != null && playerStageCache.State == StageState.Clear)
         {
             Thumb.SetAlready(true);
             Thumb.SetButtonInteractable(false);
