@@ -174,7 +174,7 @@ public class CommonTableModel : BaseScrollTableModel
 
         int Extern = 0;   // 足していく数
         // Free slots in the last ball row, e.g. 6 balls leaves 2. An extra iteration is added
-        // because those slots consume item indices.
+        // because the occupied slots push items into later rows.
         int EmptyNumber = (BallCount % ColumnSize);  // 埋まらなかった数 
         if(EmptyNumber > 0)
         {
@@ -228,6 +228,7 @@ public class CommonTableModel : BaseScrollTableModel
                 if( EmptyNumber > 0 )
                 {
                     EmptyNumber--;
+                    Extern--;
                     continue;
                 }
 
