@@ -12,6 +12,7 @@ public class CommonToggleGroup : MonoBehaviour
      /// </summary>
      public Transform GetSelectObject()
      {
-          return ToggleGroup.ActiveToggles().FirstOrDefault().transform;
+          var toggle = ToggleGroup.ActiveToggles().FirstOrDefault();
+          return toggle != null ? toggle.transform : null;
      }
 }
