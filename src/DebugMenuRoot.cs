@@ -455,8 +455,8 @@ public class DebugMenuRoot : MonoBehaviour
 			{
 				','
 			});
-			// Adds MaxPartyBoxCount new parties, numbered from 1, without clearing PlayerPartyList
-			// first.
+			// Clears PlayerPartyList, then adds MaxPartyBoxCount new parties, numbered from 1.
+			GD.M.PlayerPartyList.Clear();
 			foreach (int num in Enumerable.Range(0, GlobalParameter.MaxPartyBoxCount))
 			{
 				PlayerPartyEntity playerPartyEntity = new PlayerPartyEntity();
