@@ -140,7 +140,7 @@ public class EnemyAIArrow : AbstractEnemyAI
 		{
 			// Random directions drop the ally-only rule but still reject enemies and negative
 			// gimmicks in the path.
-			Vector2? resultAngle = this.GetTargetAngle(GRMathUtil.GetRandomDireciton2D(), IsAllyOnlyFilter: false);
+			Vector2? resultAngle = this.GetTargetAngle(this.transform.position + GRMathUtil.GetRandomDireciton2D(), IsAllyOnlyFilter: false);
 			if (resultAngle != null)
 			{
 				return (Vector2)resultAngle;
@@ -148,7 +148,7 @@ public class EnemyAIArrow : AbstractEnemyAI
 		}
 
 		// ランダム探索失敗時
-		return (Vector2)this.GetTargetAngle(GRMathUtil.GetRandomDireciton2D(), IsAllyOnlyFilter: false, IsEnemyRemoveFilter: false, IsNegativeGimmickCheckFilter: false);
+		return (Vector2)this.GetTargetAngle(this.transform.position + GRMathUtil.GetRandomDireciton2D(), IsAllyOnlyFilter: false, IsEnemyRemoveFilter: false, IsNegativeGimmickCheckFilter: false);
 	}
 
 	/// <summary>
