@@ -129,7 +129,7 @@ public class EnemyMode : AbstractTurnUpdatable {
         }
         if(this.Mode.Value==EnemyAttackMode.Silence) {
             //おもしろくない状態　失敗状態をリセットしターンを決められた値に
-            this.DamageCount = 0;
+            this.ReactiveDamageCount.Value = 0;
             // The silence threshold from the list is used as a number of turns, not a hit count.
             this.Turn = this.GetMaxCount();
         }
