@@ -86,7 +86,7 @@ public class EventService : DalvaTix<EventService>
     /// </summary>
     public List<EventEntity> GetMiniEventList()
     {
-        return GD.M.EventList.Where(e => GetMiniEventState() == EventState.Open).ToList();
+        return GD.M.EventList.Where(e => GRUtil.IsUnlock(e, GRTimeUtil.GetDateTime(GRTimeUtil.GetNow())) && e.EventType == EventType.MiniEvent).ToList();
     }
 
     /// <summary>
