@@ -12,8 +12,8 @@ public class GRAccordion : Accordion
     {
         if (GRImprovementAccordion == true)
         {
-            // Every open item is closed before the toggle, so at most one stays open.
-            DataSource.Where(x => IsOpen(x)).ForEach(x => Close(x));
+            // Every other open item is closed before the toggle, so at most one stays open.
+            DataSource.Where(x => x != item && IsOpen(x)).ForEach(x => Close(x));
         }
 
         base.ToggleItem(item);
