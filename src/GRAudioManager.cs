@@ -121,11 +121,16 @@ public class GRAudioManager : DalvaTix<GRAudioManager>
         // BGM is scaled by the bgm_scale_in_playing_se parameter, e.g. volume 0.8 with a scale of
         // 0.5 gives 0.4; afterwards it is set from the player's stored BGM volume rather than the
         // value before the call.
+        var Source = GRAudioManager.Instance.PlaySE(SeName);
+        if (Source == null)
+        {
+            return;
+        }
         GRAudioManager.Instance.SetBgmVolume(GRAudioManager.Instance.BgmVolume * GM.I.GetParam("bgm_scale_in_playing_se"));
-        GRAudioManager.Instance.PlaySE(SeName, () =>
+        GRAudioManager.Instance.StartCoroutine(GRAudioManager.Instance.SePlayingConfirm(Source, () =>
         {
             GRAudioManager.Instance.SetBgmVolume(GD.M.PlayerEntity.Value.BgmVolume);
-        });
+        }));
     }
 
     public void PlayRandomSe(List<string> SeNameList)
