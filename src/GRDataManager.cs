@@ -597,8 +597,8 @@ public class GRDataManager : DalvaTix<GRDataManager>
 
         #region [引き継ぎ開始済み端末からの初回起動時はここでリストアを促す必要がある]
 
-        // isWaiting is still false from the previous step here, so this wait passes at once and
-        // does not wait for the migration check's callback.
+        // isWaiting is set again here, so this wait holds until the migration check's callback.
+        isWaiting = true;
         DataMigrationManager.Instance.ConfirmMigrationFinished(isFinished => { isWaiting = false; });
         yield return new WaitUntil(() => !isWaiting);
 
