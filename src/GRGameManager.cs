@@ -575,12 +575,13 @@ public class GRGameManager : DalvaTix<GRGameManager>
             // Last() goes by list order, so the player stage list must be kept in play order for
             // "last played" to mean the newest stage.
             var lastPlayedStage = SVC.Stage.GetPlayerStageList(StageType.None).Last();
-            if (lastPlayedStage.State == StageState.Clear)
+            var currentPlayerAreaList = SVC.Stage.GetPlayerAreaList();
+            if (lastPlayedStage.State == StageState.Clear && currentPlayerAreaList.Count > playerAreaInfoList.Count)
             {
                 // Indexes the live player area list at the count taken before new areas were
-                // appended, which is the first area added this run. If the last stage is cleared
-                // and no new area was appended, the index is past the end and this throws.
-                SVC.Stage.GetPlayerAreaList()[playerAreaInfoList.Count].State = StageState.New;
+                // appended, which is the first area added this run. If no new area was appended,
+                // nothing is marked.
+                currentPlayerAreaList[playerAreaInfoList.Count].State = StageState.New;
             }
         }
     }

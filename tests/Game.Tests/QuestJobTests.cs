@@ -93,6 +93,18 @@ public class QuestJobTests : BootedGameTest
         Assert.Equal(StageState.Normal, SVC.Stage.GetPlayerStage(stage.StageId).State);
     }
 
+    // A player who has cleared the last stage, with no new area in the master data, starts the game again.
+    [Fact]
+    public void TheGameStartsAgainAfterTheLastStageIsCleared()
+    {
+        EnterHome();
+        SVC.Stage.GetPlayerStageList(StageType.Normal).Last().State = StageState.Clear;
+        GD.M.SavePlayerData();
+        Restart();
+        Assert.True(Player.Tap("BtnTop"));
+        Assert.True(Reach<HomePresenter>());
+    }
+
     // The person presses on the first enemy, drags to the head ball (the pull, back from the enemy) and
     // lets go there; from the head ball to itself is a touch without a pull.
     static void PullHeadBallFrom(Transform start, BlockModel model) =>
