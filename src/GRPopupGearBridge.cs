@@ -27,7 +27,7 @@ public class GRPopupGearBridge : PopupCommon
         }
         else
         {
-            NoText.text = GearBridgeInfo.BtnText;
+            if (!string.IsNullOrEmpty(GearBridgeInfo.BtnText)) NoText.text = GearBridgeInfo.BtnText;
         }
     }
 }
