@@ -294,6 +294,7 @@ public static class GRSceneManagerExt
                 LoadSceneMode.Additive,
                 LoadSceneMode.Single,
                 LoadSceneMode.Single,
+                LoadSceneMode.Single,
             };
             return maps[(int)value];
         }
