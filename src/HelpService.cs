@@ -49,7 +49,7 @@ public class HelpService
     public List<string> GetHelpdetailTextInfo(string detail)
     {
         List<string> tmpList =
-            GD.M.HelpList.Select(x => x.Detail)
+            GD.M.HelpList.Where(x => x.CategoryDetail == detail).Select(x => x.Detail)
                 .ToList();
         return tmpList;
     }
