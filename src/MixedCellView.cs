@@ -42,6 +42,10 @@ public class MixedCellView : ThumbsCellViewBase
         for ( int Index = 0; Index < Thumbs.Length; Index++ )
         {
             MixedThumbContainer Container = Thumbs[Index];
+            if ( !Container )
+            {
+                continue;
+            }
 
 
             if ( Model.Entities.Length - 1 < Index || Model.Entities[Index] == null )
