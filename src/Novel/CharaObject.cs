@@ -81,16 +81,16 @@ namespace Novel
 			{
 				this.init(param);
 			}
-			if (this.param.ContainsKey("path") && this.param["path"] == "true")
+			if (param.ContainsKey("path") && param["path"] == "true")
 			{
 				// An empty storage value leaves the previous target sprite in place.
-				if (this.param["storage"] != string.Empty)
+				if (param["storage"] != string.Empty)
 				{
-					byte[] bytes = System.IO.File.ReadAllBytes(this.param["storage"]);
+					byte[] bytes = System.IO.File.ReadAllBytes(param["storage"]);
 					Texture2D tex = new Texture2D(0, 0);
 					tex.LoadImage(bytes);
 					// A normalized pivot of (1, 1) is the sprite's top-right corner.
-					this.targetSprite = Sprite.Create(tex, new Rect(0f, 0f, Screen.width, Screen.height), new Vector2(1f, 1f));
+					this.targetSprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(1f, 1f));
 				}
 			}
 			else
