@@ -29,8 +29,8 @@ public class PushService
 	public void SetSubscribeAll(bool IsSubscribe)
 	{
 		SetSubscribe (IsSubscribe);
-		EnableNoti = true;
-		EnableAPFullNoti = true;
+		EnableNoti = IsSubscribe;
+		EnableAPFullNoti = IsSubscribe;
 	}
 
 	/// <summary>
