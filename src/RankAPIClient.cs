@@ -60,6 +60,7 @@ public class RankAPIClient : DalvaTix<RankAPIClient>
                 },
                 (err) =>
                 {
+                    ShowErrorPop();
                 }
             )
             .AddTo(this);
@@ -111,6 +112,7 @@ public class RankAPIClient : DalvaTix<RankAPIClient>
             },
             (err) =>
             {
+                ShowErrorPop();
             }
             )
             .AddTo(this);
@@ -156,6 +158,7 @@ public class RankAPIClient : DalvaTix<RankAPIClient>
             },
             (err) =>
             {
+                ShowErrorPop();
             }
             )
             .AddTo(this);
@@ -208,6 +211,7 @@ public class RankAPIClient : DalvaTix<RankAPIClient>
             },
             (err) =>
             {
+                ShowErrorPop();
             }
             )
             .AddTo(this);
@@ -255,6 +259,7 @@ public class RankAPIClient : DalvaTix<RankAPIClient>
             },
             (err) =>
             {
+                ShowErrorPop();
             }
             )
             .AddTo(this);
