@@ -409,6 +409,7 @@ public class ReusableTableModel : BaseScrollTableModel,IEnhancedScrollerDelegate
     public override void SetGrayOutAll(bool IsGrayOut) {
         // Redraws the cells so each one re-reads the grey-out funcs through the wrapper built in
         // GetCellView.
+        ItemCountData.Init();
         Scroller.ReloadData();
     }
 
