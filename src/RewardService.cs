@@ -62,7 +62,7 @@ public class RewardService
 			maxAmount = SVC.Entity.GetItemEntity (Info.Type).CountLimit;
 		}
 
-		int hasMarginCount = maxAmount - amountOwned;
+		int hasMarginCount = Mathf.Max (0, maxAmount - amountOwned);
 		int reward = Info.Count >= hasMarginCount ? hasMarginCount : Info.Count;
 
 		CommonRewardEntity directReward = (CommonRewardEntity)Info.Clone ();

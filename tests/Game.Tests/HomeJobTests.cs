@@ -2,6 +2,7 @@
 // missions and the settings screen with its contact.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -43,6 +44,22 @@ public class HomeJobTests : BootedGameTest
         GD.M.PlayerEntity.Value.NextDateUpdateAt = GRTimeUtil.GetNow(); // midnight passes
         Restart();
         Assert.Equal(0, GD.M.PlayerEntity.Value.PlayTimeGetFlag);
+    }
+
+    // Over the coin limit, the day's reward goes whole to the present box and takes no coin away.
+    [Fact]
+    public void PlayTimeRewardOverTheLimitGoesToThePresentBox()
+    {
+        EnterHome();
+        GD.M.PlayerEntity.Value.TodayPlayTime = 30 * 60;
+        int coins = SVC.Entity.GetItemEntity("Coin").CountLimit + 1;
+        SVC.Entity.GetPlayerItemEntity("Coin").Count = coins;
+        Assert.True(Player.Tap("PlayTimeButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("GetButton 1"));
+        EngineLoop.RunSeconds(1);
+        Assert.Equal(coins, SVC.Item.GetItemCount("Coin"));
+        Assert.Equal(100, GD.M.PlayerPresentList.Single(p => p.Origin == (int)PresentOrigin.Mission).Count);
     }
 
     // The day-change restart runs the game's Init again; the play time still counts one second a second.
