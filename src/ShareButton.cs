@@ -48,7 +48,7 @@ public class ShareButton: CommonButton, IPointerDownHandler
                 };
                 
                 Action onSuccess = () => onClosePopup(SuccessEvent);
-                Action onStart   = () => onClosePopup(StartEvent);
+                Action onStart   = () => { };
                 Action onCancel  = () => onClosePopup(CancelEvent);
                 if (IsShowPopup)
                 {
