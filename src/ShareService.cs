@@ -89,8 +89,8 @@ public class ShareService : DalvaTix<ShareService>
 
 		PopupShare popup;
 
-		// Both branches build the same handlers; only the prefab differs, the wait version being
-		// shown while the cooldown is still running.
+		// Both branches use different prefabs, the wait version being shown while the cooldown is
+		// still running; only the first one records the share time.
 		if (CanShareEffect())
 		{
 			popup = Instantiate(GRResourceCommon.LoadPrefab(PopupExt.ObtainPath(Popup.Share))).GetComponent<PopupShare>();
@@ -105,7 +105,10 @@ public class ShareService : DalvaTix<ShareService>
 		else
 		{
 			popup = Instantiate(GRResourceCommon.LoadPrefab(PopupExt.ObtainPath(Popup.ShareWait))).GetComponent<PopupShare>();
-			popup.Init(ImageSprite, StartShareEvent);
+			popup.Init(ImageSprite, () => {
+				if (SuccessEvent != null)
+					SuccessEvent();
+			});
 
 			popup.NoEvent = () => {
 				popup.Hide(() => {
