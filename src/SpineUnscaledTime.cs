@@ -9,12 +9,13 @@ using Spine;
 public class SpineUnscaledTime : MonoBehaviour
 {
     /// <summary>
-    /// Needs a SkeletonGraphic on the same object; it sets the skeleton's own speed to 1 once at
-    /// start.
+    /// Needs a SkeletonGraphic on the same object; it sets the skeleton's own speed to 1 and turns
+    /// on its unscaled time once at start.
     /// </summary>
     private void Start()
     {
         var skeletonGraphic = GetComponent<SkeletonGraphic>();
         skeletonGraphic.timeScale = 1.0f;
+        skeletonGraphic.unscaledTime = true;
     }
 }

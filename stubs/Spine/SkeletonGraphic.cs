@@ -5,16 +5,18 @@ using UnityEngine.UI;
 
 namespace Spine.Unity
 {
-    // A UI skeleton: its AnimationState advances every frame by the frame time times timeScale.
+    // A UI skeleton: its AnimationState advances every frame by the frame time (unscaled when
+    // unscaledTime is set) times timeScale.
     public class SkeletonGraphic : MaskableGraphic
     {
         public float timeScale = 1f;
+        public bool unscaledTime;
 
         readonly AnimationState state = new AnimationState();
 
         public AnimationState AnimationState => state;
 
-        protected virtual void Update() => state.Update(Time.deltaTime * timeScale);
+        protected virtual void Update() => state.Update((unscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * timeScale);
     }
 
     // Yielded in a coroutine: waits until the track entry completes.
