@@ -145,7 +145,11 @@ public class StageService
 		// エリアをクリア済みにする
 		ClearAreaData.State = StageState.Clear;
 		// 次のエリアを解放する
-		GetPlayerArea(UnlockArea.AreaId).State = StageState.New;
+		PlayerAreaEntity UnlockAreaData = GetPlayerArea(UnlockArea.AreaId);
+		if (UnlockAreaData.State == StageState.Lock)
+		{
+			UnlockAreaData.State = StageState.New;
+		}
 	}
 
 	/// <summary>
@@ -181,8 +185,8 @@ public class StageService
 				NextUnlockStage = AreaStageList[i];
 				break;
 			}
-			// The lookup is always done as Normal, whatever StageTypeValue is.
-			StageEntity Stage = SVC.Entity.GetStageEntity(AreaStageList[i].PlayerStageId, StageType.Normal);
+			// The lookup is done with the current StageTypeValue.
+			StageEntity Stage = SVC.Entity.GetStageEntity(AreaStageList[i].PlayerStageId, StageTypeValue);
 
 			int AreaStageId = Stage.StageId;
 			if (AreaStageId == StageId)
