@@ -114,8 +114,10 @@ public class TaldatixAPIClient : DalvaTix<TaldatixAPIClient>
     	                        GD.M.PlayerPrivateCompList.Add (entity);
 	                        }
 	                        GD.M.SavePlayerData ();
+	                        GRUtil.SafeCall (SucceededCB);
 	                        
 						}, FailedCB);
+						return;
 					}
     				
                     GRUtil.SafeCall (SucceededCB);
