@@ -231,6 +231,7 @@ public class TaldatixMigrationAPIClient : DalvaTix<TaldatixMigrationAPIClient>
                     GRUtil.SafeCall (CB, ret);
                 },
                 err => {
+                    GRUtil.SafeCall (CB, MigrationResult.ErrorAPI);
                 }
             ).AddTo (this);
     }
