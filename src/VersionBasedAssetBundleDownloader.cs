@@ -61,6 +61,10 @@ public class VersionBasedAssetBundleDownloader : MonoBehaviour, IAssetBundleDown
     public void Initialize(string ResourceVersion, string BaseUrl)
     {
         Initialized = true;
+        CurrentConnectingCount = 0;
+        DownloadedCount = 0;
+        ProcessStartedCount = 0;
+        OccuredError = false;
         // BaseUrl must end with '/'; e.g. "base/" with version "12" on Android gives
         // "base/12/Android/".
         RemoteUrl = BaseUrl + ResourceVersion + "/" + AssetBundleUtil.GetPlatformDirectoryName(Application.platform) + "/";
@@ -317,8 +321,9 @@ public class VersionBasedAssetBundleDownloader : MonoBehaviour, IAssetBundleDown
             File.WriteAllBytes(path, Bytes);
             ProceedNextDownload();
         }
-        catch (Exception)
+        catch (Exception e)
         {
+            UnitAssetBundleDownloadFailed(AssetName, e.Message);
         }
     }
 
