@@ -90,18 +90,23 @@ public class VideoReward : MonoBehaviour
 		// has not finished.
 		RewardEvent = SuccessAction;
 		CloseEvent = CloseAction;
-		// The current BGM volume is saved before muting. Only OnCancel and OnClose put it back.
-		DalvaTix<GRAudioManager>.Instance.TmpBgmVolume = DalvaTix<GRAudioManager>.Instance.BgmVolume;
-		DalvaTix<GRAudioManager>.Instance.SetBgmVolume (0);
 		var spot = Zone.ObtainSpotId ();
-		if (isLoadedDict [spot])
+		if (!isLoadedDict [spot])
+		{
+			GRUtil.SafeCall (CloseEvent);
+		}
+		else
 		{
 			// This value is also sent with the fail and complete action logs, which may come from
 			// a later show.
 			CanShowForActionLog = AdstirVideoReward.CanShow (spot);
 			if (!CanShowForActionLog) {
+				GRUtil.SafeCall (CloseEvent);
 				return;
 			}
+			// The current BGM volume is saved before muting. Only OnCancel and OnClose put it back.
+			DalvaTix<GRAudioManager>.Instance.TmpBgmVolume = DalvaTix<GRAudioManager>.Instance.BgmVolume;
+			DalvaTix<GRAudioManager>.Instance.SetBgmVolume (0);
 			SVC.Server.RequestVideoStartActionLog (spot, CanShowForActionLog);
 			AdstirVideoReward.Show (spot);
 		}
