@@ -953,7 +953,7 @@ public class BlockModel : MonoBehaviour
         return Parent.transform.GetChild(0);
     }
 
-    public bool IsBallMoving()
+    public bool IsBallStopped()
     {
         foreach (Transform child in Balls.transform)
         {

@@ -138,7 +138,7 @@ public class BlockPresenter : BaseScenePresenter {
 			.Where(_ => SVC.Block.GameState.Value == BlockManager.State.Play)
 			.Where(_ => !this.Model.IsTurnStop)
 			.Where(_ => this.Model.TurnNoFinishCount == 0)
-			.Where(_ => this.Model.IsBallMoving())
+			.Where(_ => this.Model.IsBallStopped())
 			.Where(_ => this.Model.EnemyDeadingCount == 0)
 			.Where(_ => !this.Model.ClearFlag)
 			.Subscribe(_ =>

@@ -43,7 +43,7 @@ public class TutorialJobTests : BootedGameTest
         for (int step = 0; step < 150 && !Shows<SelectGachaPresenter>(); step++)
         {
             Assert.True(EngineLoop.RunUntil(() => Active("_OkButton") || Active("TutorialDummyButton(Clone)") || model.IsPlayerTurn && SVC.Block.GameState.Value == BlockManager.State.Stop, 60));
-            EngineLoop.RunUntil(model.IsBallMoving, 10); // true once nothing moves
+            EngineLoop.RunUntil(model.IsBallStopped, 10);
             titles.UnionWith(Player.Screen().Split('\n').Select(line => line.Trim()).Where(line => line.StartsWith("Title \"Tutorial")));
             if (!Player.Tap("_OkButton") && !Player.Tap("TutorialDummyButton(Clone)"))
                 Player.Drag("PullPanel", model.Enemies.transform.GetChild(0).name + " 1", "BallAlly(Clone) 1");
