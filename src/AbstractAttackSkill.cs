@@ -150,7 +150,7 @@ public abstract class AbstractAttackSkill : AbstractBallSkill
         }
 
         // SE再生処理追加
-        DalvaTix<GRAudioManager>.Instance.PlaySE(AttackVO.AttackEntity.Se);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(AttackVO.AttackEntity.Se);
 
         return bullet;
 

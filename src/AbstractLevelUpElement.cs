@@ -136,7 +136,7 @@ public abstract class AbstractLevelUpElement : MonoBehaviour {
   public void LevelUpStart(int RewardExp, Action AfterEvent) {
 
     // 経験値ゲージ加算音再生
-    DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeGaugeUp);
+    SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeGaugeUp);
 
     // 加算後の経験値をバインド
     this.Model.RewardExp = RewardExp;

@@ -57,7 +57,7 @@ public class ActiveSkillUsable : AbstractTurnUpdatable
 
 	public void ExecuteActiveSkill (Action CutinAfterEvent, Action SkillAfterEvent = null)
 	{
-		DalvaTix<GRAudioManager>.Instance.PlaySE (ResourcesData.SeCutinSkill, false);
+		SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE (ResourcesData.SeCutinSkill, false);
 		var Cutin = Instantiate (CutinObject).GetComponent<CutinSkill> ();
 		var BallPresenter = GetComponent<BallPresenter> ();
 		Cutin.Init (BallPresenter.BallEntity, BallPresenter.BallType);

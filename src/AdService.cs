@@ -2,7 +2,7 @@ using System;
 using GoogleMobileAds.Api;
 using UnityEngine;
 
-public class AdService : DalvaTix<AdService>
+public class AdService : SingletonMonoBehaviour<AdService>
 {
     // インタースティシャル
     [SerializeField] AdmobInterstitial AdmobInterstitial;

@@ -51,8 +51,8 @@ public class AdmobInterstitial : MonoBehaviour
 		{
 			// The BGM volume is stored, then muted while the ad plays, and restored when it
 			// closes.
-			DalvaTix<GRAudioManager>.Instance.TmpBgmVolume = DalvaTix<GRAudioManager>.Instance.BgmVolume;
-			DalvaTix<GRAudioManager>.Instance.SetBgmVolume(0);
+			SingletonMonoBehaviour<GRAudioManager>.Instance.TmpBgmVolume = SingletonMonoBehaviour<GRAudioManager>.Instance.BgmVolume;
+			SingletonMonoBehaviour<GRAudioManager>.Instance.SetBgmVolume(0);
 
 			interstitial.Show();
 		}
@@ -92,7 +92,7 @@ public class AdmobInterstitial : MonoBehaviour
 	{
 		DestroyInterstitial();
 		
-		DalvaTix<GRAudioManager>.Instance.SetBgmVolume(DalvaTix<GRAudioManager>.Instance.TmpBgmVolume);
+		SingletonMonoBehaviour<GRAudioManager>.Instance.SetBgmVolume(SingletonMonoBehaviour<GRAudioManager>.Instance.TmpBgmVolume);
 	}
 
 	void Interstitial_OnAdLeavingApplication(object sender, System.EventArgs e)

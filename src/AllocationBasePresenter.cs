@@ -26,6 +26,6 @@ public class AllocationBasePresenter : BaseTablePresenter
     protected override void BallEvent(CommonBallThumb Thumb)
     {
         SVC.Party.SelectBall = Thumb.Entity;
-        DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.AllocationMaterial);
+        SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.AllocationMaterial);
     }
 }

@@ -98,7 +98,7 @@ public class AllocationMaterialPresenter : BaseScenePresenter
             Profile.InitAfterEntity();
             SetVisibleOk(false);
 
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceKemoP);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceKemoP);
 
             // diffの情報をリセット
             Profile.ResetDiff();

@@ -36,6 +36,6 @@ public class AreaOfEffectDamageGimmickSkill : AbstractCountDeadable
             Destroy(transform.parent.gameObject);
         }
 
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeBalloonBomb);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeBalloonBomb);
     }
 }

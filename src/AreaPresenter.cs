@@ -44,7 +44,7 @@ public class AreaPresenter : BaseScenePresenter
         {
             // マップ入場中のエリアをリセット
             SVC.Stage.StageTypeValue = StageType.None;
-            DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.Home);
+            SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.Home);
         };
 
         // イベントポイント更新開始（タイマー取得が非同期処理のため、遅延させる）

@@ -8,7 +8,7 @@ using Amazon.S3;
 using Amazon.S3.Model;
 using Amazon.Runtime.Internal;
 
-public class AwsAPIClient : DalvaTix<AwsAPIClient>
+public class AwsAPIClient : SingletonMonoBehaviour<AwsAPIClient>
 {
     private string IdentityPoolId;
     private string S3BucketName;

@@ -75,13 +75,13 @@ public class BallAttacker : HitAttakcer
             if (hitMob.IsAlly == SelfHealth.IsAlly)
             {
                 hitMob.BallState = BallHealth.State.Attack;
-                DalvaTix<GRVibrateManager>.Instance.Vibrate(VibrateType.Selection);
+                SingletonMonoBehaviour<GRVibrateManager>.Instance.Vibrate(VibrateType.Selection);
                 return;
             }
 
             if (SelfHealth.IsAlly != hitMob.IsAlly)
             {
-                DalvaTix<GRVibrateManager>.Instance.Vibrate(VibrateType.Medium);
+                SingletonMonoBehaviour<GRVibrateManager>.Instance.Vibrate(VibrateType.Medium);
             }
         }
         // Damage is dealt only to CharaHealth targets, after state, HP and speed checks pass.

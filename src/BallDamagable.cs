@@ -83,7 +83,7 @@ public class BallDamagable : CharaDamagable
         // エフェクトは二体の中間地点に作成する
         Vector3 halfPosition = (transform.position + Obj.transform.position) / 2;
 
-        var damageTextObject = DalvaTix<DamageEffectCache>.Instance.Instantiate(DamageTextEffect, transform).gameObject;
+        var damageTextObject = SingletonMonoBehaviour<DamageEffectCache>.Instance.Instantiate(DamageTextEffect, transform).gameObject;
         damageTextObject.transform.position = transform.position;
         EffectTextHolder effectTextHolder = damageTextObject.GetComponent<EffectTextHolder>();
         effectTextHolder.SetDamageValue(Damage);
@@ -94,37 +94,37 @@ public class BallDamagable : CharaDamagable
         if (factor != 1)
         {
             effectTextHolder.SetFontMaterial(GRResourceCommon.LoadMaterial("Fonts/TextMeshPro/DFSoGei_FontCritical"));
-            DalvaTix<DamageEffectCache>.Instance.Instantiate(CriticalEffect, transform.position, Quaternion.identity, transform);
+            SingletonMonoBehaviour<DamageEffectCache>.Instance.Instantiate(CriticalEffect, transform.position, Quaternion.identity, transform);
             SEFilePath = ResourcesData.SeHitCritical;
         }
         else if (killer > 0f)
         {
             effectTextHolder.SetFontMaterial(GRResourceCommon.LoadMaterial("Fonts/TextMeshPro/DFSoGei_FontCombo"));
-            DalvaTix<DamageEffectCache>.Instance.Instantiate(KillerEffect, transform.position, Quaternion.identity, transform);
+            SingletonMonoBehaviour<DamageEffectCache>.Instance.Instantiate(KillerEffect, transform.position, Quaternion.identity, transform);
         }
         else if (specialKiller > 0f)
         {
             effectTextHolder.SetFontMaterial(GRResourceCommon.LoadMaterial("Fonts/TextMeshPro/DFSoGei_FontCombo"));
-            DalvaTix<DamageEffectCache>.Instance.Instantiate(SpecialKillerEffect, transform.position, Quaternion.identity, transform);
+            SingletonMonoBehaviour<DamageEffectCache>.Instance.Instantiate(SpecialKillerEffect, transform.position, Quaternion.identity, transform);
         }
         else
         {
-            DalvaTix<DamageEffectCache>.Instance.Instantiate(DamageEffect, halfPosition, true);
+            SingletonMonoBehaviour<DamageEffectCache>.Instance.Instantiate(DamageEffect, halfPosition, true);
         }
 
         //SEを鳴らす
-        DalvaTix<GRAudioManager>.Instance.PlaySE(SEFilePath);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(SEFilePath);
 
         //ダメージ軽減してる場合はエフェクトを発生させる
         if (defense > 0f)
         {
-            DalvaTix<DamageEffectCache>.Instance.Instantiate(DamageCutEffect, transform.position, Quaternion.identity, transform);
+            SingletonMonoBehaviour<DamageEffectCache>.Instance.Instantiate(DamageCutEffect, transform.position, Quaternion.identity, transform);
         }
 
         var ballAttack = Obj.GetComponent<BallAttacker>();
         if (ballAttack != null && ballAttack.IsFirstAttack)
         {
-            DalvaTix<DamageEffectCache>.Instance.Instantiate(DamageSoundEffect, transform.position, false);
+            SingletonMonoBehaviour<DamageEffectCache>.Instance.Instantiate(DamageSoundEffect, transform.position, false);
         }
 
         // ダメージを食らった時に横から手が出てくるようにする

@@ -44,10 +44,10 @@ public class BallDead : MonoBehaviour, IDeadable
         });
 
         var ball = GetComponent<BallPresenter>();
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ball.BallType.ObtainDeadSEPath());
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ball.BallType.ObtainDeadSEPath());
         if (!ball.Health.IsAlly)
         {
-            DalvaTix<GRVibrateManager>.Instance.Vibrate(VibrateType.Heavy);
+            SingletonMonoBehaviour<GRVibrateManager>.Instance.Vibrate(VibrateType.Heavy);
         }
 
         if (DeadEffect == null)

@@ -115,7 +115,7 @@ public class BannerModel : MonoBehaviour {
             if (!CanLaunchEndEvent) return;
             // The gacha captured by this switch is passed to the select screen.
             SVC.Gacha.ReturnGachaId = gachaInfo.GachaId;
-            GRSceneManagerExt.ChangeScene(DalvaTix<GRSceneManager>.Instance, GRSceneManager.MainScene.SelectGacha);
+            GRSceneManagerExt.ChangeScene(SingletonMonoBehaviour<GRSceneManager>.Instance, GRSceneManager.MainScene.SelectGacha);
         };
     }
 }

@@ -63,7 +63,7 @@ public class BaseButton : BaseAnimator
         // ボタンが押された時SEを再生する
         IsDown = true;
 
-        if( IsPlaySe ) DalvaTix<GRAudioManager>.Instance.PlaySE( ResourcesData.SeTap );
+        if( IsPlaySe ) SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE( ResourcesData.SeTap );
         
         // ボタンが押された際の処理（関数リンク方式）
         OnButtonDown();

@@ -39,7 +39,7 @@ public class BaseEnhancePresenter : BasePerformancePresenter
         Observable.Timer(TimeSpan.FromSeconds(0.01f))
             .Subscribe(_ =>
             {
-                DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeGaugeUp);
+                SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeGaugeUp);
             })
             .AddTo(this);
 

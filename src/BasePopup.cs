@@ -131,7 +131,7 @@ public class BasePopup : BaseAnimator
         GM.I.IncreasePopupCount(gameObject);
         // This is read after the increment, so the count includes this popup. It sets both the
         // draw order and the camera depth.
-        int popupCount = DalvaTix<GRGameManager>.Instance.PopupCount;
+        int popupCount = SingletonMonoBehaviour<GRGameManager>.Instance.PopupCount;
 
         // 毎回newしてあげる。
         newCanvas = new GameObject("PopupCanvas");

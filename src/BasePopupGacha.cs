@@ -201,7 +201,7 @@ public class BasePopupGacha : BasePopup
 			// During this tutorial phase the confirmation and price lookup are skipped. The gacha
 			// starts straight after the server check unless a reboot is needed.
 			IsShowConfirmPopup = true;
-			StartCoroutine(DalvaTix<GRSceneManager>.Instance.Postprocessor.CheckServerData(true, (shouldReboot) =>
+			StartCoroutine(SingletonMonoBehaviour<GRSceneManager>.Instance.Postprocessor.CheckServerData(true, (shouldReboot) =>
 			{
 				if (!shouldReboot)
 				{
@@ -253,7 +253,7 @@ public class BasePopupGacha : BasePopup
 		SelectGachaPresenter.ShowGachaConfirmPop(CurrencyTitle, Price, CurrencyUnit, () =>
 		{
 			LoadIconView.Show();
-			StartCoroutine(DalvaTix<GRSceneManager>.Instance.Postprocessor.CheckServerData(false, (shouldReboot) =>
+			StartCoroutine(SingletonMonoBehaviour<GRSceneManager>.Instance.Postprocessor.CheckServerData(false, (shouldReboot) =>
 			{
 				if (shouldReboot)
 				{

@@ -114,7 +114,7 @@ public class BasePopupTMPro : BaseAnimator
 		GM.I.IncreasePopupCount(gameObject);
 
 		// ポップアップレイヤー数値取得
-		int PopupLayer = DalvaTix<GRGameManager>.Instance.PopupCount;
+		int PopupLayer = SingletonMonoBehaviour<GRGameManager>.Instance.PopupCount;
 
 		// ポップアップCanvas生成
 		newCanvas = new GameObject("PopupCanvas");

@@ -49,7 +49,7 @@ public class BlockDamagable : CharaDamagable
         GetComponent<Animator>().Play("BlockBreakable" + hpDifference);
         base.TakeDamage(Damage, Obj, DamageType.Normal);
 
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeBlock);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeBlock);
 
         Instantiate(DamageEffect, transform.position, Quaternion.identity);
     }

@@ -314,9 +314,9 @@ public class BlockModel : MonoBehaviour
                     PlayContinuePopup();
                 }
 
-                DalvaTix<GRAudioManager>.Instance.StopSE();
-                DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeGameover);
-                DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceGameover);
+                SingletonMonoBehaviour<GRAudioManager>.Instance.StopSE();
+                SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeGameover);
+                SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceGameover);
 
                 var stageName = SVC.Block.StageId.ToString();
                 if (SVC.Stage.StageTypeValue == StageType.Event)
@@ -343,7 +343,7 @@ public class BlockModel : MonoBehaviour
             .Subscribe(_ =>
             {
                 SVC.Block.GameState.Value = BlockManager.State.Stop;
-                DalvaTix<GRAudioManager>.Instance.StopSE();
+                SingletonMonoBehaviour<GRAudioManager>.Instance.StopSE();
                 Instantiate(GRResourceCommon.LoadPrefab(Cutin.GameClear.ObtainPath()));
             }).AddTo(this);
     }
@@ -589,7 +589,7 @@ public class BlockModel : MonoBehaviour
 
         if (EnemyJsonList.Count != 0)
         {
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeAppearEnemy);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeAppearEnemy);
         }
 
         foreach (var gimmick in GimmickJsonList)
@@ -626,8 +626,8 @@ public class BlockModel : MonoBehaviour
         var cutin = Instantiate(GRResourceCommon.LoadPrefab(Cutin.Start.ObtainPath())).GetComponent<BaseCutin>();
         cutin.AutoDestroyEvent = WaveStart;
 
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeCutinBattle);
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceStartBattle);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeCutinBattle);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceStartBattle);
     }
 
     public void PlayWaveCutin()
@@ -639,7 +639,7 @@ public class BlockModel : MonoBehaviour
             return;
         }
 
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeCutinWave);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeCutinWave);
         var cutin = Instantiate(GRResourceCommon.LoadPrefab(Cutin.Wave.ObtainPath())).GetComponent<CutinWave>();
         cutin.Init(SVC.Block.WaveCount.Value);
         cutin.AutoDestroyEvent = () =>
@@ -655,9 +655,9 @@ public class BlockModel : MonoBehaviour
 
             if (IsExistCerulean(false))
             {
-                DalvaTix<GRAudioManager>.Instance.PlayBGM(ResourcesData.BgmBattleEnemy);
-                DalvaTix<GRAudioManager>.Instance.StopSE();
-                DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeAppearBoss);
+                SingletonMonoBehaviour<GRAudioManager>.Instance.PlayBGM(ResourcesData.BgmBattleEnemy);
+                SingletonMonoBehaviour<GRAudioManager>.Instance.StopSE();
+                SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeAppearBoss);
                 PlayBossCutin(() => { CreateWaveAction(); });
             }
             else
@@ -1084,7 +1084,7 @@ public class BlockModel : MonoBehaviour
                 {
                     GetHeadBall(Balls).GetComponent<BallPullable>().Pull(difference, pullDistance);
                     SVC.Block.GameState.Value = BlockManager.State.Play;
-                    DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SePullSkill);
+                    SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SePullSkill);
                 });
             }
             else
@@ -1092,7 +1092,7 @@ public class BlockModel : MonoBehaviour
                 GetHeadBall(Balls).GetComponent<BallPullable>().Pull(difference, pullDistance);
                 pullDistance = 0;
                 SVC.Block.GameState.Value = BlockManager.State.Play;
-                DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SePull);
+                SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SePull);
             }
         }
     }

@@ -36,7 +36,7 @@ public class BlockPresenter : BaseScenePresenter {
 		this.Model.Init();
 
 		// ダメージエフェクトキャッシュの初期化
-		DalvaTix<DamageEffectCache>.Instance.Initialize();
+		SingletonMonoBehaviour<DamageEffectCache>.Instance.Initialize();
 	}
 
 	/// <summary>

@@ -22,6 +22,6 @@ public class BombDamagable : CharaDamagable
             GetComponent<Animator>().Play("BombHit");
         }
 
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeHit);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeHit);
     }
 }

@@ -56,7 +56,7 @@ public class BossView : CeruleanView
 				// 登場SE
 				Observable.Timer(System.TimeSpan.FromMilliseconds(300))
 					.Subscribe(__ => {
-						DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeAppearBoss);
+						SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeAppearBoss);
 					});
 			})
 			.AddTo(this);

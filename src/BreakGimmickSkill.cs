@@ -13,7 +13,7 @@ public class BreakGimmickSkill : AbstractCountDeadable
         Instantiate(BreakEffect, transform.position, Quaternion.identity);
         Destroy(transform.parent.gameObject);
 
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeDestruction);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeDestruction);
     }
 
     public override void CountExecute()

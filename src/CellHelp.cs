@@ -17,7 +17,7 @@ public class CellHelp : CommonButton
 
 	protected override void OnButtonDown()
 	{
-		GRSceneManagerExt.ChangeScene(DalvaTix<GRSceneManager>.Instance, GRSceneManager.MainScene.HelpDetail);
+		GRSceneManagerExt.ChangeScene(SingletonMonoBehaviour<GRSceneManager>.Instance, GRSceneManager.MainScene.HelpDetail);
 		// Records the tapped topic so the help detail scene knows which one to show.
 		SVC.Help.SelectedHelpTopIndex = index;
 	}

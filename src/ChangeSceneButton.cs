@@ -49,11 +49,11 @@ public class ChangeSceneButton : MonoBehaviour
   {
     if( IsLoadOldScene )
     {
-      DalvaTix<GRSceneManager>.Instance.LoadOldScene( IsSlideBack );
+      SingletonMonoBehaviour<GRSceneManager>.Instance.LoadOldScene( IsSlideBack );
     }
     else
     {
-      DalvaTix<GRSceneManager>.Instance.ChangeScene( ChangeScene, IsSlideBack, IsGlobalMenuBtn );
+      SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene( ChangeScene, IsSlideBack, IsGlobalMenuBtn );
     }
   }
 }

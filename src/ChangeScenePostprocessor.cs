@@ -17,7 +17,7 @@ public class ChangeScenePostprocessor : MonoBehaviour
     public System.Collections.IEnumerator OnExitTransitionDidFinish()
     {
         {
-            var sceneInfo = DalvaTix<GRSceneManager>.Instance.NowSceneInfo;
+            var sceneInfo = SingletonMonoBehaviour<GRSceneManager>.Instance.NowSceneInfo;
             if (sceneInfo.Scene != GRSceneManager.MainScene.Story)
             {
                 Novel.StatusManager.isMessageShowing = false;
@@ -31,7 +31,7 @@ public class ChangeScenePostprocessor : MonoBehaviour
         // マスター情報更新時はLoadingロジックで吸収
         if (GRGameManager.IsReboot)
         {
-            if (DalvaTix<GRSceneManager>.Instance.NowSceneInfo.Scene == GRSceneManager.MainScene.Loading)
+            if (SingletonMonoBehaviour<GRSceneManager>.Instance.NowSceneInfo.Scene == GRSceneManager.MainScene.Loading)
             {
                 StartCoroutine(GD.I.GetMasterDataAsync(true, true));
             }
@@ -114,7 +114,7 @@ public class ChangeScenePostprocessor : MonoBehaviour
 
     private void ShowDataUpdatePopup()
     {
-        var sceneInfo = DalvaTix<GRSceneManager>.Instance.NowSceneInfo;
+        var sceneInfo = SingletonMonoBehaviour<GRSceneManager>.Instance.NowSceneInfo;
         var scene = sceneInfo.Scene;
         // No popup here, but ShouldReboot stays true for the caller.
         if (scene == GRSceneManager.MainScene.Loading || scene == GRSceneManager.MainScene.Top)

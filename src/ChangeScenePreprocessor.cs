@@ -76,7 +76,7 @@ public class ChangeScenePreprocessor : MonoBehaviour
     // ブロック画面から出る時はSEを止める
     if (CurrentScene == GRSceneManager.MainScene.Block)
     {
-      DalvaTix<GRAudioManager>.Instance.StopSE();
+      SingletonMonoBehaviour<GRAudioManager>.Instance.StopSE();
     }
 
     // Maker and test modes skip everything below, including the migration and backup waits.
@@ -99,7 +99,7 @@ public class ChangeScenePreprocessor : MonoBehaviour
 
     if (NextScene == GRSceneManager.MainScene.GachaPerformance)
     {
-      DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceGachaEnter, false);
+      SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceGachaEnter, false);
     }
 
     // データ移行を終了
@@ -193,7 +193,7 @@ public class ChangeScenePreprocessor : MonoBehaviour
     bool isWaiting = true;
 
     // The result is ignored. The wait ends only when the callback runs.
-    DalvaTix<DataMigrationManager>.Instance.ConfirmMigrationFinished((bool isFinished) =>
+    SingletonMonoBehaviour<DataMigrationManager>.Instance.ConfirmMigrationFinished((bool isFinished) =>
     {
       isWaiting = false;
     });
@@ -212,7 +212,7 @@ public class ChangeScenePreprocessor : MonoBehaviour
       // 引き継ぎがサーバ疎通後に呼ばれるため、情報待ちも考慮する
       bool isWaiting = true;
 
-      DalvaTix<DataMigrationManager>.Instance.AutoBackupAfterGachaIfPossible(() =>
+      SingletonMonoBehaviour<DataMigrationManager>.Instance.AutoBackupAfterGachaIfPossible(() =>
       {
         isWaiting = false;
       });

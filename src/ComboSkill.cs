@@ -65,7 +65,7 @@ public class ComboSkill : AbstractBallSkill
 
                 if (isAdded)
                 {
-                    DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeEffect);
+                    SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeEffect);
                 }
             }
 

@@ -34,7 +34,7 @@ public class CommentaryBgm : MonoBehaviour
 				var Random = UnityEngine.Random.Range (0, NeList.Count);
 				var Bgm = NeList [Random];
 				PrevBgm = Bgm;
-				DalvaTix<GRAudioManager>.Instance.PlaySEWithSmallBGM (Bgm);
+				SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySEWithSmallBGM (Bgm);
 			}).AddTo (this);
 	}
 

@@ -153,7 +153,7 @@ public abstract class CommonThumb : MonoBehaviour, ICloneable
                 return;
             }
             
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
             
             // When ButtonEvent is set, it replaces ShowDetail completely.
             if(ButtonEvent == null)
@@ -179,7 +179,7 @@ public abstract class CommonThumb : MonoBehaviour, ICloneable
                 return;
             }
 
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
 
             ShowDetail();
         };

@@ -52,7 +52,7 @@ public class CountCollisionGimmickSkill : BaseSkillHit
         var countable = GetComponent<AbstractCountDeadable>();
         countable.CountExecute();
 
-        DalvaTix<GRVibrateManager>.Instance.Vibrate(VibrateType.Selection);
+        SingletonMonoBehaviour<GRVibrateManager>.Instance.Vibrate(VibrateType.Selection);
 
         // 壊れるギミックか
         if (Count == 0)

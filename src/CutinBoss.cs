@@ -9,7 +9,7 @@ public class CutinBoss : BaseCutin
     protected override void Awake()
     {
         base.Awake();
-		DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeCutinBoss);
+		SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeCutinBoss);
 		// Unscaled time lets the cut-in animate while timeScale is 0.
 		Animator.updateMode = AnimatorUpdateMode.UnscaledTime;
     }

@@ -15,7 +15,7 @@ public class CutinTurn : BaseCutin
     public void Init(string Thumb, int Count)
     {
 		// The sound plays in Init, not Awake, so it only plays once the cut-in is initialised.
-		DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeCutinMyturn);
+		SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeCutinMyturn);
 		// The same sprite is loaded and copied three times, giving each image its own instance.
 		Chara0.sprite = Instantiate(GRResourceCommon.LoadSprite("Textures/chara_story/" + Thumb));
         Chara1.sprite = Instantiate(GRResourceCommon.LoadSprite("Textures/chara_story/" + Thumb));

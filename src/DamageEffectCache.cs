@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// ダメージエフェクトキャッシュ
 /// </summary>
-public class DamageEffectCache : DalvaTix<DamageEffectCache> {
+public class DamageEffectCache : SingletonMonoBehaviour<DamageEffectCache> {
 
     private bool Initialized = false;
 

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// <summary>
 /// データ移行管理クラス
 /// </summary>
-public class DataMigrationManager : DalvaTix<DataMigrationManager>
+public class DataMigrationManager : SingletonMonoBehaviour<DataMigrationManager>
 {
 	/// <summary>
 	/// Set only by ValidateS3Data; false while a check is running and after any failed check, so

@@ -14,7 +14,7 @@ public class DebugList : MonoBehaviour
         /* 閉じるボタンを押したら、この画面を消す */
         BtnClose.OnClickAsObservable().Subscribe(_ =>
         {
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
             Object.Destroy(this.gameObject);
         });
     }
@@ -27,7 +27,7 @@ public class DebugList : MonoBehaviour
         // 複製。対象は保持しておく
         DebugListItem Item = Instantiate(GRResourceCommon.LoadPrefab("Prefabs/Scene/Debug/DebugListItem"), ScrollView.content).GetComponent<DebugListItem>();
         Item.Init(Title, () => {
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
             GRUtil.SafeCall(OnTapList);
         });
         return Item.Title;
@@ -40,10 +40,10 @@ public class DebugList : MonoBehaviour
         // 複製。対象は保持しておく
         DebugListEditableItem Item = Instantiate(GRResourceCommon.LoadPrefab("Prefabs/Scene/Debug/DebugListEditableItem"), ScrollView.content).GetComponent<DebugListEditableItem>();
         Item.Init(Title, (Text titleObj) => {
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
             GRUtil.SafeCall(OnTapPlus, titleObj);
         }, (Text titleObj) => {
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
             GRUtil.SafeCall(OnTapMinus, titleObj);
         });
         return Item.Title;

@@ -304,7 +304,7 @@ public class DebugMenu : MonoBehaviour
     /// </summary>
     private void OnTitleEvent()
     {
-        DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.Home, false, false, false, false);
+        SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.Home, false, false, false, false);
     }
 
     /// <summary>

@@ -34,18 +34,18 @@ public class DebugMenuRoot : MonoBehaviour
 			SVC.Stage.StageTypeValue = StageType.Normal;
 			SVC.Block.AreaId = 1;
 			SVC.Block.LoadStageEntity(stageEntity);
-			GRSceneManagerExt.ChangeScene(DalvaTix<GRSceneManager>.Instance, GRSceneManager.MainScene.Block, false, false, true, false);
+			GRSceneManagerExt.ChangeScene(SingletonMonoBehaviour<GRSceneManager>.Instance, GRSceneManager.MainScene.Block, false, false, true, false);
 			CloseDebugMenu();
 		});
 		this.DebugList.AddItem("強制ホーム", delegate()
 		{
 			GM.I.Init();
-			GRSceneManagerExt.ChangeScene(DalvaTix<GRSceneManager>.Instance, GRSceneManager.MainScene.Home, false, false, true, false);
+			GRSceneManagerExt.ChangeScene(SingletonMonoBehaviour<GRSceneManager>.Instance, GRSceneManager.MainScene.Home, false, false, true, false);
 			CloseDebugMenu();
 		});
 		this.DebugList.AddItem("データアップロード＆メーラー起動", delegate()
 		{
-			DalvaTix<DataMigrationManager>.Instance.UploadContactUsData(delegate(string CsDataId)
+			SingletonMonoBehaviour<DataMigrationManager>.Instance.UploadContactUsData(delegate(string CsDataId)
 			{
 				GRUtil.OpenContactUsMailer(CsDataId);
 			}, null);
@@ -127,26 +127,26 @@ public class DebugMenuRoot : MonoBehaviour
 			// Each press moves the volume by 0.05 with no clamp, so repeated presses can take it
 			// above 1 or below 0. Float steps can show values like 0.6499999 in the label.
 			GD.M.PlayerEntity.Value.BgmVolume = GD.M.PlayerEntity.Value.BgmVolume + 0.05f;
-			DalvaTix<GRAudioManager>.Instance.SetBgmVolume(GD.M.PlayerEntity.Value.BgmVolume);
+			SingletonMonoBehaviour<GRAudioManager>.Instance.SetBgmVolume(GD.M.PlayerEntity.Value.BgmVolume);
 			GD.M.SavePlayerData();
 			title.text = "BGM音量調整: " + GD.M.PlayerEntity.Value.BgmVolume;
 		}	, delegate(Text title)
 		{
 			GD.M.PlayerEntity.Value.BgmVolume = GD.M.PlayerEntity.Value.BgmVolume - 0.05f;
-			DalvaTix<GRAudioManager>.Instance.SetBgmVolume(GD.M.PlayerEntity.Value.BgmVolume);
+			SingletonMonoBehaviour<GRAudioManager>.Instance.SetBgmVolume(GD.M.PlayerEntity.Value.BgmVolume);
 			GD.M.SavePlayerData();
 			title.text = "BGM音量調整: " + GD.M.PlayerEntity.Value.BgmVolume;
 		});
 		component.AddEditableItem("SE音量調整: " + GD.M.PlayerEntity.Value.SeVolume, delegate(Text title)
 		{
 			GD.M.PlayerEntity.Value.SeVolume = GD.M.PlayerEntity.Value.SeVolume + 0.05f;
-			DalvaTix<GRAudioManager>.Instance.SetSEVolume(GD.M.PlayerEntity.Value.SeVolume);
+			SingletonMonoBehaviour<GRAudioManager>.Instance.SetSEVolume(GD.M.PlayerEntity.Value.SeVolume);
 			GD.M.SavePlayerData();
 			title.text = "SE音量調整: " + GD.M.PlayerEntity.Value.SeVolume;
 		}	, delegate(Text title)
 		{
 			GD.M.PlayerEntity.Value.SeVolume = GD.M.PlayerEntity.Value.SeVolume - 0.05f;
-			DalvaTix<GRAudioManager>.Instance.SetSEVolume(GD.M.PlayerEntity.Value.SeVolume);
+			SingletonMonoBehaviour<GRAudioManager>.Instance.SetSEVolume(GD.M.PlayerEntity.Value.SeVolume);
 			GD.M.SavePlayerData();
 			title.text = "SE音量調整: " + GD.M.PlayerEntity.Value.SeVolume;
 		});
@@ -377,7 +377,7 @@ public class DebugMenuRoot : MonoBehaviour
 			SVC.Stage.StageTypeValue = StageType.Normal;
 			SVC.Block.AreaId = 10;
 			SVC.Block.LoadStageEntity(stageEntity);
-			GRSceneManagerExt.ChangeScene(DalvaTix<GRSceneManager>.Instance, GRSceneManager.MainScene.Block, false, false, true, false);
+			GRSceneManagerExt.ChangeScene(SingletonMonoBehaviour<GRSceneManager>.Instance, GRSceneManager.MainScene.Block, false, false, true, false);
 			CloseDebugMenu();
 		});
 		component.AddItem("ステージ全解放", delegate()

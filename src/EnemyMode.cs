@@ -137,10 +137,10 @@ public class EnemyMode : AbstractTurnUpdatable {
         //SE再生
         switch (this.Mode.Value) {
             case EnemyAttackMode.Anger:
-                DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeBossAnger, false);
+                SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeBossAnger, false);
                 break;
             case EnemyAttackMode.Silence:
-                DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeBossImpatience, false);
+                SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeBossImpatience, false);
                 break;
         }
     }

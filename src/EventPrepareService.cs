@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 
-public class EventPrepareService : DalvaTix<EventPrepareService>
+public class EventPrepareService : SingletonMonoBehaviour<EventPrepareService>
 {
     public List<EventPrepareEntity> GetPrepareEventList()
     {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using DG.Tweening;
 
-public class EventService : DalvaTix<EventService>
+public class EventService : SingletonMonoBehaviour<EventService>
 {
     public EventService() { }
 

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UniRx;
 
-public class GRAudioManager : DalvaTix<GRAudioManager>
+public class GRAudioManager : SingletonMonoBehaviour<GRAudioManager>
 {
     public AudioSource BgmSource;
     public List<AudioSource> SeSourceList = new List<AudioSource>();

@@ -12,7 +12,7 @@ using UniRx;
 /// Singleton that owns the per-table player DAOs, downloads and parses the version and master data,
 /// and runs the startup sequence that ends in the first scene.
 /// </summary>
-public class GRDataManager : DalvaTix<GRDataManager>
+public class GRDataManager : SingletonMonoBehaviour<GRDataManager>
 {
     public string DataPath { get; private set; }
 

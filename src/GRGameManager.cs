@@ -6,7 +6,7 @@ using System;
 using IgaworksUnityAOS;
 using UniRx;
 
-public class GRGameManager : DalvaTix<GRGameManager>
+public class GRGameManager : SingletonMonoBehaviour<GRGameManager>
 {
 	private GRTimer GRTimer;
 	private IDisposable PlayTimeTimer;
@@ -141,7 +141,7 @@ public class GRGameManager : DalvaTix<GRGameManager>
         // Started without waiting, so the master data load runs alongside the calls below.
         StartCoroutine(GD.I.GetMasterDataAsync(true, true));
 
-        DalvaTix<GearBridgeManager>.Instance.LoadInfo();
+        SingletonMonoBehaviour<GearBridgeManager>.Instance.LoadInfo();
         InitAssetBundleMode();
     }
 
@@ -474,8 +474,8 @@ public class GRGameManager : DalvaTix<GRGameManager>
         GD.M.SavePlayerData();
         GD.M.SavePlayerDataMigrationEntity();
 
-        DalvaTix<GRAudioManager>.Instance.SetSEVolume(GD.M.PlayerEntity.Value.SeVolume);
-        DalvaTix<GRAudioManager>.Instance.SetBgmVolume(GD.M.PlayerEntity.Value.BgmVolume);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.SetSEVolume(GD.M.PlayerEntity.Value.SeVolume);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.SetBgmVolume(GD.M.PlayerEntity.Value.BgmVolume);
 
         // Marks the master data as cached and clears the reboot and maintenance flags, so the next
         // reboot starts from a clean state.
@@ -735,7 +735,7 @@ public class GRGameManager : DalvaTix<GRGameManager>
         popup.OkText.text = GlobalWord.ContactOkText;
         popup.OkEvent = () => 
         {
-            DalvaTix<DataMigrationManager>.Instance.UploadContactUsData(CsDataId =>
+            SingletonMonoBehaviour<DataMigrationManager>.Instance.UploadContactUsData(CsDataId =>
             {
                 GRUtil.OpenContactUsMailer(CsDataId);
             });
@@ -762,7 +762,7 @@ public class GRGameManager : DalvaTix<GRGameManager>
 
         // Pausing or resuming during the Loading scene is ignored, so no save or server check
         // happens mid-download, and PauseSubject is not notified either.
-        if (DalvaTix<GRSceneManager>.Instance.NowSceneInfo.Scene == GRSceneManager.MainScene.Loading)
+        if (SingletonMonoBehaviour<GRSceneManager>.Instance.NowSceneInfo.Scene == GRSceneManager.MainScene.Loading)
         {
             //マスタデータのダウンロード中の場合はスルー
             return;
@@ -796,14 +796,14 @@ public class GRGameManager : DalvaTix<GRGameManager>
             yield break;
         }
 
-        bool shouldInterrupt = DalvaTix<GRSceneManager>.Instance.Preprocessor.InterruptPlay(transform, GRSceneManager.MainScene.None);
+        bool shouldInterrupt = SingletonMonoBehaviour<GRSceneManager>.Instance.Preprocessor.InterruptPlay(transform, GRSceneManager.MainScene.None);
 
         if (!shouldInterrupt)
         {
-            yield return StartCoroutine(DalvaTix<GRSceneManager>.Instance.Postprocessor.CheckServerDataIfNeeded());
+            yield return StartCoroutine(SingletonMonoBehaviour<GRSceneManager>.Instance.Postprocessor.CheckServerDataIfNeeded());
             // If the server check asks for a reboot, the coroutine stops, and the user-info fetch
             // and session start are skipped.
-            if (DalvaTix<GRSceneManager>.Instance.Postprocessor.ShouldReboot)
+            if (SingletonMonoBehaviour<GRSceneManager>.Instance.Postprocessor.ShouldReboot)
             {
                 yield break;
             }
@@ -812,7 +812,7 @@ public class GRGameManager : DalvaTix<GRGameManager>
             // Waits only for the callback to run, so a callback that is never called leaves this
             // coroutine waiting for good.
             yield return new WaitUntil(() => !isWaiting);
-            DalvaTix<DataMigrationManager>.Instance.ConfirmMigrationFinished(isFinished =>
+            SingletonMonoBehaviour<DataMigrationManager>.Instance.ConfirmMigrationFinished(isFinished =>
             {
                 if (!isFinished)
                 {

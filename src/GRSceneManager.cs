@@ -10,7 +10,7 @@ using UniRx;
 /// <summary>
 /// シーン遷移を管理するクラス
 /// </summary>
-public class GRSceneManager : DalvaTix<GRSceneManager>
+public class GRSceneManager : SingletonMonoBehaviour<GRSceneManager>
 {
 	/// <summary>
 	/// メインシーンの名称

@@ -441,7 +441,7 @@ public static class GRSceneManagerExt
             {
                 // The flag is reset before the wait below. Otherwise a true value left from the
                 // previous transition would pass the wait at once.
-                DalvaTix<GRSceneManager>.Instance.HasOgmStarted = false;
+                SingletonMonoBehaviour<GRSceneManager>.Instance.HasOgmStarted = false;
                 // SceneFile is always OutGame in this branch, so this only tests whether the
                 // previous file was also OutGame.
                 var isSameWithOldSceneFile = nowSceneInfo.SceneFile == nowSceneInfo.PrevSceneFile;
@@ -452,7 +452,7 @@ public static class GRSceneManagerExt
                 if (nowSceneInfo.PrevScene.isCommonStatus() && isSameWithOldSceneFile && nowSceneInfo.Scene.isCommonStatus())
                 {
                     // CommonStatus同士であればスキップ
-                    DalvaTix<GRSceneManager>.Instance.HasOgmStarted = true;
+                    SingletonMonoBehaviour<GRSceneManager>.Instance.HasOgmStarted = true;
                 }
                 else
                 {
@@ -460,7 +460,7 @@ public static class GRSceneManagerExt
                 }
 
                 // LoadSceneAsyncには同時に実行できない制限があるので、完了を待ってからシーン開始なのじゃ！
-                yield return new WaitUntil(() => DalvaTix<GRSceneManager>.Instance.HasOgmStarted);
+                yield return new WaitUntil(() => SingletonMonoBehaviour<GRSceneManager>.Instance.HasOgmStarted);
 
                 // OutGame transitions end with this message, while other files end with
                 // OnFinishTransition.

@@ -1,7 +1,7 @@
 /// <summary>
 /// 振動の管理（実際の振動はVibratorFactoryが返すIVibrateに任せる）
 /// </summary>
-public class GRVibrateManager : DalvaTix<GRVibrateManager>
+public class GRVibrateManager : SingletonMonoBehaviour<GRVibrateManager>
 {
 	private IVibrate Vibrator;
 

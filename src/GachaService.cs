@@ -279,7 +279,7 @@ public class GachaService
         // The server log is sent after all draws so it carries the full list of dropped balls.
         SVC.Server.RequestGachaSpendLog(stpId, price, returnGachaId, count, dropLotBallList);
 
-        DalvaTix<DataMigrationManager>.Instance.ReserveShoudlBackupAfterGacha();
+        SingletonMonoBehaviour<DataMigrationManager>.Instance.ReserveShoudlBackupAfterGacha();
 
         // The save comes last so that spent items, earned balls and history persist together.
         GD.M.SavePlayerData();

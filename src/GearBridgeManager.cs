@@ -4,7 +4,7 @@ using UnityEngine.Networking;
 using UniRx;
 using UnityEngine;
 
-public class GearBridgeManager : DalvaTix<GearBridgeManager>
+public class GearBridgeManager : SingletonMonoBehaviour<GearBridgeManager>
 {
     public enum PlayerDataType
     {

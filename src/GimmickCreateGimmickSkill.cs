@@ -31,6 +31,6 @@ public class GimmickCreateGimmickSkill : AbstractCountDeadable
         GimmickPresenter gimmickPresenter = ((GimmickPresenter)Gimmick.transform.Find("Wrapper").GetComponent<GimmickPresenter>());
         gimmickPresenter.Init(CreatableGimmickId);
 
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeHealAppear);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeHealAppear);
     }
 }

@@ -75,7 +75,7 @@ public class GlobalMenuPresenter : BaseAnimator
       Banner.OnTapBtn = new Action(() =>
       {
         SVC.Stage.StageTypeValue = StageType.Event;
-        DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.SelectArea, false, false);
+        SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.SelectArea, false, false);
         // The scene change may already have destroyed this menu, hence the check.
         if (this != null)
           Destroy(this.gameObject);

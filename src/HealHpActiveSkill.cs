@@ -19,6 +19,6 @@ public class HealHpActiveSkill : ActiveSkill
             health.Hp += (int)(health.MaxHp * Entity.FloatParam);
         }
 
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeHeal);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeHeal);
     }
 }

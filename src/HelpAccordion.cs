@@ -12,7 +12,7 @@ public class HelpAccordion : Accordion
 
     public override void ToggleItem(AccordionItem item)
     {
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
 
         RectTransform _helpcell = item.ContentObject.GetComponent<RectTransform>();
         // Taken before InitContentSize, then passed to AdaptContentSize after Open, so this order

@@ -353,7 +353,7 @@ public class HomeCharaPresenter : MonoBehaviour {
         });
         ShakeBush();
 
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeHomeHide, false);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeHomeHide, false);
     }
 
 
@@ -366,8 +366,8 @@ public class HomeCharaPresenter : MonoBehaviour {
 
         //隠れている時→立ちアイドルを再生して報酬を渡す
         if (State == HomeCharaPresenter.CharaState.Hide) {
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeHomeTap, false);
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeHomeTapCoin, false);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeHomeTap, false);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeHomeTapCoin, false);
             Stand();
         }
         //立っている時にタップされた時→タッチアニメーションを再生

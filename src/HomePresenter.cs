@@ -64,7 +64,7 @@ public class HomePresenter : BaseScenePresenter
 					SVC.Tutorial.ShowTutorialPopup( () =>
 					{
 						SVC.Tutorial.ProceedTutorial( MainTutorialPhase.Finish );
-						DalvaTix<GRSceneManager>.Instance.ChangeScene( GRSceneManager.MainScene.LoginBonus );
+						SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene( GRSceneManager.MainScene.LoginBonus );
 					} );
 				} );
 			} );
@@ -120,7 +120,7 @@ public class HomePresenter : BaseScenePresenter
 				  .AddTo( this );
 
 		// ホームキャラ非表示
-		DalvaTix<GRSceneManager>.Instance.Preprocessor.OnEnterTransitionDidStartCB = () =>
+		SingletonMonoBehaviour<GRSceneManager>.Instance.Preprocessor.OnEnterTransitionDidStartCB = () =>
 				{
 					// 実行タイミングが少し早いので遅延して処理
 					Observable.Timer( TimeSpan.FromMilliseconds( 150 ) )
@@ -296,7 +296,7 @@ public class HomePresenter : BaseScenePresenter
 			yield return ShowAnnouncePopupIfNeeded();
 
 			// 相互送客
-			DalvaTix<GearBridgeManager>.Instance.ShowPopup();
+			SingletonMonoBehaviour<GearBridgeManager>.Instance.ShowPopup();
 
 			// インタースティシャル
 			SVC.Ad.ShowInterstitialIfNeeded();

@@ -55,7 +55,7 @@ public class LoginBonusPresenter : BaseScenePresenter
     TouchPanel.EndEvent += OnTapScreen;
     BtnSkip.Event = () =>
     {
-      DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.Home, false, false);
+      SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.Home, false, false);
     };
     // The reward is granted and LoginDays advanced before the UI is built, so InitUI and the later
     // tap handler see the updated day.
@@ -175,7 +175,7 @@ public class LoginBonusPresenter : BaseScenePresenter
         CurrentPhase = Phase.ItemTomorrow;
         break;
       case Phase.ItemTomorrow:
-        DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.Home, false, false);
+        SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.Home, false, false);
         break;
       default:
         break;

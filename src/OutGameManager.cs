@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UniRx;
 using System.Security.Cryptography;
 
-public class OutGameManager : DalvaTix<OutGameManager>
+public class OutGameManager : SingletonMonoBehaviour<OutGameManager>
 {
     // Banner.csで確認すると、エディタで指定したprefabが無視されているためインスペクタから指定
     [SerializeField] Transform UICanvas;
@@ -22,12 +22,12 @@ public class OutGameManager : DalvaTix<OutGameManager>
                              .Subscribe(x => StartCoroutine(ChangeScenePrefab(x.TargetScene, x.CurrentScene, x.IsSlideBack, x.IsFromGlobalMenu)))
                              .AddTo(this);
 
-        DalvaTix<GRSceneManager>.Instance.HasOgmStarted = true;
+        SingletonMonoBehaviour<GRSceneManager>.Instance.HasOgmStarted = true;
     }
 
     void OnDestroy()
     {
-        DalvaTix<GRSceneManager>.Instance.HasOgmStarted = false;
+        SingletonMonoBehaviour<GRSceneManager>.Instance.HasOgmStarted = false;
     }
 
     /// <summary>

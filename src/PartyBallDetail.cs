@@ -46,8 +46,8 @@ public class PartyBallDetail : MonoBehaviour
             {
                 return;
             }
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
-            GRSceneManagerExt.ChangeScene(DalvaTix<GRSceneManager>.Instance, GRSceneManager.MainScene.EditParty);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap);
+            GRSceneManagerExt.ChangeScene(SingletonMonoBehaviour<GRSceneManager>.Instance, GRSceneManager.MainScene.EditParty);
         };
     }
 

@@ -89,7 +89,7 @@ public class PopupContinue : BasePopup
         RetireButton.Event = () =>
         {
             SVC.Ad.GetRectBanner(AdZone.RectGameOver).HideBackBanner();
-            DalvaTix<GRAudioManager>.Instance.StopSE();
+            SingletonMonoBehaviour<GRAudioManager>.Instance.StopSE();
             // The game-over cutin is created only after the hide finishes. Its AfterEvent moves to
             // stage select.
             Hide(() =>
@@ -97,7 +97,7 @@ public class PopupContinue : BasePopup
                 BaseCutin cutin = Instantiate(GRResourceCommon.LoadPrefab(CutinExt.ObtainPath(Cutin.GameOver), false)).GetComponent<BaseCutin>();
                 cutin.AfterEvent = () =>
                 {
-                    DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.SelectStage);
+                    SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.SelectStage);
                 };
             });
         };

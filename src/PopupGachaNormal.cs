@@ -19,6 +19,6 @@ public class PopupGachaNormal : BasePopupGacha
     
     protected override void ChangeGachaPerformanceScene()
     {
-        DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.GachaPerformance);
+        SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.GachaPerformance);
     }
 }

@@ -140,6 +140,6 @@ public class PopupGachaPremiere : BasePopupGacha
     
     protected override void ChangeGachaPerformanceScene()
     {
-        DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.GachaPerformance);
+        SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.GachaPerformance);
     }
 }

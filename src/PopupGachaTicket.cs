@@ -13,6 +13,6 @@ public class PopupGachaTicket : BasePopupGacha
     
     protected override void ChangeGachaPerformanceScene()
     {
-        DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.GachaPerformance);
+        SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.GachaPerformance);
     }
 }

@@ -47,7 +47,7 @@ public class PopupGachaValidate : PopupCommon
                 ok    = GM.I.GetWord("ball_full_ok");
                 // Only the full-ball case replaces OkEvent, and it goes to the ball screen instead
                 // of just closing.
-                OkEvent = () => DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.BallTop);
+                OkEvent = () => SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.BallTop);
                 break;
             default:
                 break;

@@ -14,9 +14,9 @@ public class PopupGameClear : BasePopup
 
         // Effects are stopped first so the clear sound plays over a quieter BGM, with one of two
         // voices picked at random.
-        DalvaTix<GRAudioManager>.Instance.StopSE();
-        DalvaTix<GRAudioManager>.Instance.PlaySEWithSmallBGM(ResourcesData.SeStageClear);
-        DalvaTix<GRAudioManager>.Instance.PlayRandomSe(new List<string>()
+        SingletonMonoBehaviour<GRAudioManager>.Instance.StopSE();
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySEWithSmallBGM(ResourcesData.SeStageClear);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlayRandomSe(new List<string>()
         {
             ResourcesData.VoiceStageClear1,
             ResourcesData.VoiceStageClear2
@@ -44,14 +44,14 @@ public class PopupGameClear : BasePopup
                 // 初プレイなのでGOLD進呈
                 SVC.Item.AddItem(ItemKey.Gold, (int)GM.I.GetParam("tutorial_get_gold_count"), PresentOrigin.Tutorial);
 
-                SVC.Tutorial.ShowTutorialPopup(() => DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.SelectGacha), null);
+                SVC.Tutorial.ShowTutorialPopup(() => SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.SelectGacha), null);
                 // The phase moves on right away. The scene change happens only when the tutorial
                 // popup closes.
                 SVC.Tutorial.ProceedTutorial(MainTutorialPhase.GachaTop1);
             }
             else
             {
-                DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.Result);
+                SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.Result);
             }
         };
     }

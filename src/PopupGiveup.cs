@@ -23,8 +23,8 @@ public class PopupGiveup : PopupCommon
         {
             // The block timer is unfrozen before leaving the stage.
             SVC.Block.IsTimeStop = false;
-            DalvaTix<GRAudioManager>.Instance.StopSE();
-            DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.SelectStage);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.StopSE();
+            SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.SelectStage);
         };
         // Unscaled time lets the popup animate while the game is paused.
         Animator.updateMode = AnimatorUpdateMode.UnscaledTime;

@@ -84,13 +84,13 @@ public class PopupPowerUp : BasePopupEnhance
 
                         if (isGreatSuccess)
                         {
-                            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeGreatSuccess);
-                            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceGreatSuccess);
+                            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeGreatSuccess);
+                            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceGreatSuccess);
                         }
                         else
                         {
-                            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeNormalSuccess);
-                            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceSuccess);
+                            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeNormalSuccess);
+                            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceSuccess);
                         }
                         effect.GetComponent<BaseAnimator>().AfterEvent = () =>
                         {
@@ -121,7 +121,7 @@ public class PopupPowerUp : BasePopupEnhance
                                     Hide();
                                 };
                                 //LevelUpに遷移するとき
-                                DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeLevelUp);
+                                SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeLevelUp);
                             }
                         };
                     });

@@ -32,6 +32,6 @@ public class PowerBasePresenter : BaseTablePresenter
 	{
 		// The choice is passed to the material scene through SVC.Party.SelectBall.
 		SVC.Party.SelectBall = Thumb.Entity;
-		DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.PowerMaterial, false, false);
+		SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.PowerMaterial, false, false);
 	}
 }

@@ -125,7 +125,7 @@ public class PowerMaterialPresenter : BaseTablePresenter
         var selectPlayerBall = SVC.Entity.GetPlayerBallEntity(Profile.BeforeEntity.Id);
         if (SVC.Ball.IsMaxLevel(selectPlayerBall, true)) {
           if (SVC.Ball.IsSkillMaxLevel(selectPlayerBall)) {
-            DalvaTix<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.PowerBase, true, false);
+            SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(GRSceneManager.MainScene.PowerBase, true, false);
             return;
           }
         }

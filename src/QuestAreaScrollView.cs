@@ -50,7 +50,7 @@ public class QuestAreaScrollView : AbstractAreaScrollRect
                 // select screen reads them.
                 SVC.Stage.StageTypeValue = StageType.Event;
                 SVC.Block.AreaId = EventEntity.AreaId;
-                DalvaTix<GRSceneManager>.Instance.ChangeScene( GRSceneManager.MainScene.SelectStage );
+                SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene( GRSceneManager.MainScene.SelectStage );
             };
 
             AddChild( EventTouchAreaObj );

@@ -41,7 +41,7 @@ public class QuestDeparturePresenter : MonoBehaviour
         // The Go button is off while the scene postprocessor runs; DistinctUntilChanged sets it
         // only when that state changes.
         Observable.EveryUpdate()
-            .Select(_ => DalvaTix<GRSceneManager>.Instance.Postprocessor.IsExecuting)
+            .Select(_ => SingletonMonoBehaviour<GRSceneManager>.Instance.Postprocessor.IsExecuting)
             .DistinctUntilChanged()
             .Subscribe(isExecuting =>
             {
@@ -62,7 +62,7 @@ public class QuestDeparturePresenter : MonoBehaviour
                 return;
             }
 
-            StartCoroutine(DalvaTix<GRSceneManager>.Instance.Postprocessor.CheckServerData(true, shouldReboot => {
+            StartCoroutine(SingletonMonoBehaviour<GRSceneManager>.Instance.Postprocessor.CheckServerData(true, shouldReboot => {
                 // If the server check asks for a reboot, nothing is spent or saved.
                 if (shouldReboot)
                 {
@@ -88,7 +88,7 @@ public class QuestDeparturePresenter : MonoBehaviour
                 SVC.Server.RequestQuestStartActionLog(stage.AreaId, stage.StageId);
                 
                 SVC.Ana.IncreaseAnalyticsCount(AnalyticsService.CountType.QuestDeparture, 1);
-                DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceEnterBattle);
+                SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceEnterBattle);
                 
                 GRSceneManager.Instance.ChangeScene(GRSceneManager.MainScene.Block);
 

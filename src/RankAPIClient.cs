@@ -9,7 +9,7 @@ using static TaldatixData;
 using UnityEngine;
 using UniRx;
 
-public class RankAPIClient : DalvaTix<RankAPIClient>
+public class RankAPIClient : SingletonMonoBehaviour<RankAPIClient>
 {
     public enum StatusCode : int {
         Success = 0,

@@ -2,6 +2,6 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.Networking;
 
-public class RealtimeDBAPIClient : DalvaTix<RealtimeDBAPIClient>
+public class RealtimeDBAPIClient : SingletonMonoBehaviour<RealtimeDBAPIClient>
 {
 }

@@ -41,7 +41,7 @@ public class ResultBallLevelUpElement : AbstractLevelUpElement {
             Level.SetLevel(level);
             LevelUpObject.SetActive(true);
             LevelUpAnimator.Play("LevelUp");
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeLevelUp);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeLevelUp);
         });
     }
     protected override void ExpTextUpdate(string Text) {

@@ -48,8 +48,8 @@ public class ResultPlayerLevelUpElement : AbstractLevelUpElement
             // Animationが動くので見た目上レベルアップしているように見える
             RankUpAnimator.Play("RankPoint");
             
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeRankUp);
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceRankup);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeRankUp);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.VoiceRankup);
         });
     }
 

@@ -18,6 +18,6 @@ public class SceneButtonPresenter : MonoBehaviour
 	private void NextScene()
 	{
 		// Changes scene with a half-second fade-out.
-		DalvaTix<GRSceneManager>.Instance.StartChangeSceneFadeOut(nextScene, 0.5f, true);
+		SingletonMonoBehaviour<GRSceneManager>.Instance.StartChangeSceneFadeOut(nextScene, 0.5f, true);
 	}
 }

@@ -22,7 +22,7 @@ public class SettingPresenter : BaseScenePresenter
     {
         base.Start();
 
-        Dmm = DalvaTix<DataMigrationManager>.Instance;
+        Dmm = SingletonMonoBehaviour<DataMigrationManager>.Instance;
         SliderBGM.value = GD.M.PlayerEntity.Value.BgmVolume;
         SliderSE.value = GD.M.PlayerEntity.Value.SeVolume;
         ToggleCommentaryBGM.isOn = GD.M.PlayerEntity.Value.CanPlayCommentary;
@@ -43,12 +43,12 @@ public class SettingPresenter : BaseScenePresenter
         // does not write them back or refresh the push state.
         SliderBGM.OnValueChangedAsObservable().Skip(1).Subscribe(value =>
         {
-            DalvaTix<GRAudioManager>.Instance.SetBgmVolume(value);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.SetBgmVolume(value);
             GD.M.PlayerEntity.Value.BgmVolume = value;
         }).AddTo(this);
         SliderSE.OnValueChangedAsObservable().Skip(1).Subscribe(value =>
         {
-            DalvaTix<GRAudioManager>.Instance.SetSEVolume(value);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.SetSEVolume(value);
             GD.M.PlayerEntity.Value.SeVolume = value;
         }).AddTo(this);
         ToggleCommentaryBGM.OnValueChangedAsObservable().Skip(1).Subscribe(isOn =>

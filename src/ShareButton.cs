@@ -34,7 +34,7 @@ public class ShareButton: CommonButton, IPointerDownHandler
                 if (isShowPopup) { return; }
                 isShowPopup = true;
 
-                DalvaTix<GRAudioManager>.Instance.PlaySE(
+                SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(
                     ResourcesData.SeCameraShere, false);
 
                 if (StartEvent != null) StartEvent();

@@ -10,7 +10,7 @@ using DG.Tweening;
 /// Shares a screenshot through a popup and gates the home share effect behind a cooldown stored on
 /// the player entity.
 /// </summary>
-public class ShareService : DalvaTix<ShareService>
+public class ShareService : SingletonMonoBehaviour<ShareService>
 {
 	public string ImagePath
 	{
@@ -29,7 +29,7 @@ public class ShareService : DalvaTix<ShareService>
 	public IEnumerator Share(Action SuccessEvent = null
 		, Action StartEvent = null,  Action CancelEvent = null)
 	{
-		DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeCameraShere);
+		SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeCameraShere);
 
 		//スクリーンショットの読み込みが終わるまで待つ
 		yield return new WaitUntil(() => { return IsLoading == false; });

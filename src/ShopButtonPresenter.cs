@@ -50,6 +50,6 @@ public class ShopButtonPresenter : MonoBehaviour
 	
 	void EnterShopScene()
 	{
-		DalvaTix<GRSceneManager>.Instance.StartChangeSceneFadeOut (nextScene, 0.5f, true);
+		SingletonMonoBehaviour<GRSceneManager>.Instance.StartChangeSceneFadeOut (nextScene, 0.5f, true);
 	}
 }

@@ -41,7 +41,7 @@ public class SkillGimmickDeletable : BaseSkillHit
 
         #endregion
         
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeEffectGimmick, false);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeEffectGimmick, false);
     }
 
     /// <summary>

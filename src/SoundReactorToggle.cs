@@ -12,6 +12,6 @@ public class SoundReactorToggle : MonoBehaviour
           // Polls isOn each frame and plays the tap sound whenever it becomes true.
           toggle.ObserveEveryValueChanged((view) => view.isOn)
                .Where((x) => x == true)
-               .Subscribe((_) => DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap));
+               .Subscribe((_) => SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTap));
      }
 }

@@ -34,7 +34,7 @@ public class SpeedActiveSkill : ActiveSkill
         {
             var trail = Instantiate(GRResourceCommon.LoadPrefab("Prefabs/Scene/Ingame/Effect/Particle_SpeedUp"), transform);
             trail.GetComponent<ParticleTrail>().Init(rb, GM.I.GetParam("trail_delete_speed"));
-            DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeAccel);
+            SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeAccel);
         }
     }
 }

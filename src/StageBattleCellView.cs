@@ -74,6 +74,6 @@ public class StageBattleCellView : EnhancedScrollerCellView
         // Stage id and entity are stored before the scene change, for the party departure screen.
         SVC.Block.StageId = Entity.StageId;
         SVC.Block.LoadStageEntity( Entity );
-        DalvaTix<GRSceneManager>.Instance.ChangeScene( GRSceneManager.MainScene.SelectPartyDeparture );
+        SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene( GRSceneManager.MainScene.SelectPartyDeparture );
     }
 }

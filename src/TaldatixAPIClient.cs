@@ -7,7 +7,7 @@ using ObvaTro;
 using UnityEngine;
 using System.Linq;
 
-public class TaldatixAPIClient : DalvaTix<TaldatixAPIClient>
+public class TaldatixAPIClient : SingletonMonoBehaviour<TaldatixAPIClient>
 {
 	private Queue<RequestSpendLogParam> RequestSpendLogParamQueue = new Queue<RequestSpendLogParam>();
 	private Queue<RequestActionLogParam> RequestActionLogParamQueue = new Queue<RequestActionLogParam>();

@@ -5,7 +5,7 @@ using MiniJSON;
 using ObvaTro;
 using UnityEngine;
 
-public class TaldatixMigrationAPIClient : DalvaTix<TaldatixMigrationAPIClient>
+public class TaldatixMigrationAPIClient : SingletonMonoBehaviour<TaldatixMigrationAPIClient>
 {
     public void RequestGenerateMigrationId (Action<MigrationResult> CB) {
         if (GD.M.PlayerAccountEntity.Value.Td == string.Empty) {

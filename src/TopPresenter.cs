@@ -74,7 +74,7 @@ public class TopPresenter : BaseScenePresenter
             else
             {
                 //出現アニメーション完了前ならスキップして完了させる
-                DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeGachaTap, false);
+                SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeGachaTap, false);
                 // An early tap jumps to the loop animation and marks the intro finished, so the
                 // next tap moves on.
                 AnimController.Play("16_shupatsu_roop", null);
@@ -88,7 +88,7 @@ public class TopPresenter : BaseScenePresenter
         {
             // When migration is not allowed, only a warning is shown and the server data is not
             // checked.
-            if (!DalvaTix<DataMigrationManager>.Instance.CanMigrate)
+            if (!SingletonMonoBehaviour<DataMigrationManager>.Instance.CanMigrate)
             {
                 var popup = Instantiate(GRResourceCommon.LoadPrefab(PopupExt.ObtainPath(Popup.Common), false)).GetComponent<PopupCommon>();
                 popup.Init(GM.I.GetWord("migration_limited_warning_title"), GM.I.GetWord("migration_limited_warning_text"), false);
@@ -97,7 +97,7 @@ public class TopPresenter : BaseScenePresenter
             {
                 // The scene changes only after the stored migration data checks out; any other
                 // result shows the network error popup.
-                DalvaTix<DataMigrationManager>.Instance.ValidateS3Data(result =>
+                SingletonMonoBehaviour<DataMigrationManager>.Instance.ValidateS3Data(result =>
                 {
                     if (result == MigrationResult.Success)
                     {
@@ -200,7 +200,7 @@ public class TopPresenter : BaseScenePresenter
 			AssetBundleResources.Initialize( () => {});
 		}
 
-        var audioManager = DalvaTix<GRAudioManager>.Instance;
+        var audioManager = SingletonMonoBehaviour<GRAudioManager>.Instance;
         var seList = new List<string>
         {
             ResourcesData.VoiceTitleArai,
@@ -209,7 +209,7 @@ public class TopPresenter : BaseScenePresenter
             ResourcesData.VoiceTitleTripple,
         };
         audioManager.PlayRandomSe(seList);
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTitleTap, false);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeTitleTap, false);
 
         GM.I.HeaderAdmobBaner.ShowBanner();
 
@@ -272,7 +272,7 @@ public class TopPresenter : BaseScenePresenter
         // in that case.
         if (SceneType == GRSceneManager.MainScene.DataMigration)
         {
-            DalvaTix<GRSceneManager>.Instance.ChangeScene(SceneType, false, false, false, false);
+            SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(SceneType, false, false, false, false);
         }
         else if (DataMigrationData.IsUsedMigrationID)
         {
@@ -281,7 +281,7 @@ public class TopPresenter : BaseScenePresenter
         }
         else
         {
-            DalvaTix<GRSceneManager>.Instance.ChangeScene(SceneType, false, false, false, false);
+            SingletonMonoBehaviour<GRSceneManager>.Instance.ChangeScene(SceneType, false, false, false, false);
         }
     }
 }

@@ -8,7 +8,7 @@ using DG.Tweening;
 /// Singleton that reads and advances the player's main tutorial phase and builds the tutorial
 /// overlays: pointing hands, dummy buttons and transparent touch-guard panels.
 /// </summary>
-public class TutorialService : DalvaTix<TutorialService>
+public class TutorialService : SingletonMonoBehaviour<TutorialService>
 {
   //=======================================================//
   // 列挙体

@@ -105,8 +105,8 @@ public class VideoReward : MonoBehaviour
 				return;
 			}
 			// The current BGM volume is saved before muting. Only OnCancel and OnClose put it back.
-			DalvaTix<GRAudioManager>.Instance.TmpBgmVolume = DalvaTix<GRAudioManager>.Instance.BgmVolume;
-			DalvaTix<GRAudioManager>.Instance.SetBgmVolume (0);
+			SingletonMonoBehaviour<GRAudioManager>.Instance.TmpBgmVolume = SingletonMonoBehaviour<GRAudioManager>.Instance.BgmVolume;
+			SingletonMonoBehaviour<GRAudioManager>.Instance.SetBgmVolume (0);
 			SVC.Server.RequestVideoStartActionLog (spot, CanShowForActionLog);
 			AdstirVideoReward.Show (spot);
 		}
@@ -142,13 +142,13 @@ public class VideoReward : MonoBehaviour
 
 	public void OnCancel (int spot)
 	{
-		DalvaTix<GRAudioManager>.Instance.SetBgmVolume (DalvaTix<GRAudioManager>.Instance.TmpBgmVolume);
+		SingletonMonoBehaviour<GRAudioManager>.Instance.SetBgmVolume (SingletonMonoBehaviour<GRAudioManager>.Instance.TmpBgmVolume);
 		isLoadedDict [spot] = false;
 	}
 
 	public void OnClose (int spot)
 	{
-		DalvaTix<GRAudioManager>.Instance.SetBgmVolume (DalvaTix<GRAudioManager>.Instance.TmpBgmVolume);
+		SingletonMonoBehaviour<GRAudioManager>.Instance.SetBgmVolume (SingletonMonoBehaviour<GRAudioManager>.Instance.TmpBgmVolume);
 		// The spot is reloaded as soon as it closes so it is ready for the next Show.
 		Load (spot);
 		Observable.Timer (TimeSpan.FromSeconds (0.5))

@@ -54,7 +54,7 @@ public class WarpActiveSkill : ActiveSkill
         });
 
         // SE再生処理追加
-        DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeWarp);
+        SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeWarp);
     }
 
     public List<Transform> SearchPairGimmick(GameObject Target)

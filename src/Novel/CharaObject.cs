@@ -160,11 +160,11 @@ namespace Novel
 				Anim.Play(emo, null);
 				if (emo == "Lovely" || emo == "Happy")
 				{
-					DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeFeelGood, false);
+					SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeFeelGood, false);
 				}
 				if (emo == "Worry" || emo == "Impatience")
 				{
-					DalvaTix<GRAudioManager>.Instance.PlaySE(ResourcesData.SeFeelBad, false);
+					SingletonMonoBehaviour<GRAudioManager>.Instance.PlaySE(ResourcesData.SeFeelBad, false);
 				}
 			}
 		}

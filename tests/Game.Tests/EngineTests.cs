@@ -3,15 +3,15 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// src/DalvaTix.cs on the engine stand-in: one object per type survives, across scene loads.
+// src/SingletonMonoBehaviour.cs on the engine stand-in: one object per type survives, across scene loads.
 [Collection("Engine")]
 public class EngineTests
 {
-    class Solo : DalvaTix<Solo> { }
-    class Many : DalvaTix<Many> { }
+    class Solo : SingletonMonoBehaviour<Solo> { }
+    class Many : SingletonMonoBehaviour<Many> { }
 
     [Fact]
-    public void DalvaTix_keeps_the_first_instance_and_destroys_a_later_copy()
+    public void SingletonMonoBehaviour_keeps_the_first_instance_and_destroys_a_later_copy()
     {
         EngineLoop.Reset();
         SceneManager.SceneTable["Next"] = () => new GameObject("copy").AddComponent<Solo>();
@@ -21,13 +21,13 @@ public class EngineTests
         EngineLoop.RunFrames(2);
 
         Assert.True(first != null);
-        Assert.Same(first, DalvaTix<Solo>.Instance);
+        Assert.Same(first, SingletonMonoBehaviour<Solo>.Instance);
         Assert.Single(Object.FindObjectsOfType<Solo>());
         Assert.Null(GameObject.Find("copy"));
     }
 
     [Fact]
-    public void DalvaTix_with_IsDontDestroy_off_keeps_every_copy_and_goes_with_its_scene()
+    public void SingletonMonoBehaviour_with_IsDontDestroy_off_keeps_every_copy_and_goes_with_its_scene()
     {
         EngineLoop.Reset();
         JsonElement spec = JsonDocument.Parse("{\"name\": \"m\", \"components\": [\"Many\"], \"values\": {\"Many.IsDontDestroy\": false}}").RootElement;

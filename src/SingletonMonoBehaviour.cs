@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// シーンに1つしか存在させたくないオブジェクトにアタッチする抽象基底クラス
 /// </summary>
-public abstract class DalvaTix<T> : MonoBehaviour where T : MonoBehaviour {
+public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour {
 
 	// インスタンス
 	private static T instance;
