@@ -55,8 +55,8 @@ public class BasePopupGacha : BasePopup
 
 	/// <summary>
 	/// Blocks a second PlayGacha while a confirmation or gacha run is in progress. It is set just
-	/// before the confirmation opens or the tutorial server check starts, and cleared on cancel, on reboot, on the crystal handoff, or
-	/// once the hide animation ends.
+	/// before the confirmation opens or the tutorial server check starts, and cleared on cancel, on
+	/// reboot, on the crystal handoff, or once the hide animation ends.
 	/// </summary>
 	private bool IsShowConfirmPopup = false;
 

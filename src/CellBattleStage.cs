@@ -49,8 +49,7 @@ public class CellBattleStage : CellStage
 		// record.
 		var playerStageCache = GD.M.PlayerStageList.Where(entity => entity.PlayerStageId == Entity.StageId).FirstOrDefault();
 
-		// Reset first, because a reused thumb may still show the cleared state from an earlier
-		// stage.
+		// Reset first; the cleared state is set below only for a cleared stage.
 		Thumb.SetAlready(false);
 		Thumb.SetButtonInteractable(true);
 
