@@ -25,9 +25,5 @@ public class GRPopupGearBridge : PopupCommon
             OkText.text = GearBridgeInfo.BtnText;
             NoText.text = GM.I.GetWord("gearbridge_no");
         }
-        else
-        {
-            if (!string.IsNullOrEmpty(GearBridgeInfo.BtnText)) NoText.text = GearBridgeInfo.BtnText;
-        }
     }
 }
