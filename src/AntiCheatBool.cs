@@ -97,17 +97,11 @@ public struct AntiCheatBool {
         return (x.Value == y.Value) ? False : True;
     }
     public static AntiCheatBool operator !=(AntiCheatBool x, bool y) {
-        if (x.Value == 0) {
-            return Null;
-        }
-        // A bool maps to 1 for true and -1 for false, matching True and False.
-        return (x.Value == (y ? 1 : -1)) ? False : True;
+        // The bool becomes True or False and is compared as one.
+        return x != (AntiCheatBool)y;
     }
     public static AntiCheatBool operator !=(bool x, AntiCheatBool y) {
-        if (y.Value == 0) {
-            return Null;
-        }
-        return ((x ? 1 : -1) == y.Value) ? False : True;
+        return (AntiCheatBool)x != y;
     }
 
     /// <summary>
@@ -120,16 +114,10 @@ public struct AntiCheatBool {
         return (x.Value != y.Value) ? False : True;
     }
     public static AntiCheatBool operator ==(AntiCheatBool x, bool y) {
-        if (x.Value == 0) {
-            return Null;
-        }
-        return (x.Value != (y ? 1 : -1)) ? False : True;
+        return x == (AntiCheatBool)y;
     }
     public static AntiCheatBool operator ==(bool x, AntiCheatBool y) {
-        if (y.Value == 0) {
-            return Null;
-        }
-        return ((x ? 1 : -1) != y.Value) ? False : True;
+        return (AntiCheatBool)x == y;
     }
 
     /// <summary>
@@ -148,11 +136,11 @@ public struct AntiCheatBool {
         return new AntiCheatBool((x.Value >= y.Value) ? y.Value : x.Value);
     }
     public static AntiCheatBool operator &(AntiCheatBool x, bool y) {
-        // A bool false converts to -1, so ANDing it gives false.
-        return new AntiCheatBool((x.Value >= (y ? 1 : -1)) ? (y ? 1 : -1) : x.Value);
+        // A bool false becomes False, so ANDing it gives false.
+        return x & (AntiCheatBool)y;
     }
     public static AntiCheatBool operator &(bool x, AntiCheatBool y) {
-        return new AntiCheatBool(((x ? 1 : -1) >= y.Value) ? y.Value : (x ? 1 : -1));
+        return (AntiCheatBool)x & y;
     }
 
     /// <summary>
@@ -163,10 +151,10 @@ public struct AntiCheatBool {
         return new AntiCheatBool((x.Value <= y.Value) ? y.Value : x.Value);
     }
     public static AntiCheatBool operator |(AntiCheatBool x, bool y) {
-        return new AntiCheatBool((x.Value <= (y ? 1 : -1)) ? (y ? 1 : -1) : x.Value);
+        return x | (AntiCheatBool)y;
     }
     public static AntiCheatBool operator |(bool x, AntiCheatBool y) {
-        return new AntiCheatBool(((x ? 1 : -1) <= y.Value) ? y.Value : (x ? 1 : -1));
+        return (AntiCheatBool)x | y;
     }
 
     /// <summary>
