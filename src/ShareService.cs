@@ -89,8 +89,9 @@ public class ShareService : SingletonMonoBehaviour<ShareService>
 
 		PopupShare popup;
 
-		// Both branches use different prefabs, the wait version being shown while the cooldown is
-		// still running; only the first one records the share time.
+		// Both branches build the same handlers; only the prefab differs, the wait version being
+		// shown while the cooldown is still running. PopupShare calls the success handler only
+		// once the cooldown is over, so a share during it records nothing.
 		if (CanShareEffect())
 		{
 			popup = Instantiate(GRResourceCommon.LoadPrefab(PopupExt.ObtainPath(Popup.Share))).GetComponent<PopupShare>();
@@ -105,10 +106,7 @@ public class ShareService : SingletonMonoBehaviour<ShareService>
 		else
 		{
 			popup = Instantiate(GRResourceCommon.LoadPrefab(PopupExt.ObtainPath(Popup.ShareWait))).GetComponent<PopupShare>();
-			popup.Init(ImageSprite, () => {
-				if (SuccessEvent != null)
-					SuccessEvent();
-			});
+			popup.Init(ImageSprite, StartShareEvent);
 
 			popup.NoEvent = () => {
 				popup.Hide(() => {
