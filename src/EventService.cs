@@ -86,7 +86,8 @@ public class EventService : SingletonMonoBehaviour<EventService>
     /// </summary>
     public List<EventEntity> GetMiniEventList()
     {
-        return GD.M.EventList.Where(e => GRUtil.IsUnlock(e, GRTimeUtil.GetDateTime(GRTimeUtil.GetNow())) && e.EventType == EventType.MiniEvent).ToList();
+        var currentDate = GRTimeUtil.GetDateTime(GRTimeUtil.GetNow());
+        return GD.M.EventList.Where(e => GRUtil.IsUnlock(e, currentDate) && e.EventType == EventType.MiniEvent).ToList();
     }
 
     /// <summary>
