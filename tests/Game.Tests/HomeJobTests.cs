@@ -27,17 +27,23 @@ public class HomeJobTests : BootedGameTest
         Assert.True(SVC.Announce.HasAlreadyRead(1));
     }
 
+    // After 30 minutes of play, the first reward (100 coins) is claimed from home's play-time popup.
+    static void ClaimTheFirstPlayTimeReward()
+    {
+        GD.M.PlayerEntity.Value.TodayPlayTime = 30 * 60;
+        Assert.True(Player.Tap("PlayTimeButton"));
+        EngineLoop.RunSeconds(1);
+        Assert.True(Player.Tap("GetButton 1"));
+        EngineLoop.RunSeconds(1);
+    }
+
     // The day's reward is claimed once; the next day it can be claimed again.
     [Fact]
     public void PlayTimeRewardIsClaimedOnceADay()
     {
         EnterHome();
-        GD.M.PlayerEntity.Value.TodayPlayTime = 30 * 60;
         int coins = SVC.Item.GetItemCount("Coin");
-        Assert.True(Player.Tap("PlayTimeButton"));
-        EngineLoop.RunSeconds(1);
-        Assert.True(Player.Tap("GetButton 1"));
-        EngineLoop.RunSeconds(1);
+        ClaimTheFirstPlayTimeReward();
         Assert.Equal(coins + 100, SVC.Item.GetItemCount("Coin"));
         Assert.Equal(1, GD.M.PlayerEntity.Value.PlayTimeGetFlag);
 
@@ -51,13 +57,9 @@ public class HomeJobTests : BootedGameTest
     public void PlayTimeRewardOverTheLimitGoesToThePresentBox()
     {
         EnterHome();
-        GD.M.PlayerEntity.Value.TodayPlayTime = 30 * 60;
         int coins = SVC.Entity.GetItemEntity("Coin").CountLimit + 1;
         SVC.Entity.GetPlayerItemEntity("Coin").Count = coins;
-        Assert.True(Player.Tap("PlayTimeButton"));
-        EngineLoop.RunSeconds(1);
-        Assert.True(Player.Tap("GetButton 1"));
-        EngineLoop.RunSeconds(1);
+        ClaimTheFirstPlayTimeReward();
         Assert.Equal(coins, SVC.Item.GetItemCount("Coin"));
         Assert.Equal(100, GD.M.PlayerPresentList.Single(p => p.Origin == (int)PresentOrigin.Mission).Count);
     }
