@@ -149,11 +149,11 @@ public class BallDamagable : CharaDamagable
     /// <param name="Opponent">与えてくる相手</param>
     private void CulcDamage(GameObject Opponent, DamageType Type, ref int Damage, ref float Critical, ref float Killer, ref float SpecialKiller, ref float Defense)
     {
-        float Att = 1;
+        float Att = 0;
         float SilentDefense = 0f;
 
-        // Modifiers apply only when the attacker is a ball; otherwise Att stays 1, so tinalAttack
-        // is 2 while the other factors stay neutral.
+        // Modifiers apply only when the attacker is a ball; otherwise Att stays 0, so tinalAttack
+        // is 1 and the other factors stay neutral.
         var targetBall = Opponent.GetComponent<BallPresenter>();
         if(targetBall != null)
         {

@@ -1,7 +1,8 @@
 // Quests and the battle through the game's own screens, from home: the story area's prologue played
 // back to the stage list (next stage unlocked), today's quest departed with the party chosen by the
-// arrows (stamina spent, the start logged with its stage) and retired from the pause; and a battle
-// of the chosen party won by pulling the head ball at the enemy, with the result's rewards and its OK.
+// arrows (stamina spent, the start logged with its stage, a gimmick's hit counted once) and retired
+// from the pause; and a battle of the chosen party won by pulling the head ball at the enemy, with the
+// result's rewards and its OK.
 using System;
 using System.IO;
 using System.Linq;
@@ -83,6 +84,13 @@ public class QuestJobTests : BootedGameTest
         Assert.Equal(20 - stage.Stamina, GD.M.PlayerEntity.Value.Stamina);
         Assert.Equal(StageState.Normal, SVC.Stage.GetPlayerStage(stage.StageId).State);
         Assert.Equal(stage.StageId.ToString(), LoggedStageId("quest_start"));
+        // A damage gimmick's hit on the head ball counts its damage once, within the random factor.
+        var head = Object.FindObjectOfType<BlockModel>().Balls.transform.GetChild(0).GetComponent<CharaHealth>();
+        int hp = head.Hp;
+        var gimmick = new GameObject("gimmick").AddComponent<SkillHitDamage>();
+        gimmick.Init(50);
+        gimmick.Attack(head.gameObject);
+        Assert.InRange(hp - head.Hp, 1, 55);
 
         Assert.True(Player.Tap("PauseButton"));
         EngineLoop.RunSeconds(1);
