@@ -472,7 +472,7 @@ public class DataMigrationManager : SingletonMonoBehaviour<DataMigrationManager>
 
     /// <summary>
     /// Copies the live database to a temporary file named after the prefix, uploads it, deletes the
-    /// copy, and then checks the upload with ValidateS3Data. The copy is kept until the upload
+    /// copy, and then checks a backup's upload with ValidateS3Data. The copy is kept until the upload
     /// finishes.
     /// </summary>
     void UploadMigrationDataToS3(string BucketName, string FilePathPrefix, Action<MigrationResult> CB)
@@ -521,12 +521,17 @@ public class DataMigrationManager : SingletonMonoBehaviour<DataMigrationManager>
                             CB.SafeCall(MigrationResult.ErrorAPI);
                             return;
                         }
+
+                        // The support-data upload is done here; the check below is of this
+                        // user's backup under the saved prefix, not of the uploaded file.
+                        if (BucketName == DataMigrationData.S3CSBucketName)
+                        {
+                            CB.SafeCall(MigrationResult.Success);
+                            return;
+                        }
                     
                         // S3上のファイル有無、日時抽出
                         ValidateS3Data((MigrationResult validateResult) => {
-                            // This check also runs for the support-data bucket upload. It always
-                            // checks this user's backup under the saved prefix, not the uploaded
-                            // file.
                             CB.SafeCall(validateResult);
                         });
                     });

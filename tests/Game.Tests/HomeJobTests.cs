@@ -87,6 +87,8 @@ public class HomeJobTests : BootedGameTest
     {
         Assert.True(Player.Tap("BtnSetting"));
         Assert.True(Reach<SettingPresenter>());
+        DataMigrationData.MigrationID = "ABCD2345"; // a transfer id whose backup is no longer on S3
+        DataMigrationData.FilePathPrefix = "gone";
         var log = new StringWriter();
         var stderr = Console.Error;
         Console.SetError(log); // where the engine stand-in's Application.OpenURL reports
@@ -98,5 +100,6 @@ public class HomeJobTests : BootedGameTest
         finally { Console.SetError(stderr); }
         string upload = Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "S3", DataMigrationData.S3CSBucketName)));
         Assert.Contains("ID%3A" + Path.GetFileNameWithoutExtension(upload), log.ToString());
+        Assert.Equal("ABCD2345", DataMigrationData.MigrationID);
     }
 }
