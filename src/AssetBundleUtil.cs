@@ -104,8 +104,9 @@ public static class AssetBundleUtil
     }
 
     /// <summary>
-    /// Finds the release entry whose AppVersion equals the running app version; with no match it
-    /// shows the failure alert and returns an empty string.
+    /// Finds the release entry whose AppVersion equals the running app version and returns its iOS
+    /// resource version on iOS and its Android one elsewhere; with no match it shows the failure
+    /// alert and returns an empty string.
     /// </summary>
     public static string GetDownloadableResourceVersion()
     {
@@ -117,7 +118,7 @@ public static class AssetBundleUtil
             return string.Empty;
         }
 
-        return resourceDesc.AndroidResVersion;
+        return Application.platform == RuntimePlatform.IPhonePlayer ? resourceDesc.IOsResVersion : resourceDesc.AndroidResVersion;
     }
 
     /// <summary>
