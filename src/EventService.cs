@@ -162,14 +162,13 @@ public class EventService : SingletonMonoBehaviour<EventService>
             return;
         }
 
-        // The state is set to Finish before the reward lookup. The save below runs only when a
-        // reward row matches the rank.
+        // The state is set to Finish before the reward lookup; a rank with no reward row gets none.
         playerEvent.State = PlayerEventState.Finish;
 
         EventRewardEntity reward = GetEventReward();
-        if (reward == null)
+        if (reward != null)
         {
-            return;
+            SVC.Reward.Earn(reward, false, PresentOrigin.None);
         }
 
         GD.M.SavePlayerData();
