@@ -403,8 +403,7 @@ public class StageService
 	/// </summary>
 	public bool IsClearedStage(int StageId)
 	{
-		// Checks all stage types, so a Normal and an Event stage with the same id match each
-		// other.
-		return GD.M.PlayerStageList.Any(e => e.PlayerStageId == StageId && e.State == StageState.Clear);
+		// Only Normal stages count, so an Event stage with the same id does not match.
+		return GD.M.PlayerStageList.Any(e => e.Type == StageType.Normal && e.PlayerStageId == StageId && e.State == StageState.Clear);
 	}
 }
