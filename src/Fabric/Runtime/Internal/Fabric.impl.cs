@@ -23,7 +23,7 @@ namespace Fabric.Runtime.Internal
 
         public virtual string Initialize()
         {
-            Utils.Log(Name, "Method Initialize () is unimplemented on this platform");
+            UnityEngine.Debug.Log(Name + ": Method Initialize () is unimplemented on this platform");
             return string.Empty;
         }
     }
