@@ -54,7 +54,7 @@ public class ActiveSkillVO
         }
 
         // TypeId must be an integer string. The cast does not check that the number is a defined
-        // EnemyAttackType, and a type other than SkillEffect or Attack leaves SkillEffectList
+        // EnemyAttackType, and a type other than Skill or Attack leaves SkillEffectList
         // empty and AttackVO null.
         AttackType = (EnemyAttackType)(int.Parse(TypeId));
         if(AttackType == EnemyAttackType.Skill)

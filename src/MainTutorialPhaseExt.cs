@@ -10,7 +10,7 @@ public static class MainTutorialPhaseExt
     // goes out of range.
     MainScene[] Scenes =
     {
-      MainScene.None,       // NotStart
+      MainScene.None,       // None
       MainScene.Prologue,   // Prologue
       MainScene.Story,      // MeetBit
       MainScene.Block,  // ExplainAreaInfo
@@ -31,8 +31,8 @@ public static class MainTutorialPhaseExt
       MainScene.Home,     // Story
     };
 
-    // Shifts by |NotStart| so a negative NotStart maps to index 0; for example, with NotStart =
-    // -1, Prologue (0) gets index 1.
+    // Shifts by |None| so the negative None maps to index 0; with None = -2, Prologue (-1) gets
+    // index 1.
     return Scenes[ (int)value + Math.Abs( (int)MainTutorialPhase.None ) ];
   }
 }
