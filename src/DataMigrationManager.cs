@@ -462,7 +462,16 @@ public class DataMigrationManager : SingletonMonoBehaviour<DataMigrationManager>
 
     void UploadMigrationDataToS3(string FilePathPrefix, Action<MigrationResult> CB)
     {
-        UploadMigrationDataToS3(DataMigrationData.S3BucketName, FilePathPrefix, CB);
+        UploadMigrationDataToS3(DataMigrationData.S3BucketName, FilePathPrefix, (MigrationResult UploadResult) => {
+            if (!IsSuccess(UploadResult))
+            {
+                CB.SafeCall(UploadResult);
+                return;
+            }
+
+            // S3上のファイル有無、日時抽出
+            ValidateS3Data(CB);
+        });
     }
 
     void UploadContactUsDataToS3(string FilePathPrefix, Action<MigrationResult> CB)
@@ -472,8 +481,8 @@ public class DataMigrationManager : SingletonMonoBehaviour<DataMigrationManager>
 
     /// <summary>
     /// Copies the live database to a temporary file named after the prefix, uploads it, deletes the
-    /// copy, and then checks a backup's upload with ValidateS3Data. The copy is kept until the upload
-    /// finishes.
+    /// copy. The copy is kept until the upload finishes; a backup's upload is then checked with
+    /// ValidateS3Data by the overload above.
     /// </summary>
     void UploadMigrationDataToS3(string BucketName, string FilePathPrefix, Action<MigrationResult> CB)
     {
@@ -522,18 +531,7 @@ public class DataMigrationManager : SingletonMonoBehaviour<DataMigrationManager>
                             return;
                         }
 
-                        // The support-data upload is done here; the check below is of this
-                        // user's backup under the saved prefix, not of the uploaded file.
-                        if (BucketName == DataMigrationData.S3CSBucketName)
-                        {
-                            CB.SafeCall(MigrationResult.Success);
-                            return;
-                        }
-                    
-                        // S3上のファイル有無、日時抽出
-                        ValidateS3Data((MigrationResult validateResult) => {
-                            CB.SafeCall(validateResult);
-                        });
+                        CB.SafeCall(MigrationResult.Success);
                     });
                 }
             );
