@@ -1,5 +1,3 @@
-using Fabric.Internal.Runtime;
-
 namespace Fabric.Runtime.Internal
 {
     internal class Impl
